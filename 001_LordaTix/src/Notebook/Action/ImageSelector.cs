@@ -1,0 +1,54 @@
+using System;
+using System.Windows;
+using System.Threading;
+using LordaTix.Common;
+using System.Windows.Interop;
+using LordaTix.UserControls;
+
+namespace LordaTix.Notebook.Action
+{
+    public class ImageSelector
+    {
+        public static bool TrySelectImages(string[] imagePaths, string[] fileInfo, int maxItemsSelected, string objectDescription, out string[] selectedImagePaths, out bool cancelled, out string errorMessage)
+        {
+            return TrySelectImages(imagePaths, null, fileInfo, maxItemsSelected, objectDescription, out selectedImagePaths, out cancelled, out errorMessage);
+        }
+
+        public static bool TrySelectImages(string[] imagePaths, string[] thumbnailPaths, string[] fileInfo, int maxItemsSelected, string objectDescription, out string[] selectedImagePaths, out bool cancelled, out string errorMessage)
+        {
+            try
+            {
+                SelectImages(imagePaths, thumbnailPaths, fileInfo, maxItemsSelected, objectDescription, out selectedImagePaths, out cancelled);
+                errorMessage = String.Empty;
+                return true;
+            }
+            catch (Exception ex)
+            {
+                selectedImagePaths = null;
+                cancelled = false;
+                errorMessage = ex.Message;
+                return false;
+            }
+        }
+
+
+        private static void SelectImages(string[] imagePaths, string[] thumbnailPaths, string[] fileInfo, int maxItemsSelected, string objectDescription, out string[] selectedImagePaths, out bool cancelled)
+        {
+            ImageSelectWindow win = null;
+
+            var thread = new Thread(() =>
+            {
+                win = new ImageSelectWindow(imagePaths, thumbnailPaths, fileInfo, maxItemsSelected, objectDescription);
+                win.ShowDialog();
+            });
+
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            thread.Join();
+
+            selectedImagePaths = win.SelectedImagePaths;
+            cancelled = win.Cancelled;
+        }
+    }
+}

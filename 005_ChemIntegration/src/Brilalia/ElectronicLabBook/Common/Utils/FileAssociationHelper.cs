@@ -1,0 +1,42 @@
+using System;
+using Microsoft.Win32;
+
+namespace Brilalia.ElectronicLabBook.Common.Utils
+{
+  public class FileAssociationHelper
+  {
+    public static string GetAssociationExePath(string FileType)
+    {
+      String AssociationExePath = String.Empty;
+
+      try
+      {
+        // First find out what program is associated with this file type, by
+        // opening the registry key HKEY_CLASSES_ROOT\{file type}\shell\open\command\
+        RegistryKey fileExecute = Registry.ClassesRoot.OpenSubKey(FileType);
+        if (fileExecute != null)
+        {
+          // If no valid key had been found, the empty string is returned.
+          string executable = (string)fileExecute.GetValue("");
+          if (executable != null) // Returns null if the key has not been found
+          {
+            RegistryKey exeKey = Registry.ClassesRoot.OpenSubKey(executable);
+            if (exeKey != null) // Returns null if the key has not been found
+            {
+              exeKey = exeKey.OpenSubKey("shell\\open\\command");
+              if (exeKey != null) // Returns null if the key has not been found
+              {
+                AssociationExePath = (string)exeKey.GetValue("");
+              }
+            }
+          }
+        }
+      }
+      catch (Exception)
+      {
+        AssociationExePath = "";
+      }
+      return AssociationExePath;
+    }
+  }
+}

@@ -1,0 +1,8 @@
+namespace Obtavik.DesktopConnector.DesktopClientLib.Client
+{
+    public enum AddBehaviour
+    {
+        AddFirst,
+        AddLast
+    }
+}

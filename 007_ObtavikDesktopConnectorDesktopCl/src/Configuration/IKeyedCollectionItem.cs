@@ -1,0 +1,7 @@
+namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
+{
+    public interface IKeyedCollectionItem<TKey>
+    {
+        TKey GetKeyForItem();
+    }
+}

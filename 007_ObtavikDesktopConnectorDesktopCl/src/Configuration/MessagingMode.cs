@@ -1,0 +1,9 @@
+namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
+{
+    public enum MessagingMode
+    {
+        Localhost,
+        MessagingService,
+        Both
+    }
+}

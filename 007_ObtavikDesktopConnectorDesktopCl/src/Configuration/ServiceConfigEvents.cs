@@ -1,0 +1,4 @@
+namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
+{
+    public delegate void ServiceInfoEventHandler(object source, ServiceInfoEventArgs e);
+}

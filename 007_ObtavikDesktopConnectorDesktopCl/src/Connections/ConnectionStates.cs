@@ -1,0 +1,10 @@
+namespace Obtavik.DesktopConnector.DesktopClientLib.Connections
+{
+    public enum ConnectionStates
+    {
+        Connecting,
+        Connected,
+        Reconnecting,
+        Disconnected,
+    }
+}

@@ -1,0 +1,4 @@
+namespace Obtavik.DesktopConnector.DesktopClientLib.Connections
+{
+    public delegate void ServiceConnectionEventHandler(object source, ServiceConnectionEventArgs e);
+}

@@ -1,0 +1,8 @@
+namespace Obtavik.DesktopConnector.Common.Configuration
+{
+    public enum PipeMessageMode
+    {
+        Native,
+        StreamString
+    }
+}

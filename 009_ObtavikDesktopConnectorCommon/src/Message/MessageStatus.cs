@@ -1,0 +1,12 @@
+namespace Obtavik.DesktopConnector.Common.Message
+{
+    public enum MessageStatus
+    {
+        none,
+        created,
+        processing,
+        success,
+        error,
+        cancelled
+    }
+}

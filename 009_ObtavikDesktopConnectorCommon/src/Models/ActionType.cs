@@ -1,0 +1,12 @@
+namespace Obtavik.DesktopConnector.Common.Models
+{
+    public enum ActionType
+    {
+        getversion,
+        getversionname,
+        getversionandversionname,
+        getauthentication,
+        authenticate,
+        execute
+    }
+}

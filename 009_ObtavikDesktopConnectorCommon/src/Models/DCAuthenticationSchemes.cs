@@ -1,0 +1,9 @@
+namespace Obtavik.DesktopConnector.Common.Models
+{
+    public enum DCAuthenticationSchemes
+    {
+        DCHandshake,
+        DCSessionToken,
+        None
+    }
+}

@@ -1,0 +1,8 @@
+namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
+{
+    public enum SendMode
+    {
+        New,
+        Existing
+    }    
+}

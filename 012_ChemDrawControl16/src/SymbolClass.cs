@@ -1,0 +1,37 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace ChemDrawControl16
+{
+	[Guid("8312EA2F-E7BA-48D0-A45A-6A0933C471E1")]
+	[ComImport]
+	[ClassInterface(ClassInterfaceType.None)]
+	public class SymbolClass : IChemDrawSymbol, Symbol, IChemDrawObject
+	{
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[DispId(19)]
+		public virtual extern void Delete();
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		[DispId(23)]
+		public virtual extern IChemDrawObjectTag GetObjectTag([In][MarshalAs(UnmanagedType.BStr)] string name);
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[DispId(24)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		public virtual extern IChemDrawObjectTag MakeObjectTag([In][MarshalAs(UnmanagedType.BStr)] string name, [In] bool duplicatesAllowed);
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		extern void IChemDrawObject.Delete();
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		extern IChemDrawObjectTag IChemDrawObject.GetObjectTag([In][MarshalAs(UnmanagedType.BStr)] string name);
+
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		extern IChemDrawObjectTag IChemDrawObject.MakeObjectTag([In][MarshalAs(UnmanagedType.BStr)] string name, [In] bool duplicatesAllowed);
+	}
+}

@@ -1,0 +1,49 @@
+namespace ChemDrawControl18
+{
+    using System;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+    
+    /// <summary>
+    /// The CoClass Arrow.
+    /// </summary>
+    [Guid("9F83BDAE-5594-487B-B000-C35546FCC956")]
+    [ClassInterface(ClassInterfaceType.None)]
+    [ComImport()]
+    public class ArrowClass : IChemDrawArrow, Arrow, IChemDrawObject {
+        
+        /// <summary>
+        /// Method Delete.
+        /// </summary>
+        [DispId(19)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern void Delete();
+        
+        /// <summary>
+        /// Method GetObjectTag.
+        /// </summary>
+        [DispId(23)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        public virtual extern IChemDrawObjectTag GetObjectTag([In()] [MarshalAs(UnmanagedType.BStr)] string name);
+        
+        /// <summary>
+        /// Method MakeObjectTag.
+        /// </summary>
+        [DispId(24)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        public virtual extern IChemDrawObjectTag MakeObjectTag([In()] [MarshalAs(UnmanagedType.BStr)] string name, [In()] bool duplicatesAllowed);
+        
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        extern void IChemDrawObject.Delete();
+        
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        extern IChemDrawObjectTag IChemDrawObject.GetObjectTag([In()] [MarshalAs(UnmanagedType.BStr)] string name);
+        
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        extern IChemDrawObjectTag IChemDrawObject.MakeObjectTag([In()] [MarshalAs(UnmanagedType.BStr)] string name, [In()] bool duplicatesAllowed);
+    }
+}

@@ -1,0 +1,34 @@
+namespace ChemDrawControl15
+{
+    using System;
+    using System.Runtime;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+    
+    
+    [Guid("8312EA2F-E7BA-48D0-A45A-6A0933C471E1")]
+    [ClassInterface(ClassInterfaceType.None)]
+    [ComImport()]
+    public class SymbolClass : IChemDrawSymbol, Symbol, IChemDrawObject
+    {
+        [DispId(19)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern void Delete();
+        [DispId(23)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern IChemDrawObjectTag GetObjectTag([In()] [MarshalAs(UnmanagedType.BStr)] string name);
+        [DispId(24)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern IChemDrawObjectTag MakeObjectTag([In()] [MarshalAs(UnmanagedType.BStr)] string name, [In()] bool duplicatesAllowed);
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        extern void IChemDrawObject.Delete();
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        extern IChemDrawObjectTag IChemDrawObject.GetObjectTag([In] [MarshalAs(UnmanagedType.BStr)] string name);
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        extern IChemDrawObjectTag IChemDrawObject.MakeObjectTag([In] [MarshalAs(UnmanagedType.BStr)] string name, [In] bool duplicatesAllowed);
+    }
+}

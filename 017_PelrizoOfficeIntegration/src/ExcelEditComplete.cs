@@ -1,0 +1,4 @@
+namespace Pelrizo.OfficeIntegration
+{
+    public delegate void ExcelEditCompleteEventHandler(object sender, ExcelEditCompleteEventArgs e);
+}

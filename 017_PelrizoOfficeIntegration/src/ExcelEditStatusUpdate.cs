@@ -1,0 +1,4 @@
+namespace Pelrizo.OfficeIntegration
+{
+    public delegate void ExcelEditStatusUpdateEventHandler(object sender, ExcelEditStatusUpdateEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace Pelrizo.OfficeIntegration
+{
+    public delegate void WordEditCompleteEventHandler(object sender, WordEditCompleteEventArgs e);
+}

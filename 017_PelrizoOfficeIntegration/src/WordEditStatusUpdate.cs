@@ -1,0 +1,4 @@
+namespace Pelrizo.OfficeIntegration
+{
+    public delegate void WordEditStatusUpdateEventHandler(object sender, WordEditStatusUpdateEventArgs e);
+}
