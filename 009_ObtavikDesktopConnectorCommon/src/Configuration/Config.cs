@@ -203,12 +203,27 @@ namespace Obtavik.DesktopConnector.Common.Configuration
             var reader = new AppSettingsReader();
             ServiceConfigPath = reader.GetValue("ServiceConfigPath", DEFAULTSERVICECONFIGPATH, path => FixLocalPath(path));
 
-            var sid = "_" + WindowsIdentity.GetCurrent().User.Value;
+            var sid = "_" + GetUserSid();
 
             Config.DESKTOPCLIENTMONITORMUTEXNAME = Config.DESKTOPCLIENTMONITORMUTEXNAMESTUB + sid;
             Config.DESKTOPCLIENTMUTEXNAME = Config.DESKTOPCLIENTMUTEXNAMESTUB + sid;
             Config.DESKTOPCLIENTMESSAGEPIPENAME = Config.DESKTOPCLIENTMESSAGEPIPENAMESTUB + sid;
             Config.DESKTOPMONITORMESSAGEPIPENAME = Config.DESKTOPMONITORMESSAGEPIPENAMESTUB + sid;
+        }
+
+        /// <summary>
+        /// The security identifier of the current user; Mono has none and gives the user name instead
+        /// </summary>
+        private static string GetUserSid()
+        {
+            try
+            {
+                return WindowsIdentity.GetCurrent().User.Value;
+            }
+            catch (NotImplementedException)
+            {
+                return WindowsIdentity.GetCurrent().Name;
+            }
         }
 
         /// <summary>

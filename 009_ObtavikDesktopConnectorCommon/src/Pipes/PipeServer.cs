@@ -130,12 +130,20 @@ namespace Obtavik.DesktopConnector.Common.Pipes
         //Private static methods
         private static PipeSecurity CreatePipeSecurity()
         {
-            var everyoneSid = WindowsIdentity.GetCurrent().User;
-            var rule = new PipeAccessRule(everyoneSid, PipeAccessRights.FullControl, AccessControlType.Allow);
-            var security = new PipeSecurity();
-            security.AddAccessRule(rule);
+            try
+            {
+                var everyoneSid = WindowsIdentity.GetCurrent().User;
+                var rule = new PipeAccessRule(everyoneSid, PipeAccessRights.FullControl, AccessControlType.Allow);
+                var security = new PipeSecurity();
+                security.AddAccessRule(rule);
 
-            return security;
+                return security;
+            }
+            catch (NotImplementedException)
+            {
+                // Mono has no pipe access rules: the pipe is created without them
+                return null;
+            }
         }
 
         private void ListenerPool_MessageReceived(object sender, MessageReceivedEventArgs e)

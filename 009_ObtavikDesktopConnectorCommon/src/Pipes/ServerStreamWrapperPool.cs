@@ -211,6 +211,7 @@ namespace Obtavik.DesktopConnector.Common.Pipes
             var streamWrapper = ServerStreamWrapper.CreateInstance(this.PipeName, _pipeSecurity, _maxCount);
             streamWrapper.Connected += StreamWrapper_Connected;
             streamWrapper.MessageReceived += StreamWrapper_MessageReceived;
+            streamWrapper.Disposing += StreamWrapper_Disposing;
             return streamWrapper;
         }
 

@@ -42,7 +42,14 @@ namespace System.IO.Pipes
                 default:
                     throw new ArgumentException($"Invalid ReadMode: {pipeStream.ReadMode}");
             }
-            pipeStream.WaitForPipeDrain();
+            try
+            {
+                pipeStream.WaitForPipeDrain();
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // Mono cannot wait for the reader; the message is written all the same
+            }
         }
 
         public static async Task SendMessageAsync(this PipeStream pipeStream, string message)
