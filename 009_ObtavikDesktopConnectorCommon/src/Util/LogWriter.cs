@@ -35,11 +35,11 @@ namespace Obtavik.DesktopConnector.Common.Util
         /// </summary>
         public static LogLevel LogLevel { get; set; } = new AppSettingsReader().GetValue("LogLevel", LogLevel.Info);
 
-        public string FilePath { get; private set; }
+        private readonly string _filePath;
 
         private LogWriter(string filePath) : base(Path.GetFileNameWithoutExtension(filePath))
         {
-            FilePath = filePath;
+            _filePath = filePath;
         }
 
         /// <summary>
@@ -58,11 +58,10 @@ namespace Obtavik.DesktopConnector.Common.Util
             Directory.CreateDirectory(folder);
             _instance = new LogWriter(Path.Combine(folder, applicationName + ".log"));
             Trace.Listeners.Add(_instance);
-            Trace.AutoFlush = true;
             Trace.WriteLine(applicationName + " started, log level " + LogLevel, "STARTING");
         }
 
-        public static LogLevel GetLevel(string category)
+        private static LogLevel GetLevel(string category)
         {
             switch ((category ?? string.Empty).ToUpperInvariant())
             {
@@ -109,7 +108,7 @@ namespace Obtavik.DesktopConnector.Common.Util
             {
                 try
                 {
-                    File.AppendAllText(FilePath, line);
+                    File.AppendAllText(_filePath, line);
                 }
                 catch (IOException)
                 {
