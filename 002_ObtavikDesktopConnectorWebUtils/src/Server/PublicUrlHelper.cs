@@ -63,7 +63,7 @@ namespace Obtavik.DesktopConnector.WebUtils.Server
             private set;
         }
 
-        public static void Configure(string virtualPathRoot, string serviceRelativePath, Action<HttpConfiguration> configurationCallback, ResourceRouteTemplateCollection resourceRouteTemplates)
+        public static void Configure(string virtualPathRoot, string serviceRelativePath, Action<HttpConfiguration> configurationCallback, ResourceRouteTemplateCollection resourceRouteTemplates = null)
         {
             var routes = new HttpRouteCollection(virtualPathRoot);
             HttpConfiguration = new HttpConfiguration(routes);

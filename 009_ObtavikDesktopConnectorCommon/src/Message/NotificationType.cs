@@ -8,6 +8,10 @@ namespace Obtavik.DesktopConnector.Common.Message
         POST,
         NOTIFICATION,
         PING,
-        EXIT
+        EXIT,
+        MessageReceived,
+        MessageResult,
+        MessageError,
+        Browser
     }
 }

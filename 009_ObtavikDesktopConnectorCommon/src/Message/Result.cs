@@ -48,7 +48,10 @@ namespace Obtavik.DesktopConnector.Common.Message
             Unknown = -1,
             CommandExecuted = 0,
             ClipboardUpdated = 1,
-            PingResponse = 2
+            PingResponse = 2,
+            Bytes = 3,
+            Error = 4,
+            String = 5
         }
 
         public object Clone()

@@ -1,7 +1,6 @@
 using Obtavik.DesktopConnector.WebService.Controllers;
 using Obtavik.DesktopConnector.WebService.Models;
 using Obtavik.DesktopConnector.WebService.Configuration;
-using Obtavik.DesktopConnector.WebService.Utilities;
 using Obtavik.DesktopConnector.WebService.Storage;
 
 using Microsoft.AspNet.SignalR;

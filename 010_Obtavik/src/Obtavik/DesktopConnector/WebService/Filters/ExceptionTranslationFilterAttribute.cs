@@ -15,6 +15,11 @@ namespace Obtavik.DesktopConnector.WebService.Filters
     /// </summary>
     public class ExceptionTranslationFilterAttribute : ExceptionFilterAttribute
     {
+        public override void OnException(HttpActionExecutedContext actionExecutedContext)
+        {
+            actionExecutedContext.Response = CreateHttpResponseException(actionExecutedContext.ActionContext.ControllerContext.ControllerDescriptor, actionExecutedContext.Exception).Response;
+        }
+
         public static HttpResponseException CreateHttpResponseException(HttpControllerDescriptor controllerDescriptor, Exception exception)
         {
             if (exception is HttpResponseException responseexception)

@@ -10,7 +10,7 @@ namespace Obtavik.DesktopConnector.WebService.Models
         public Message()
         {
             MessageId = Guid.Empty;
-            Status = MessageStatus.None;
+            Status = MessageStatus.none;
             LastUpdated = DateTime.MinValue;
         }
 
@@ -128,7 +128,7 @@ namespace Obtavik.DesktopConnector.WebService.Models
                     this.result.CopyMissingValues(sourceMessage.result);
                 }
             }
-            if (this.Status.Equals(MessageStatus.None))
+            if (this.Status.Equals(MessageStatus.none))
             {
                 this.Status = sourceMessage.Status;
             }

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Obtavik.DesktopConnector.Common.Message;
 using Obtavik.DesktopConnector.WebService.Models;
 using Obtavik.DesktopConnector.WebService.Storage;
-using Obtavik.DesktopConnector.Common.Message.Result;
 using Newtonsoft.Json;
 using System.Diagnostics;
 using System.Collections.Generic;
@@ -64,13 +63,13 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             {
                 switch (message.Status)
                 {
-                    case MessageStatus.Pending:
-                    case MessageStatus.Initializing:
+                    case MessageStatus.created:
+                    case MessageStatus.processing:
                         // indicates a work message to the destop
                         return NotifyDesktop(message);
-                    case MessageStatus.Completed:
-                    case MessageStatus.Failed:
-                    case MessageStatus.Cancelled:
+                    case MessageStatus.success:
+                    case MessageStatus.error:
+                    case MessageStatus.cancelled:
                         // indicates to the browser that work completed
                         return NotifyBrowser(message);
                 }
@@ -85,7 +84,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             Action<Message> callback = null;
             if (_messageActions.TryGetValue(message.MessageId, out callback))
             {
-                if (message.Status.Equals(MessageStatus.Completed) || message.Status.Equals(MessageStatus.Failed))
+                if (message.Status.Equals(MessageStatus.success) || message.Status.Equals(MessageStatus.error))
                 {
                     try
                     {
@@ -130,13 +129,13 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             {
                 switch (message.result.type)
                 {
-                    case Common.Message.Result.ResultType.JSON:    //Json
+                    case Common.Message.Result.ResultType.CommandExecuted:    //Json
                         notificationType = (Common.Message.NotificationType.MessageResult);
                         break;
-                    case Common.Message.Result.ResultType.BYTES:  // Uri
+                    case Common.Message.Result.ResultType.Bytes:  // Uri
                         notificationType = (Common.Message.NotificationType.MessageReceived);
                         break;
-                    case Common.Message.Result.ResultType.ERROR:  // Error
+                    case Common.Message.Result.ResultType.Error:  // Error
                         notificationType = (Common.Message.NotificationType.MessageError);
                         break;
                     default:

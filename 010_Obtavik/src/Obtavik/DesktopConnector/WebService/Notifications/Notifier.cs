@@ -46,7 +46,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             if (!noUserRequired && !request.User.Identity.IsAuthenticated)
                 return false;
             var url = System.Text.RegularExpressions.Regex.Replace(request.Url.AbsoluteUri, "&connectionToken=[^&]*", "&connectionToken=*****");
-            Trace.WriteLine(url, "VERBOSE");
+            System.Diagnostics.Trace.WriteLine(url, "VERBOSE");
             return true;
         }
 
@@ -77,7 +77,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             {
             }
             var maskedUrl = System.Text.RegularExpressions.Regex.Replace(context.Request.Url.AbsoluteUri, "&connectionToken=[^&]*", "&connectionToken=*****");
-            Trace.WriteLine("CELN-9274: Notifier.ProcessRequest: Endpoint=" + GetRequestEndpoint(context.Request) + ", ClientType: " + identityClientType + ", ClientId: " + identityName + ", Url: " + maskedUrl, "DEBUG");
+            System.Diagnostics.Trace.WriteLine("CELN-9274: Notifier.ProcessRequest: Endpoint=" + GetRequestEndpoint(context.Request) + ", ClientType: " + identityClientType + ", ClientId: " + identityName + ", Url: " + maskedUrl, "DEBUG");
             var requestEndpoint = GetRequestEndpoint(context.Request);
             switch (requestEndpoint)
             {
@@ -103,7 +103,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
                     isSend = true;
                     break;
                 case RequestEndpoint.UNKNOWN:
-                    Trace.WriteLine("Notifier.ProcessRequest: Unknown endpoint, ClientType: " + identityClientType + ", ClientId: " + identityName + ", Url: " + maskedUrl, "WARNING");
+                    System.Diagnostics.Trace.WriteLine("Notifier.ProcessRequest: Unknown endpoint, ClientType: " + identityClientType + ", ClientId: " + identityName + ", Url: " + maskedUrl, "WARNING");
                     break;
             }
 
@@ -129,7 +129,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
 
         static Task FailResponse(IResponse response, string message, int statusCode)
         {
-            Trace.WriteLine("Notifier failure: status=" + statusCode + ", " + message, "WARNING");
+            System.Diagnostics.Trace.WriteLine("Notifier failure: status=" + statusCode + ", " + message, "WARNING");
             
             response.StatusCode = statusCode;
             return response.End(message);
@@ -150,8 +150,8 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
 
         static void DeleteConnectionFromStorage(Task t, HostContext context, bool canReturnFailResponse = false)
         {
-            Trace.WriteLine("CELN-10173: Notifier.DeleteConnectionFromStorage: base Task Status=" + t.Status, "DEBUG");
-            Trace.WriteLine("CELN-10173: Notifier.DeleteConnectionFromStorage: Response.StatusCode=" + context.Response.StatusCode, "DEBUG");
+            System.Diagnostics.Trace.WriteLine("CELN-10173: Notifier.DeleteConnectionFromStorage: base Task Status=" + t.Status, "DEBUG");
+            System.Diagnostics.Trace.WriteLine("CELN-10173: Notifier.DeleteConnectionFromStorage: Response.StatusCode=" + context.Response.StatusCode, "DEBUG");
             try
             {
                 var clientIdAsString = GetClientId(context);
@@ -159,9 +159,9 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
                 var clientFound = TryGetClientByClientId(clientIdAsString, true, true, out client);
                 if (clientFound)
                 {
-                    Trace.WriteLine("Notifier.DeleteConnectionFromStorage: type=" + client.Type + ", browserId=" + client.BrowserId + ", desktopId=" + client.DesktopId + ", connectionId=" + client.ConnectionId, "DEBUG");
-                    Trace.WriteLine("CELN-10173: Notifier.DeleteConnectionFromStorage: connectionHost=" + client.ConnectionHost, "DEBUG");
-                    Trace.WriteLine("CELN-10173: Notifier.DeleteConnectionFromStorage: Environment.MachineName=" + Environment.MachineName, "DEBUG");
+                    System.Diagnostics.Trace.WriteLine("Notifier.DeleteConnectionFromStorage: type=" + client.Type + ", browserId=" + client.BrowserId + ", desktopId=" + client.DesktopId + ", connectionId=" + client.ConnectionId, "DEBUG");
+                    System.Diagnostics.Trace.WriteLine("CELN-10173: Notifier.DeleteConnectionFromStorage: connectionHost=" + client.ConnectionHost, "DEBUG");
+                    System.Diagnostics.Trace.WriteLine("CELN-10173: Notifier.DeleteConnectionFromStorage: Environment.MachineName=" + Environment.MachineName, "DEBUG");
                     client.ConnectionId = null;
                     client.ConnectionHost = null;
                     ClientStore.Instance.AddOrUpdate(client, true);
@@ -169,7 +169,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
                 else
                 {
                     var message = "Notifier.DeleteConnectionFromStorage: clientId=" + clientIdAsString + ": Not Found";
-                    Trace.WriteLine(message, "DEBUG");
+                    System.Diagnostics.Trace.WriteLine(message, "DEBUG");
                     if (canReturnFailResponse)
                     {
                         FailResponse(context.Response, message, 404);
@@ -178,7 +178,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             }
             catch (Exception ex)
             {
-                Trace.WriteLine("Notifier.DeleteConnectionFromStorage Exception:\r\n" + ex.ToString(), "ERROR");
+                System.Diagnostics.Trace.WriteLine("Notifier.DeleteConnectionFromStorage Exception:\r\n" + ex.ToString(), "ERROR");
                 if (canReturnFailResponse)
                 {
                     FailResponse(context.Response, "Notifier.DeleteConnectionFromStorage Exception: " + ex.Message, 500);
@@ -205,13 +205,13 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             if (clientFound)
             {
                 client.ConnectionId = (string)connectionId;
-                Trace.WriteLine("Notifier.OnConnected: type=" + client.Type + ", browserId=" + client.BrowserId + ", desktopId=" + client.DesktopId + ", connectionId=" + client.ConnectionId, "VERBOSE");
+                System.Diagnostics.Trace.WriteLine("Notifier.OnConnected: type=" + client.Type + ", browserId=" + client.BrowserId + ", desktopId=" + client.DesktopId + ", connectionId=" + client.ConnectionId, "VERBOSE");
                 ClientStore.Instance.AddOrUpdate(client, true);
-                Trace.WriteLine("Desktop count=" + ClientStore.Instance.Count(ClientType.Desktop), "VERBOSE");
-                Trace.WriteLine("Browser count=" + ClientStore.Instance.Count(ClientType.Browser), "VERBOSE");
+                System.Diagnostics.Trace.WriteLine("Desktop count=" + ClientStore.Instance.Count(ClientType.Desktop), "VERBOSE");
+                System.Diagnostics.Trace.WriteLine("Browser count=" + ClientStore.Instance.Count(ClientType.Browser), "VERBOSE");
 
                 var dumpMessage = "\r\n" + ClientStore.Instance.DumpContents();
-                Trace.WriteLine(dumpMessage, "DEBUG");
+                System.Diagnostics.Trace.WriteLine(dumpMessage, "DEBUG");
 
                 return base.OnConnected(request, connectionId)
                     .ContinueWith(t => SendExitNotificationToOtherTabs(request))
@@ -221,16 +221,16 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
                         {
                             foreach (var message in MessageStore.Instance.GetMessagesForBrowser(client.ClientId))
                             {
-                                Trace.WriteLine(string.Format("Resending message {0} to clientId: {1}", message.MessageId, client.ClientId), "VERBOSE");
+                                System.Diagnostics.Trace.WriteLine(string.Format("Resending message {0} to clientId: {1}", message.MessageId, client.ClientId), "VERBOSE");
                                 MessageNotifier.NotifyClient(message);
                             }
                         }
                     });
             }
-            Trace.WriteLine("Notifier.OnConnected: Client " + request.User.Identity.Name + " not found in store", "ERROR");
+            System.Diagnostics.Trace.WriteLine("Notifier.OnConnected: Client " + request.User.Identity.Name + " not found in store", "ERROR");
 
             var dumpContents = "\r\n" + ClientStore.Instance.DumpContents();
-            Trace.WriteLine(dumpContents, "DEBUG");
+            System.Diagnostics.Trace.WriteLine(dumpContents, "DEBUG");
 
             return base.OnConnected(request, connectionId).ContinueWith(t => SendExitNotification(connectionId, "Client not found in store"));
         }
@@ -242,20 +242,20 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             if(clientFound)
             {
                 client.ConnectionId = (string)connectionId;
-                Trace.WriteLine("Notifier.OnReconnected: type=" + client.Type + ", browserId=" + client.BrowserId + ", desktopId=" + client.DesktopId + ", connectionId=" + client.ConnectionId, "VERBOSE");
+                System.Diagnostics.Trace.WriteLine("Notifier.OnReconnected: type=" + client.Type + ", browserId=" + client.BrowserId + ", desktopId=" + client.DesktopId + ", connectionId=" + client.ConnectionId, "VERBOSE");
                 ClientStore.Instance.AddOrUpdate(client, true);
-                Trace.WriteLine("Desktop count=" + ClientStore.Instance.Count(ClientType.Desktop), "VERBOSE");
-                Trace.WriteLine("Browser count=" + ClientStore.Instance.Count(ClientType.Browser), "VERBOSE");
+                System.Diagnostics.Trace.WriteLine("Desktop count=" + ClientStore.Instance.Count(ClientType.Desktop), "VERBOSE");
+                System.Diagnostics.Trace.WriteLine("Browser count=" + ClientStore.Instance.Count(ClientType.Browser), "VERBOSE");
 
                 return base.OnConnected(request, connectionId).ContinueWith(t => SendExitNotificationToOtherTabs(request));
             }
-            Trace.WriteLine("Notifier.OnReconnected: Client " + request.User.Identity.Name + " not found in store", "ERROR");
+            System.Diagnostics.Trace.WriteLine("Notifier.OnReconnected: Client " + request.User.Identity.Name + " not found in store", "ERROR");
             return base.OnReconnected(request, connectionId).ContinueWith(t => SendExitNotification(connectionId, "Client not found in store"));
         }
 
         protected override Task OnReceived(IRequest request, string connectionId, string data)
         {
-            Trace.WriteLine("Notifier.OnReceived: connectionId=" + connectionId, "VERBOSE");
+            System.Diagnostics.Trace.WriteLine("Notifier.OnReceived: connectionId=" + connectionId, "VERBOSE");
 
             Client fromClientInClientStore = null;
             if (!ClientStore.Instance.TryGetClient(ClientType.None, connectionId, out fromClientInClientStore))
@@ -263,7 +263,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
                 var identity = request.User.Identity as DCIdentity;
                 if(identity == null)
                 {
-                    Trace.WriteLine("CELN-9274: Notifier.OnReceived: No DCIdentity found while recreating client from request properties", "DEBUG");
+                    System.Diagnostics.Trace.WriteLine("CELN-9274: Notifier.OnReceived: No DCIdentity found while recreating client from request properties", "DEBUG");
                     return CompletedTask;
                 }
                 string minVersion = null;
@@ -286,25 +286,25 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
                         , authenticate: true);
                     if (fromClientInClientStore.Trusted)
                     {
-                        Trace.WriteLine("CELN-9274: Notifier.OnReceived: Client updated in store: type=" + fromClientInClientStore.Type + ", ClientId=" + fromClientInClientStore.ClientId + ", connectionId=" + connectionId, "DEBUG");
+                        System.Diagnostics.Trace.WriteLine("CELN-9274: Notifier.OnReceived: Client updated in store: type=" + fromClientInClientStore.Type + ", ClientId=" + fromClientInClientStore.ClientId + ", connectionId=" + connectionId, "DEBUG");
                         ClientStore.Instance.AddOrUpdate(fromClientInClientStore, true);
                     }
                     else
                     {
-                        Trace.WriteLine("CELN-9274: Notifier.OnReceived: Client not trusted when recreating client from request properties", "DEBUG");
+                        System.Diagnostics.Trace.WriteLine("CELN-9274: Notifier.OnReceived: Client not trusted when recreating client from request properties", "DEBUG");
                         return CompletedTask;
                     }
                 }
                 catch (Exception ex)
                 {
-                    Trace.WriteLine("CELN-9274: Notifier.OnReceived: Exception while recreating client from request properties: " + ex.Message, "DEBUG");
+                    System.Diagnostics.Trace.WriteLine("CELN-9274: Notifier.OnReceived: Exception while recreating client from request properties: " + ex.Message, "DEBUG");
                     return CompletedTask;
                 }
             }
 
             if (!fromClientInClientStore.Trusted)
             {
-                Trace.WriteLine("CELN-9274: Notifier.OnReceived: Client not authenticated, deleting...", "DEBUG");
+                System.Diagnostics.Trace.WriteLine("CELN-9274: Notifier.OnReceived: Client not authenticated, deleting...", "DEBUG");
                 ClientStore.Instance.Delete(connectionId);
                 return SendExitNotification(connectionId, "Client not authenticated");
             }
@@ -321,11 +321,11 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             NotificationMessage sendMessage;
             if (NotificationMessage.TryDeserializeJson(data, out sendMessage))
             {
-                Trace.WriteLine("Notifier.OnReceived: connectionId=" + connectionId + ", type=" + sendMessage.Type, "VERBOSE");
+                System.Diagnostics.Trace.WriteLine("Notifier.OnReceived: connectionId=" + connectionId + ", type=" + sendMessage.Type, "VERBOSE");
                 
-                if (sendMessage.Type.Equals(NotificationType.Ping))
+                if (sendMessage.Type.Equals(NotificationType.PING))
                 {
-                    var pongMessage = new NotificationMessage(sendMessage.MessageId, NotificationType.Ping, "PONG", Guid.Empty, fromClientInClientStore.ClientId);
+                    var pongMessage = new NotificationMessage(sendMessage.MessageId, NotificationType.PING, "PONG", Guid.Empty, fromClientInClientStore.ClientId);
                     if (fromClientInClientStore.Type.Equals(ClientType.Browser))
                     {
                             responseTask = new Action<Task>(t => SendExitNotificationToOtherTabs(request));
@@ -335,14 +335,14 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
 
                 if (fromClientInClientStore.Type.Equals(ClientType.Browser)) // if browser: forward unexpected message types as browser messages
                 {
-                    var messageType = NotificationType.Unexpected.Equals(sendMessage.Type) ? NotificationType.Browser : sendMessage.Type;
+                    var messageType = NotificationType.UNKNOWN.Equals(sendMessage.Type) ? NotificationType.Browser : sendMessage.Type;
                     sendMessage = new NotificationMessage(sendMessage.MessageId, messageType, sendMessage.Data, fromClientInClientStore.BrowserId, fromClientInClientStore.DesktopId);
                 }
             }
             else
             {
                 var entity = data != null && data.Length > 100 ? data.Substring(0, 97) + "..." : data;
-                Trace.WriteLine("Notifier.OnReceived: connectionId=" + connectionId + ", data: " + entity, "VERBOSE");
+                System.Diagnostics.Trace.WriteLine("Notifier.OnReceived: connectionId=" + connectionId + ", data: " + entity, "VERBOSE");
                 return CompletedTask;
             }
             
@@ -362,7 +362,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             Client client;
             if (TryGetClientByClientId(request.User.Identity.Name, true, true, out client))
             {
-                Trace.WriteLine("Notifier.OnDisconnected: type=" + client.Type + ", browserId=" + client.BrowserId + ", desktopId=" + client.DesktopId + ", connectionId=" + connectionId + ", stopCalled=" + stopCalled, "DEBUG");
+                System.Diagnostics.Trace.WriteLine("Notifier.OnDisconnected: type=" + client.Type + ", browserId=" + client.BrowserId + ", desktopId=" + client.DesktopId + ", connectionId=" + connectionId + ", stopCalled=" + stopCalled, "DEBUG");
                 if (stopCalled || (string.Equals(connectionId, client.ConnectionId) && string.Equals(Environment.MachineName, client.ConnectionHost)))
                 {
                     client.ConnectionId = null;
@@ -372,24 +372,24 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             }
             else
             {
-                Trace.WriteLine("Notifier.OnDisconnected: Client " + request.User.Identity.Name + " not found in store, stopCalled=" + stopCalled, "ERROR");
+                System.Diagnostics.Trace.WriteLine("Notifier.OnDisconnected: Client " + request.User.Identity.Name + " not found in store, stopCalled=" + stopCalled, "ERROR");
             }
             
             var dumpMessage = "\r\n" + ClientStore.Instance.DumpContents();
-            Trace.WriteLine(dumpMessage, "DEBUG");
+            System.Diagnostics.Trace.WriteLine(dumpMessage, "DEBUG");
             return base.OnDisconnected(request, connectionId, stopCalled);
         }
 
         public static Task Send(NotificationMessage message)
         {
-            Trace.WriteLine("Notifier.Send(message): " + message.MessageId, "VERBOSE");
+            System.Diagnostics.Trace.WriteLine("Notifier.Send(message): " + message.MessageId, "VERBOSE");
             string connectionId;
             if (ClientHandler.TryGetConnectionIdByClientId(message.ForClientId, out connectionId))
             {
-                Trace.WriteLine("Notifier.Send ForClientId=" + message.ForClientId, "VERBOSE");
+                System.Diagnostics.Trace.WriteLine("Notifier.Send ForClientId=" + message.ForClientId, "VERBOSE");
                 return Send(message, connectionId);
             }
-            Trace.WriteLine("Notifier.Send: no connection found", "VERBOSE");
+            System.Diagnostics.Trace.WriteLine("Notifier.Send: no connection found", "VERBOSE");
             return CompletedTask;
         }
 
@@ -406,21 +406,21 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
         protected static Task Send(NotificationMessage notification, IList<string> connectionIds)
         {
             var connectionContext = GlobalHost.ConnectionManager.GetConnectionContext<Notifier>();
-            Trace.WriteLine("Notifier.Send: messageid=" + notification.MessageId + ", connectionIds=[" + String.Join(", ", connectionIds) + "]", "VERBOSE");
+            System.Diagnostics.Trace.WriteLine("Notifier.Send: messageid=" + notification.MessageId + ", connectionIds=[" + String.Join(", ", connectionIds) + "]", "VERBOSE");
             return connectionContext.Connection.Send(connectionIds, notification);
         }
 
         protected static Task Send(NotificationMessage notification, string connectionId)
         {
             var connectionContext = GlobalHost.ConnectionManager.GetConnectionContext<Notifier>();
-            Trace.WriteLine("Notifier.Send: connectionId=" + connectionId + ", messageid=" + notification.MessageId, "VERBOSE");
+            System.Diagnostics.Trace.WriteLine("Notifier.Send: connectionId=" + connectionId + ", messageid=" + notification.MessageId, "VERBOSE");
             return connectionContext.Connection.Send(connectionId, notification);
         }
 
         public static Task SendExitNotification(string connectionId, string reason)
         {
-            Trace.WriteLine("SendExitNotification: connId=" + connectionId, "VERBOSE");
-            var message = new NotificationMessage(NotificationType.Exit, reason, Guid.Empty, Guid.Empty);
+            System.Diagnostics.Trace.WriteLine("SendExitNotification: connId=" + connectionId, "VERBOSE");
+            var message = new NotificationMessage(NotificationType.EXIT, reason, Guid.Empty, Guid.Empty);
             return Send(message, connectionId);
         }
 
@@ -442,7 +442,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
                 return CompletedTask;
             }
 
-            Trace.WriteLine("SendExitNotificationToOtherTabs: from " + identity.ClientType + " " + identity.ClientId, "VERBOSE");
+            System.Diagnostics.Trace.WriteLine("SendExitNotificationToOtherTabs: from " + identity.ClientType + " " + identity.ClientId, "VERBOSE");
 
             var otherBrowsers = ClientStore.Instance.GetClients(ClientType.Browser, Guid.Empty, Guid.Empty, identity.SessionId)
                 .Where(x => !x.ClientId.Equals(identity.ClientId));
@@ -452,7 +452,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
         
         public static void Shutdown()
         {
-            Trace.WriteLine("Notifier.ShutDown", "VERBOSE");
+            System.Diagnostics.Trace.WriteLine("Notifier.ShutDown", "VERBOSE");
             var allConnectedClients = ClientStore.Instance.GetConnectedClients();
             foreach (var client in allConnectedClients)
             {

@@ -149,7 +149,7 @@ namespace Obtavik.DesktopConnector.WebService.Security
                         return DCAuthenticationSchemes.DCSessionToken;
                     }
 
-                    return DCAuthenticationSchemes.Unknown;
+                    return DCAuthenticationSchemes.None;
                 }
             }
 

@@ -70,7 +70,7 @@ namespace Obtavik.DesktopConnector.WebService.Security
             DCAuthenticationSchemes scheme;
             if (!Enum.TryParse<DCAuthenticationSchemes>(value, out scheme))
             {
-                return DCAuthenticationSchemes.Unknown;
+                return DCAuthenticationSchemes.None;
             }
             return scheme;
         }

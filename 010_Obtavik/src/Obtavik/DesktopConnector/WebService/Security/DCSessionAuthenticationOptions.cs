@@ -7,6 +7,7 @@ using Obtavik.DesktopConnector.WebUtilsOwin.Server;
 using Microsoft.Owin;
 using Microsoft.Owin.Security;
 using Microsoft.Owin.Security.Infrastructure;
+using Owin;
 using System;
 using System.Threading.Tasks;
 

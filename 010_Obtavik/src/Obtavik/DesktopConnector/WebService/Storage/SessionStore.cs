@@ -1,4 +1,3 @@
-using Obtavik.DesktopConnector.WebService.Desktops;
 using System;
 
 namespace Obtavik.DesktopConnector.WebService.Storage

@@ -6,12 +6,10 @@ using System.Text;
 
 
 using Obtavik.DesktopConnector.WebService.Models;
-using Obtavik.DesktopConnector.WebService.Listeners;
 using Obtavik.DesktopConnector.WebService.Controllers;
 using Obtavik.DesktopConnector.WebService.Storage;
 
 using Newtonsoft.Json;
-using Obtavik.DesktopConnector.Common.Logging;
 using Obtavik.DesktopConnector.Common.Message;
 using Obtavik.DesktopConnector.Common.Models;
 
@@ -73,7 +71,7 @@ namespace Obtavik.DesktopConnector.WebService.Util
                 application = DEFAULTPLUGINAPPLICATION,
                 version = DEFAULTPLUGINAPPVERSION,
                 data = SerializeParameters(dcCommand, parameters),
-                Status = MessageStatus.New,
+                Status = MessageStatus.created,
                 Uri = CreateMessageUri(messagetUrlTemplate, messageId),
                 DesktopId = desktopId,
                 BrowserId = DUMMYBROWSERID

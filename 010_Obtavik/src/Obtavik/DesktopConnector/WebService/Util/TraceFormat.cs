@@ -7,7 +7,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 
 using Obtavik.DesktopConnector.WebService.Models;
-using Obtavik.DesktopConnector.WebService.Utilities;
 
 namespace Obtavik.DesktopConnector.WebService.Util
 {
