@@ -80,7 +80,7 @@ namespace DesktopConnector.Tests
         public ServiceConfiguration Config { get; private set; }
         public bool IsDesktop { get; private set; }
         public Guid ClientId { get; private set; }
-        public Guid SessionId { get; private set; }
+        public Guid SessionId { get; set; }
         public HttpClient Http { get; private set; }
         public BlockingCollection<NotificationMessage> Notifications { get; } = new BlockingCollection<NotificationMessage>();
 

@@ -70,6 +70,12 @@ namespace DesktopConnector.Tests
                 Assert.StartsWith("DCHandshake nonce=\"", challenge.Headers.WwwAuthenticate.ToString());
             }
 
+            using (var browser = TestClient.Browser(_config))
+            {
+                browser.SessionId = Guid.NewGuid();
+                Assert.Contains("401", Assert.Throws<AggregateException>(() => browser.Connect()).InnerException.Message);
+            }
+
             using (var desktop = TestClient.Desktop(_config))
             {
                 Assert.NotEqual(Guid.Empty, desktop.SessionId);

@@ -1,0 +1,57 @@
+using System;
+using Obtavik.DesktopConnector.WebService.Clients;
+using Obtavik.DesktopConnector.WebService.Storage;
+using Xunit;
+
+namespace DesktopConnector.Tests
+{
+    public class WebServiceRuleTests
+    {
+        static WebServiceRuleTests()
+        {
+            ClientStore.Type = typeof(ClientDictionary);
+            SessionStore.Type = typeof(SessionDictionary);
+        }
+
+        [Fact]
+        public void OnlyAnAuthenticatedBrowserWithADesktopMaySendNotifications()
+        {
+            string failure;
+            var unpaired = Client.CreateInstance(ClientType.Browser, "5.0", Guid.Empty, Guid.NewGuid(), Guid.NewGuid());
+            Assert.True(unpaired.Validate(true, false, out failure));
+            Assert.False(unpaired.Validate(false, true, out failure));
+            Assert.Contains("no paired desktop", failure);
+
+            var unauthenticated = Client.CreateInstance(ClientType.Desktop, "1.0", Guid.NewGuid(), Guid.Empty, Guid.NewGuid(), null, null, false);
+            Assert.False(unauthenticated.Trusted);
+            Assert.False(unauthenticated.Validate(true, false, out failure));
+        }
+
+        [Fact]
+        public void ASessionKnowsItsTokenAndItsClients()
+        {
+            var session = Session.CreateInstance(Guid.NewGuid());
+            Assert.True(session.ValidateToken(session.SessionToken));
+            Assert.False(session.ValidateToken(session.SessionToken.ToUpperInvariant() + "x"));
+            Assert.False(session.ValidateToken(null));
+            Assert.NotEqual(session.SessionToken, Session.CreateInstance(Guid.NewGuid()).SessionToken);
+
+            Assert.True(session.HasClient(Client.CreateInstance(ClientType.Browser, "5.0", Guid.Empty, Guid.NewGuid(), session.SessionId)));
+            Assert.False(session.HasClient(Client.CreateInstance(ClientType.Browser, "5.0", Guid.Empty, Guid.NewGuid(), Guid.NewGuid())));
+        }
+
+        [Fact]
+        public void ABrowserIsPairedOnlyWithADesktopTheServiceKnows()
+        {
+            var desktopId = Guid.NewGuid();
+            var browser = ClientStore.Instance.AddOrUpdate(Client.CreateInstance(ClientType.Browser, "5.0", desktopId, Guid.NewGuid(), Guid.NewGuid()));
+            Guid pairedDesktopId;
+            Assert.False(ClientHandler.TryGetDesktopIdByBrowserId(browser.ClientId, out pairedDesktopId));
+
+            ClientStore.Instance.AddOrUpdate(Client.CreateInstance(ClientType.Desktop, "1.0", desktopId, Guid.Empty, Guid.NewGuid()));
+            Assert.True(ClientHandler.TryGetDesktopIdByBrowserId(browser.ClientId, out pairedDesktopId));
+            Assert.Equal(desktopId, pairedDesktopId);
+            Assert.Empty(ClientHandler.GetBrowserConnectionIdsByDesktopId(Guid.Empty));
+        }
+    }
+}
