@@ -51,16 +51,9 @@ namespace Obtavik.DesktopConnector.WebService.Controllers
             {
                 throw new ArgumentNullException("response");
             }
-            GetMessageForDesktop(id, desktop);
-
-            var result = response.result ?? new Result();
-            var message = new Message
-            {
-                MessageId = id,
-                transactionid = response.transactionid,
-                result = result,
-                Status = response.Status.Equals(MessageStatus.none) ? result.GetMessageStatus() : response.Status
-            };
+            var message = GetMessageForDesktop(id, desktop).Copy();
+            message.result = response.result ?? new Result();
+            message.Status = response.Status.Equals(MessageStatus.none) ? message.result.GetMessageStatus() : response.Status;
             MessageStore.Instance.Update(message);
             MessageNotifier.NotifyClient(message);
             return message.GetResponseMessage();
