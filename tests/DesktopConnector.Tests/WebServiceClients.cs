@@ -24,13 +24,17 @@ namespace DesktopConnector.Tests
     {
         private ServiceHost _host;
 
-        public WebService(string dataDirectory = null)
+        public WebService(string dataDirectory = null, Uri baseUri = null)
         {
             DataDirectory = dataDirectory ?? Path.Combine(Path.GetTempPath(), "dcservice-" + Guid.NewGuid());
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            BaseUri = new Uri("http://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/dc/");
-            listener.Stop();
+            if (baseUri == null)
+            {
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                baseUri = new Uri("http://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/dc/");
+                listener.Stop();
+            }
+            BaseUri = baseUri;
             _host = ServiceHost.Create(Path.GetDirectoryName(new Uri(typeof(ServiceHost).Assembly.CodeBase).LocalPath));
             _host.Start(BaseUri.AbsoluteUri, DataDirectory);
         }

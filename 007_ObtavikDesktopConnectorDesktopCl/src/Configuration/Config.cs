@@ -39,7 +39,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
             OrderBrowserListByConnectionState = true;
             DisableLocalWebsocketServer = appSettingsReader.GetValue<bool>("DisableLocalWebsocketServer", false);
             DefaultMessagingMode = DisableLocalWebsocketServer
-                ? MessagingMode.SignalRServer
+                ? MessagingMode.MessagingService
                 : MessagingMode.Both;
         }
 

@@ -216,7 +216,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
             var folderPath = string.Empty;
             try
             {
-                folderPath = Config.GetUserAppFolderPath(pathSegments);
+                folderPath = Common.Configuration.Config.GetUserAppFolderPath(pathSegments);
                 Directory.CreateDirectory(folderPath);
             }
             catch (Exception ex)

@@ -9,7 +9,6 @@
  * all listeners and disposes the client.
  */
 using Obtavik.DesktopConnector.Common.Communication;
-using Obtavik.DesktopConnector.Common.Extensions;
 using Obtavik.DesktopConnector.DesktopClientLib.Communication;
 using Obtavik.DesktopConnector.DesktopClientLib.Configuration;
 using Microsoft.AspNet.SignalR.Client;

@@ -6,6 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
+using AssemblyInstanceException = MelvaRo.AssemblyInstanceException;
+using DigitalSignature = MelvaRo.DigitalSignature;
 
 namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
 {

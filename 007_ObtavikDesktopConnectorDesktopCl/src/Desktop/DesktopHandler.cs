@@ -94,7 +94,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
             {
                 // Check for an action we handle that is not executing code in a plugin
                 ActionType actionType = GetActionType(requestMessage.action);
-                ResultStatus resultStatus = ResultStatus.Undefined;
+                ResultStatus resultStatus = ResultStatus.Unknown;
                 var message = default(string);
                 var sendData = false;
                 bool isInitCommand = false;
@@ -102,37 +102,37 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
 
                 switch (actionType)
                 {
-                    case ActionType.GetDesktopVersion:
+                    case ActionType.getversion:
                         message = Config.GetVersion();
-                        resultStatus = ResultStatus.Successful;
+                        resultStatus = ResultStatus.Success;
                         sendData = true;
                         break;
-                    case ActionType.GetDesktopVersionName:
+                    case ActionType.getversionname:
                         message = Config.GetVersionName();
-                        resultStatus = ResultStatus.Successful;
+                        resultStatus = ResultStatus.Success;
                         sendData = true;
                         break;
-                    case ActionType.GetDesktopVersionDetails:
+                    case ActionType.getversionandversionname:
                         var dt = new Dictionary<string, object>()
                         {
                             { "version", Config.GetVersion() },
                             { "versionname", Config.GetVersionName() }
                         };
                         message = JsonConvert.SerializeObject(dt);
-                        resultStatus = ResultStatus.Successful;
+                        resultStatus = ResultStatus.Success;
                         sendData = true;
                         break;
-                    case ActionType.GetDataToSign:
+                    case ActionType.getauthentication:
                         message = client.DataToSign;
-                        resultStatus = ResultStatus.Successful;
+                        resultStatus = ResultStatus.Success;
                         sendData = true;
                         break;
-                    case ActionType.VerifySignature:
+                    case ActionType.authenticate:
                         authenticated = VerifySignature(requestMessage.data, client.DataToSign, out resultStatus, out message);
-                        sendData = authenticated;
+                        sendData = true;
                         break;
 
-                    case ActionType.PluginCommand:
+                    case ActionType.execute:
                         DesktopExecuteCommand(serviceId, requestMessage);
                         isInitCommand = IsInitCommand(requestMessage);
                         break;
@@ -140,7 +140,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
 
                 if (sendData)
                 {
-                    var responseMessage = requestMessage.CreateResponseMessage(Settings.DesktopId, resultStatus, ResultType.Response, GetBase64(message));
+                    var responseMessage = requestMessage.CreateResponseMessage(Settings.DesktopId, resultStatus, ResultType.CommandExecuted, GetBase64(message));
                     CommandCallback(serviceId, responseMessage);
                 }
 
@@ -153,8 +153,8 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
             {
                 var errorResponseMessage = requestMessage.CreateResponseMessage(
                     Settings.DesktopId,
-                    ResultStatus.Failed,
-                    ResultType.Response,
+                    ResultStatus.Error,
+                    ResultType.CommandExecuted,
                     ex.Message
                     );
                 OnError(serviceId, errorResponseMessage);
@@ -173,9 +173,9 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
         {
             var signatureData = string.IsNullOrEmpty(base64encodedData) ? new byte[0] : Convert.FromBase64String(base64encodedData);
             var ascii = new ASCIIEncoding();
-            var authenticated = Obtavik.DesktopConnector.Common.Models.DigitalSignature.VerifySignedHash(ascii.GetBytes(dataToSign), signatureData);
-            message = authenticated ? "authenticated" : null;    // the message is currently not used, but we could send some kind of data if available
-            resultStatus = authenticated ? ResultStatus.Successful : ResultStatus.Failed;
+            var authenticated = MelvaRo.DigitalSignature.VerifySignedHash(ascii.GetBytes(dataToSign), signatureData);
+            message = authenticated ? "authenticated" : "not authenticated";
+            resultStatus = authenticated ? ResultStatus.Success : ResultStatus.Error;
             return authenticated;
         }
 
@@ -203,8 +203,8 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
             {
                 var errorResponseMessage = requestMessage.CreateResponseMessage(
                     this.desktopId,
-                    ResultStatus.Failed,
-                    ResultType.Response,
+                    ResultStatus.Error,
+                    ResultType.CommandExecuted,
                     ex.Message
                     );
                 this.OnError(serviceId, errorResponseMessage);
@@ -310,7 +310,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
                     if (jObject == null)
                     {
                         int code = (int)responseMessage.result.code;
-                        if (ResultStatus.Successful.Equals(responseMessage.result.code))
+                        if (ResultStatus.Success.Equals(responseMessage.result.code))
                         {
                             jObject = JObject.FromObject(new { code = code, data = error });
                         }
@@ -355,8 +355,8 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
                 DesktopId = Settings.DesktopId,
                 transactionid = 0,
                 MessageId = Guid.NewGuid(),
-                Status = MessageStatus.Success,
-                result = new Result(ResultStatus.Successful, ResultType.ClipboardUpdated, encodedClipFormats)
+                Status = MessageStatus.success,
+                result = new Result(ResultStatus.Success, ResultType.ClipboardUpdated, encodedClipFormats)
             };
             return responseMessage;
         }
@@ -368,15 +368,15 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
         /// <param name="responseMessage"></param>
         private void CommandCallback(Guid serviceId, ResponseMessage responseMessage)
         {
-            var resultType = responseMessage?.result?.type ?? ResultType.Undefined;
-            var resultCode = responseMessage?.result?.code ?? ResultStatus.Undefined;
+            var resultType = responseMessage?.result?.type ?? ResultType.Unknown;
+            var resultCode = responseMessage?.result?.code ?? ResultStatus.Unknown;
             var resultMessage = responseMessage?.result?.content;
 
             try
             {
                 switch (resultType)
                 {
-                    case ResultType.Response:
+                    case ResultType.CommandExecuted:
                         OnCommandExecuted(serviceId, responseMessage);
                         break;
                     case ResultType.ClipboardUpdated:
@@ -386,7 +386,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
             }
             catch (Exception exception)
             {
-                responseMessage.result = new Result(ResultStatus.Failed, ResultType.Response, exception.Message);
+                responseMessage.result = new Result(ResultStatus.Error, ResultType.CommandExecuted, exception.Message);
                 OnError(serviceId, responseMessage);
             }
         }

@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.IO;
 using Obtavik.DesktopConnector.DesktopClientLib.CookieUtil;
+using System.Threading.Tasks;
 using System.Windows.Media;
 
 namespace Obtavik.DesktopConnector.DesktopClientLib.Models

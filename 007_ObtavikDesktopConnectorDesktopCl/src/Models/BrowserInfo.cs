@@ -83,7 +83,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Models
                 ServiceConfiguration serviceConfig = await this.ServiceInfo.GetServiceConfigAsync(forceRefresh);
                 this.DesktopIdCookieName = serviceConfig.DesktopIdCookieName;
                 this.CookieMaxAgeSeconds = serviceConfig.DesktopIdCookieMaxAgeSeconds;
-                this.DesktopIdCookieUri = ServiceInfo.GetDesktopIdCookieUri(serviceConfig, useLocalhost: false);
+                this.DesktopIdCookieUri = ServiceInfo.GetDesktopIdCookieUri(serviceConfig, throwExceptions: false);
                 // Without this setting, no wrapper is created and the cookie status keeps whatever
                 // values it already had.
                 if (Settings.EnableGetBrowserCookies) {

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Http;
+using Newtonsoft.Json;
 
 namespace Obtavik.DesktopConnector.Common.Communication
 {
@@ -28,6 +29,23 @@ namespace Obtavik.DesktopConnector.Common.Communication
         public string Location { get; set; }
 
         public Exception Exception { get; set; }
+
+        /// <summary>
+        /// The data as the given type, read from JSON when the data is text
+        /// </summary>
+        public bool TryGetData<TData>(out TData data)
+        {
+            try
+            {
+                data = Data is TData ? (TData)(object)Data : JsonConvert.DeserializeObject<TData>(Data as string);
+                return true;
+            }
+            catch (Exception)
+            {
+                data = default(TData);
+                return false;
+            }
+        }
 
         /// <summary>
         /// True if no exception occurred and the status code is 2xx
