@@ -58,6 +58,91 @@ namespace DesktopConnector.Tests
             return new ServiceInfoStore("services").TryGetValue(serviceId, out stored) ? stored : null;
         }
 
+        private static ResponseMessage Ask(TestClient browser, string action, string data, string application = "LordaTix", string version = "6.2.0.0")
+        {
+            var posted = browser.Read<RequestMessage>(browser.Send(HttpMethod.Post, browser.Config.MessagesUri, new { action, application, version, data }));
+            while (true)
+            {
+                var notification = browser.NextNotification();
+                var response = JsonConvert.DeserializeObject<ResponseMessage>(notification.Data);
+                if (notification.Type.Equals(NotificationType.MessageResult) && response.MessageId.Equals(posted.MessageId))
+                {
+                    return response;
+                }
+            }
+        }
+
+        private static string Text(ResponseMessage response)
+        {
+            return Encoding.UTF8.GetString(Convert.FromBase64String(response.result.content));
+        }
+
+        [Fact]
+        public void TheDesktopAnswersEachRequestOfABrowserThroughTheService()
+        {
+            using (var service = new WebService())
+            {
+                var serviceInfo = DesktopController.Instance.AddService(null, service.BaseUri, true).Result;
+                WaitFor(() => ConnectionHandler.IsConnected(serviceInfo.ServiceId), "the connection");
+                using (var browser = TestClient.Browser(service.GetConfig(), Settings.DesktopId))
+                {
+                    browser.Connect();
+
+                    var version = Ask(browser, "getversion", null);
+                    Assert.Equal(Result.ResultStatus.Success, version.result.code);
+                    Assert.Equal(ClientConfig.GetVersion(), Text(version));
+                    Assert.Equal(ClientConfig.GetVersionName(), Text(Ask(browser, "getversionname", null)));
+                    var details = JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, string>>(Text(Ask(browser, "getversionandversionname", null)));
+                    Assert.Equal(ClientConfig.GetVersion(), details["version"]);
+
+                    var dataToSign = Text(Ask(browser, "getauthentication", null));
+                    var privateKey = new ResourceManager("MelvaRo.Resources", typeof(MelvaRo.DigitalSignature).Assembly).GetString("OBTAVIKHostProcessPrivateKey");
+                    var signature = Convert.ToBase64String(DigitalSignatureHelper.HashAndSignBytes(Encoding.ASCII.GetBytes(dataToSign), privateKey));
+                    var authenticated = Ask(browser, "authenticate", signature);
+                    Assert.Equal(Result.ResultStatus.Success, authenticated.result.code);
+                    Assert.Equal("authenticated", Text(authenticated));
+                    Assert.Equal(Result.ResultStatus.Error, Ask(browser, "authenticate", Convert.ToBase64String(new byte[128])).result.code);
+
+                    var unknown = Ask(browser, "formatdisk", null);
+                    Assert.Equal(Result.ResultStatus.Error, unknown.result.code);
+                    Assert.Contains("unknown action", unknown.result.content);
+                    var noPlugin = Ask(browser, "execute", Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"cmd\":\"init\"}")), "NoSuchPlugin", "1.0.0.0");
+                    Assert.Equal(Result.ResultStatus.Error, noPlugin.result.code);
+                }
+                DesktopController.RemoveServiceAsync(serviceInfo.ServiceId).Wait();
+            }
+        }
+
+        [Fact]
+        public void TheConnectCommandOfAWebPageAddsAndConnectsTheService()
+        {
+            using (var service = new WebService())
+            {
+                var command = "desktopconnector://command?action=addservice&baseuri=" + System.Web.HttpUtility.UrlEncode(service.BaseUri.AbsoluteUri) + "&action=setcookie&browser=Chrome";
+                // the browser's part needs the WPF types of Browser, which Mono cannot load: it fails with a message for the user
+                var cookieError = Assert.Throws<AggregateException>(() => CommandHandler.Execute(command).Wait()).InnerException;
+                Assert.IsType<InvalidOperationException>(cookieError);
+                Assert.Contains("could not connect the browser Chrome", cookieError.Message);
+                ServiceInfo serviceInfo;
+                Assert.True(Settings.ServiceStore.TryGet(service.BaseUri, out serviceInfo));
+                WaitFor(() => ConnectionHandler.IsConnected(serviceInfo.ServiceId), "the connection");
+
+                var sameServiceElsewhere = new UriBuilder(service.BaseUri) { Host = "127.0.0.1" }.Uri;
+                var conflict = Assert.Throws<AggregateException>(() => CommandHandler.Execute("desktopconnector://command?action=addservice&baseuri=" + System.Web.HttpUtility.UrlEncode(sameServiceElsewhere.AbsoluteUri)).Wait()).InnerException as ConflictingServiceException;
+                Assert.NotNull(conflict);
+                Assert.Equal(serviceInfo.ServiceId, conflict.ConflictingService.ServiceId);
+                Assert.Equal(sameServiceElsewhere, conflict.NewService.BaseUri);
+
+                foreach (var malformed in new[] { "desktopconnector://command?action=formatdisk", "desktopconnector://command?action=addservice&baseuri=notaurl", "Show me" })
+                {
+                    var error = Assert.Throws<AggregateException>(() => CommandHandler.Execute(malformed).Wait()).InnerException;
+                    Assert.IsType<ArgumentException>(error);
+                    Assert.False(string.IsNullOrEmpty(error.Message));
+                }
+                DesktopController.RemoveServiceAsync(serviceInfo.ServiceId).Wait();
+            }
+        }
+
         [Fact]
         public void AServiceIsStoredConnectedEditedReconnectedAndRemoved()
         {
@@ -87,6 +172,11 @@ namespace DesktopConnector.Tests
                 DesktopController.RemoveServiceAsync(serviceInfo.ServiceId).Wait();
                 Assert.Null(Stored(serviceInfo.ServiceId));
                 Assert.False(ConnectionHandler.IsConnected(serviceInfo.ServiceId));
+
+                service.Dispose();
+                var unreachable = RestClient.GetAsync(serviceInfo.ServiceId, service.BaseUri).Result;
+                Assert.False(unreachable.Success);
+                Assert.NotNull(unreachable.Exception);
             }
             finally
             {

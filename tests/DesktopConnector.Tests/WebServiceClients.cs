@@ -111,16 +111,16 @@ namespace DesktopConnector.Tests
         /// <summary>
         /// A browser with a session of its own, paired with the desktop when one is given
         /// </summary>
-        public static TestClient Browser(ServiceConfiguration config, TestClient desktop = null)
+        public static TestClient Browser(ServiceConfiguration config, Guid? desktopId = null)
         {
             var browser = new TestClient(config, false);
             var response = browser.Http.PostAsync(config.SessionUri, null).Result;
             response.EnsureSuccessStatusCode();
             browser.SessionId = Guid.Parse((string)JsonConvert.DeserializeObject<Dictionary<string, object>>(response.Content.ReadAsStringAsync().Result)["SessionId"]);
             browser.Http.DefaultRequestHeaders.Add("X-SessionId", browser.SessionId.ToString());
-            if (desktop != null)
+            if (desktopId != null)
             {
-                browser.Http.GetAsync(new Uri(config.DesktopIdCookieUri, "?desktopid=" + desktop.ClientId + "&expires=" + config.DesktopIdCookieMaxAgeSeconds)).Result.EnsureSuccessStatusCode();
+                browser.Http.GetAsync(new Uri(config.DesktopIdCookieUri, "?desktopid=" + desktopId + "&expires=" + config.DesktopIdCookieMaxAgeSeconds)).Result.EnsureSuccessStatusCode();
             }
             return browser;
         }

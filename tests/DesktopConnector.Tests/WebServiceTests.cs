@@ -104,7 +104,7 @@ namespace DesktopConnector.Tests
         public void ACommandTravelsFromTheBrowserToTheDesktopAndItsResultBack()
         {
             using (var desktop = TestClient.Desktop(_config))
-            using (var browser = TestClient.Browser(_config, desktop))
+            using (var browser = TestClient.Browser(_config, desktop.ClientId))
             {
                 desktop.Connect();
                 browser.Connect();
@@ -152,7 +152,7 @@ namespace DesktopConnector.Tests
         public void ABrowserIsPairedByTheDesktopIdCookieAndTheDesktopCanDropItsConnection()
         {
             using (var desktop = TestClient.Desktop(_config))
-            using (var browser = TestClient.Browser(_config, desktop))
+            using (var browser = TestClient.Browser(_config, desktop.ClientId))
             {
                 var cookie = browser.Http.GetAsync(new Uri(_config.DesktopIdCookieUri, "?desktopid=" + desktop.ClientId + "&expires=60")).Result;
                 Assert.Contains(cookie.Headers.GetValues("Set-Cookie"), x => x.StartsWith("DCDesktopId=" + desktop.ClientId));
@@ -192,7 +192,7 @@ namespace DesktopConnector.Tests
                 var config = service.GetConfig();
                 dataDirectory = service.DataDirectory;
                 using (var desktop = TestClient.Desktop(config, desktopId))
-                using (var browser = TestClient.Browser(config, desktop))
+                using (var browser = TestClient.Browser(config, desktop.ClientId))
                 {
                     messageId = browser.Read<RequestMessage>(browser.Send(HttpMethod.Post, config.MessagesUri, Command("c2F2ZWQ="))).MessageId;
                 }
