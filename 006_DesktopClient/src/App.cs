@@ -8,13 +8,10 @@ using System.Windows;
 using System.Windows.Threading;
 using Obtavik.DesktopConnector.Common.Communication;
 using Obtavik.DesktopConnector.Common.Configuration;
-using Obtavik.DesktopConnector.Common.Enum;
 using Obtavik.DesktopConnector.Common.Pipes;
 using Obtavik.DesktopConnector.Common.Util;
-using Obtavik.DesktopConnector.Common.Web;
 using Obtavik.DesktopConnector.DesktopClientLib.Client;
 using Obtavik.DesktopConnector.DesktopClientLib.Configuration;
-using Obtavik.DesktopConnector.DesktopClientLib.LegacyPlugin;
 using Obtavik.DesktopConnector.DesktopClientLib.Models;
 using Obtavik.DesktopConnector.DesktopClientLib.Util;
 using DesktopClient.LegacyPlugin;
@@ -91,12 +88,12 @@ namespace DesktopClient
             // Capture context for asynchronous actions
             DesktopController.SynchronizationContext = SynchronizationContext.Current;
 
-            if (Settings.MessagingMode.Equals(MessagingMode.Modern) || Settings.MessagingMode.Equals(MessagingMode.SignalR))
+            if (Settings.MessagingMode.Equals(MessagingMode.MessagingService) || Settings.MessagingMode.Equals(MessagingMode.Both))
             {
                 Resume().DoNotWait();
             }
 
-            if (Settings.MessagingMode.Equals(MessagingMode.Legacy) || Settings.MessagingMode.Equals(MessagingMode.SignalR))
+            if (Settings.MessagingMode.Equals(MessagingMode.Localhost) || Settings.MessagingMode.Equals(MessagingMode.Both))
             {
                 WsServer = new WebsocketServer();
                 WsServer.Start();
@@ -145,7 +142,7 @@ namespace DesktopClient
 
         private async Task Resume()
         {
-            if (Settings.MessagingMode.Equals(MessagingMode.Modern) || Settings.MessagingMode.Equals(MessagingMode.SignalR))
+            if (Settings.MessagingMode.Equals(MessagingMode.MessagingService) || Settings.MessagingMode.Equals(MessagingMode.Both))
             {
                 await Task.Run(() => StartDesktopController());
             }

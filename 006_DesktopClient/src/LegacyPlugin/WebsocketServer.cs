@@ -193,23 +193,23 @@ namespace DesktopClient.LegacyPlugin
 					ActionType actionType = ClientConnection.GetActionType(requestMessage.action);
 					switch (actionType)
 					{
-						case ActionType.GET_VERSION:
+						case ActionType.getversion:
 							{
 								// On every success path here, status is 0 and type is 0.
 								Send2Client(client.Socket.ConnectionInfo.Id, requestMessage.transactionid, 0, 0, GetBase64(GetVersion()));
 								break;
 							}
-						case ActionType.GET_VERSION_NAME:
+						case ActionType.getversionname:
 							{
 								Send2Client(client.Socket.ConnectionInfo.Id, requestMessage.transactionid, 0, 0, GetBase64(GetVersionName()));
 								break;
 							}
-						case ActionType.GET_CHALLENGE:
+						case ActionType.getauthentication:
 							{
 								Send2Client(client.Socket.ConnectionInfo.Id, requestMessage.transactionid, 0, 0, GetBase64(client.DataToSign));
 								break;
 							}
-						case ActionType.SET_SIGNED_CHALLENGE:
+						case ActionType.authenticate:
 							{
 								// Invalid Base64 throws FormatException, which the outer catch
 								// logs. A failed verification also clears Authenticated and sends
@@ -223,7 +223,7 @@ namespace DesktopClient.LegacyPlugin
 								}
 								break;
 							}
-						case ActionType.EXECUTE:
+						case ActionType.execute:
 							{
 								// EXECUTE from an unauthenticated client is dropped silently.
 								if (!client.Authenticated)
