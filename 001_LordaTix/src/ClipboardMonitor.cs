@@ -146,10 +146,10 @@ namespace LordaTix
                 DesktopId = DesktopId,
                 transactionid = 0,
                 MessageId = Guid.NewGuid(),
-                Status = Obtavik.DesktopConnector.Common.Message.MessageStatus.Completed,
+                Status = Obtavik.DesktopConnector.Common.Message.MessageStatus.success,
                 result = new Obtavik.DesktopConnector.Common.Message.Result
-                    (Obtavik.DesktopConnector.Common.Message.Result.ResultStatus.Passed,  
-                        Obtavik.DesktopConnector.Common.Message.Result.ResultType.JSONstring, 
+                    (Obtavik.DesktopConnector.Common.Message.Result.ResultStatus.Success,  
+                        Obtavik.DesktopConnector.Common.Message.Result.ResultType.ClipboardUpdated, 
                         clipboardString)
             };
 
@@ -168,14 +168,24 @@ namespace LordaTix
         {
             List<String> formatList = new List<string>();
 
-            IDataObject dataObjOrig = Clipboard.GetDataObject();
+            string[] formats;
+            try
+            {
+                formats = GetClipboardFormatNames();
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                // Mono has no WPF (PresentationCore): read the clipboard through WinForms
+                var dataObject = System.Windows.Forms.Clipboard.GetDataObject();
+                formats = dataObject == null ? null : dataObject.GetFormats();
+            }
 
             // We have to check if the data object is null here because
             //   it is possible for the clipboard to have not data (say
             //   the user did not actually make a copy.
-            if (dataObjOrig != null)
+            if (formats != null)
             {
-                formatList.AddRange(dataObjOrig.GetFormats());
+                formatList.AddRange(formats);
                 if (formatList.Contains("MDLCT"))
                 {
                     formatList.Add("CTFile");
@@ -183,6 +193,12 @@ namespace LordaTix
             }
 
             return formatList;
+        }
+
+        private static string[] GetClipboardFormatNames()
+        {
+            IDataObject dataObjOrig = Clipboard.GetDataObject();
+            return dataObjOrig == null ? null : dataObjOrig.GetFormats();
         }
 
         private static IDataObject GetClipboardObject()

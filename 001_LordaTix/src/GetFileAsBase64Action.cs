@@ -44,7 +44,7 @@ namespace LordaTix
                     message = "Cannot open the selected file:\r\n\r\n" + ex.Message;
                 }
                 ErrorMessage = message;
-                ResultStatus = Result.ResultStatus.FAILURE;
+                ResultStatus = Result.ResultStatus.Error;
             }
         }
     }

@@ -123,7 +123,18 @@ namespace LordaTix
 
         public IntPtr Handle
         {
-            get { return GetForegroundWindow(); }
+            get
+            {
+                try
+                {
+                    return GetForegroundWindow();
+                }
+                catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
+                {
+                    // Mono on Linux has no user32's GetForegroundWindow: the dialog then has no owner
+                    return IntPtr.Zero;
+                }
+            }
         }
 
         #endregion

@@ -21,7 +21,7 @@ namespace DesktopConnector.Tests
     /// <summary>
     /// The desktop client library, started as DesktopClient's App starts it, against the web service on loopback
     /// </summary>
-    public class DesktopClientTests : IClassFixture<DesktopClientTests.DesktopFixture>
+    public partial class DesktopClientTests : IClassFixture<DesktopClientTests.DesktopFixture>
     {
         public sealed class DesktopFixture : IDisposable
         {

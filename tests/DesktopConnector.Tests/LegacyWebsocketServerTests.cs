@@ -145,6 +145,8 @@ namespace DesktopConnector.Tests
                 var signature = DigitalSignatureHelper.HashAndSignBytes(Encoding.ASCII.GetBytes(challenge), privateKey);
                 Assert.Equal("authenticated", client.Ask("authenticate", Convert.ToBase64String(signature)));
                 Assert.StartsWith("error: ", client.Ask("execute", "e30=", "NoSuchPlugin", "1.0.0.0"));
+                var init = JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, object>>(client.Ask("execute", DesktopClientTests.Command("init", new object[0]), "LordaTix", "6.2.0.0"));
+                Assert.Equal("6.2.0.0", init["version"]);
             }
         }
 

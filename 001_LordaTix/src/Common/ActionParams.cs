@@ -65,7 +65,7 @@ namespace LordaTix.Common
 
             try
             {
-                var dict = SeltezoJsonConverter.toDictionary(jsonString);
+                var dict = Obtavik.DesktopConnector.DesktopClientLib.Util.DesktopClientJsonConverter.ToDictionary<string, object>(jsonString);
                 return ActionParams.Parse(dict);
             }
             catch (Exception) { }

@@ -58,7 +58,7 @@ namespace System.Collections.Generic
         {
             if (string.IsNullOrEmpty(base64EncodedJson)) { return; }
             var json = GetStringFromBase64(base64EncodedJson);
-            var additionalParams = SeltezoJsonConverter.toDictionary(json);
+            var additionalParams = Obtavik.DesktopConnector.DesktopClientLib.Util.DesktopClientJsonConverter.ToDictionary<string, object>(json);
             dictionary.AddAll(additionalParams);
         }
 
