@@ -68,7 +68,7 @@ namespace LordaTix
         {
             string path = null;
             int ppchemType = -1;
-            var ctFileType = CTFileTypes.None;
+            var ctFileType = CTFileTypes.Unknown;
 
             // Is the input data base64 encoded?
             // if not we'll assume it's native rather then write the raw base64 data
@@ -130,7 +130,7 @@ namespace LordaTix
             // If we didn't determine the file type from the chem data type look at the ctfiletype next.
             switch (ctFileType)
             {
-                case CTFileTypes.RXNFile:
+                case CTFileTypes.RxnFile:
                     {
                         return ".rxn";
                     }
@@ -138,7 +138,7 @@ namespace LordaTix
                     {
                         return ".sdf";
                     }
-                case CTFileTypes.MOLFileV2000:
+                case CTFileTypes.Molfile:
                     {
                         return ".mol";
                     }

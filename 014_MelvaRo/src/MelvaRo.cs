@@ -449,6 +449,16 @@ namespace MelvaRo
         authenticate,
         execute
     }
+    public enum CTFileTypes
+    {
+        Unknown = 0,
+        Molfile = 1,
+        RxnFile = 1 << 1,
+        SDFile  = 1 << 2,
+        RGFile  = 1 << 3,
+        RDFile  = 1 << 4,
+        Any     = 0xFF
+    }
     public interface PluginInterface
     {
         void Dispose();

@@ -32,5 +32,14 @@ namespace ChemDrawControl18
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         [return: MarshalAs(UnmanagedType.Interface)]
         public virtual extern Atom Item([In()] int index);
+
+        /// <summary>
+        /// Property Count, which the chemistry integration (005) reads (added to this slice).
+        /// </summary>
+        public virtual extern int Count
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+            get;
+        }
     }
 }

@@ -15,5 +15,11 @@ namespace ChemDrawControl18
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x18)]
         [return: MarshalAs(UnmanagedType.Interface)]
         IChemDrawObjectTag MakeObjectTag([In, MarshalAs(UnmanagedType.BStr)] string name, [In] bool duplicatesAllowed);
+
+        // Properties that the chemistry integration (005) reads, added to this slice (their DispIds are not known here)
+        CDGroupType GroupType { get; }
+        int ID { get; }
+        Atoms Atoms { get; }
+        Groups Groups { get; }
     }
 }

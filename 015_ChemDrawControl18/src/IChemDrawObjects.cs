@@ -66,5 +66,9 @@ namespace ChemDrawControl18
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x2d)]
         [return: MarshalAs(UnmanagedType.Interface)]
         Objects Clone();
+
+        // Properties that the chemistry integration (005) reads, added to this slice (their DispIds are not known here)
+        string Formula { get; }
+        double MolecularWeight { get; }
     }
 }

@@ -131,6 +131,9 @@ namespace ChemDrawControl18
         [DispId(0x1a2)]
         [return: MarshalAs(UnmanagedType.Interface)]
         PlasmidMap MakePlasmidMap();
+        // Properties that the chemistry integration (005) reads, added to this slice (their DispIds are not known here)
+        Objects Objects { get; }
+        Groups Groups { get; }
     }
     [ComImport]
     [Guid("CA581DB6-5E2D-402B-8FBD-432430CE7BBF")]

@@ -23,5 +23,13 @@ namespace ChemDrawControl15
         [TypeLibFunc(TypeLibFuncFlags.FRestricted)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern IEnumerator GetEnumerator();
+        /// <summary>
+        /// The number of items, which the chemistry integration (005) reads (added to this slice)
+        /// </summary>
+        public virtual extern int Count
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+            get;
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.IO;
 using System.Text.RegularExpressions;
+using MelvaRo;
 
 namespace DotNetChemistrySDK
 {
@@ -278,16 +279,5 @@ namespace DotNetChemistrySDK
         public const int RDFILE_STRING      =  7;
         public const int CHEMDRAW_BINARY    = 14;
         public const int MDL_SKC            = 16;
-    }
-
-    public enum CTFileTypes
-    {
-        Unknown = 0,
-        Molfile = 1,
-        RxnFile = 1 << 1,
-        SDFile  = 1 << 2,
-        RGFile  = 1 << 3,
-        RDFile  = 1 << 4,
-        Any     = 0xFF
     }
 }

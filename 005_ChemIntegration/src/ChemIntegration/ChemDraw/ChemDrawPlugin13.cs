@@ -187,7 +187,7 @@ namespace ChemIntegration.ChemDraw
 							var reaction = GetElnReaction(ctl);
 							reaction.NativeFile = inputFile.GetBytes();
 							reaction.NativeFileType = ChemIntegration.Common.Model.EditorType.ChemDraw;
-							var bytes = Pelrizo.ElnAPI.Helper.SerializationHelper.JsonSerialize(reaction);
+							var bytes = Pelrizo.ElnAPI.Helper.SerializationHelper.JsonSerialize(reaction, false);
 							File.WriteAllBytes(inputFile.Path + ".elnreaction", bytes);
 						}
 					}

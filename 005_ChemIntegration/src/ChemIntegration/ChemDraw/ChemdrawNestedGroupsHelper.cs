@@ -51,7 +51,7 @@ namespace ChemIntegration.ChemDraw
             return changed ? fixedCdxData : originalCdxData;
         }
 
-        public static void TryRemoveNestedGroups(ELNReaction elnReaction, bool showDialogs)
+        public static void TryRemoveNestedGroups(ELNReaction elnReaction, bool showDialogs = false)
         {
             if (elnReaction == null)
                 return;
@@ -97,7 +97,7 @@ namespace ChemIntegration.ChemDraw
             }
         }
 
-        public static bool TryRemoveNestedGroups(string cdxFilePath, bool showDialogs)
+        public static bool TryRemoveNestedGroups(string cdxFilePath, bool showDialogs = false)
         {
             int chemDrawMajorVersion;
             byte[] originalCdxData;
