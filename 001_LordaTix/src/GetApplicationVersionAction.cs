@@ -8,7 +8,6 @@ using Obtavik.DesktopConnector.Common.Message;
 using ChemIntegration.SeltezoDraw;
 using ChemIntegration.ChemDraw;
 using ChemIntegration.Marvin;
-using Pelrizo.Automation.Tools;
 using Pelrizo.OfficeIntegration;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -91,6 +91,16 @@ namespace LordaTix
                     return legacy ? new CreateFileAction(desktopId, transactionId, legacyCallback, cmd, parameters) : new CreateFileAction(desktopId, requestMessage, callback, parameters);
                 case "getfileasbase64":
                     return legacy ? new GetFileAsBase64Action(desktopId, transactionId, legacyCallback, cmd, parameters) : new GetFileAsBase64Action(desktopId, requestMessage, callback, parameters);
+                case "getapplicationversion":
+                    return legacy ? new GetApplicationVersionAction(desktopId, transactionId, legacyCallback, cmd, parameters) : new GetApplicationVersionAction(desktopId, requestMessage, callback, parameters);
+                case "openexistingexcel":
+                case "openexistingexcelreadonly":
+                    var excelReadOnly = cmd.EndsWith("readonly", StringComparison.Ordinal);
+                    return legacy ? new OpenExistingExcelAction(desktopId, transactionId, legacyCallback, cmd, parameters, excelReadOnly) : new OpenExistingExcelAction(desktopId, requestMessage, callback, parameters, excelReadOnly);
+                case "openexistingword":
+                case "openexistingwordreadonly":
+                    var wordReadOnly = cmd.EndsWith("readonly", StringComparison.Ordinal);
+                    return legacy ? new OpenExistingWordAction(desktopId, transactionId, legacyCallback, cmd, parameters, wordReadOnly) : new OpenExistingWordAction(desktopId, requestMessage, callback, parameters, wordReadOnly);
                 default:
                     throw new ArgumentException("Unknown command: " + cmd);
             }

@@ -98,7 +98,7 @@ namespace Pelrizo.OfficeIntegration
                     esf.ShowDialog();
 
                     map["fileSize"] = new FileInfo(tempPath).Length;                    
-                    string images_path = string.Format("{0}\\{1}", wrkDir, "images");
+                    string images_path = Path.Combine(wrkDir, "images");
                     List<string> final_list = new List<string>();
 
                     // Find out if some text of the document has changed and needs to be displayed in the cell value

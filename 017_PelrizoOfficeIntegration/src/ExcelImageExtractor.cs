@@ -88,7 +88,8 @@ namespace Pelrizo.OfficeIntegration
                     throw new InvalidOperationException(msg);
                 }
 
-                _excelApplication = (Application)Activator.CreateInstance (Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                // Excel's coclass (CLSID 00024500-0000-0000-C000-000000000046), as ExcelHelper makes it
+                _excelApplication = new Application();
                 ExcelInterop.ExecuteCOM<bool>(() => _excelApplication.DisplayAlerts = false, timeoutMilliseconds: 10 * 1000);
                 ExcelInterop.ExecuteCOM<bool>(() => _excelApplication.Interactive = false, timeoutMilliseconds: 10 * 1000);
                 ExcelInterop.ExecuteCOM<XlWindowState>(() => _excelApplication.WindowState = XlWindowState.xlMinimized, timeoutMilliseconds: 10 * 1000);

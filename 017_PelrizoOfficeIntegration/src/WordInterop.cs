@@ -181,7 +181,7 @@ namespace Pelrizo.OfficeIntegration
                             MaxPages = 0 // no maximum for Word
                         };
 
-                        xpsToPng.CreateImagesAndThumbnails();
+                        xpsToPng.CreateImagesAndThumbnails(null); // all pages
 
                         imageAndAsciiContent.Pages = xpsToPng.Pages;
                         imageAndAsciiContent.RenderedPages = xpsToPng.RenderedImages.ToArray();
@@ -299,7 +299,7 @@ namespace Pelrizo.OfficeIntegration
             int iReferenceCount = 0;
             try
             {
-                if (o != null)
+                if (o != null && Marshal.IsComObject(o))
                     iReferenceCount= Marshal.ReleaseComObject(o);
             }
             finally

@@ -185,7 +185,7 @@ namespace Microsoft.Office.Interop.Excel
             get;
         }
 
-        object Width
+        double Width
         {
             [MethodImpl(MethodImplOptions.PreserveSig), DispId(122)]
             [return: MarshalAs(UnmanagedType.Struct)]
@@ -199,9 +199,17 @@ namespace Microsoft.Office.Interop.Excel
             get;
         }
 
-        object Height
+        double Height
         {
             [MethodImpl(MethodImplOptions.PreserveSig), DispId(123)]
+            [return: MarshalAs(UnmanagedType.Struct)]
+            get;
+        }
+
+        // Range.Value read as a property (the default RangeValueDataType), as ExcelImageExtractor reads it
+        object Value
+        {
+            [MethodImpl(MethodImplOptions.PreserveSig), DispId(6)]
             [return: MarshalAs(UnmanagedType.Struct)]
             get;
         }
