@@ -55,27 +55,9 @@ namespace Pelrizo.OfficeIntegration
             {
                 Trace.WriteLine("WordHelper: Cannot quit Word: " + e.Message, "DEBUG");
             }
-            NAR(app, true);
+            ExcelHelper.NAR(app, true);
             Thread.Sleep(100);
             GC.Collect();
-        }
-
-        public static int NAR(object o, bool final = false)
-        {
-            int rtn = 0;
-            try
-            {
-                do
-                {
-                    rtn = System.Runtime.InteropServices.Marshal.ReleaseComObject(o);
-                } while (final && rtn > 0);
-            }
-            catch { }
-            finally
-            {
-                o = null;
-            }
-            return rtn;
         }
 
         /// <summary>
