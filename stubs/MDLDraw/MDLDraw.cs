@@ -6,13 +6,16 @@ using System;
 namespace MDL.Draw
 {
     /// <summary>
-    /// The Cheshire scripting engine: here no script can run
+    /// The Cheshire scripting engine: not deployed here, no script can run
     /// </summary>
     public static class CheshireAccess
     {
+        /// <summary>
+        /// Cheshire is not deployed with this stand-in
+        /// </summary>
         public static string Version
         {
-            get { return "1.0"; }
+            get { throw new NotSupportedException("MDL Draw stand-in: no Cheshire here"); }
         }
 
         public static string ScriptResult { get; private set; }

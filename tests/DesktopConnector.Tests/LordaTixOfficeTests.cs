@@ -14,13 +14,21 @@ namespace DesktopConnector.Tests
     public partial class DesktopClientTests
     {
         [Fact]
-        public void LordaTixReportsTheOfficeVersions()
+        public void LordaTixReportsTheVersionsOfOfficeAndTheChemistryEditors()
         {
             WithBrowser(browser =>
             {
                 var result = (JObject)ContentMap(Ask(browser, "execute", Command("getapplicationversion", new[] { "msexcel", "msword" })))["result"];
                 Assert.Equal("16.0", (string)result["msexcel"]["version"]);
                 Assert.Equal("16.0", (string)result["msword"]["version"]);
+
+                var editors = (JObject)ContentMap(Ask(browser, "execute", Command("getapplicationversion", new[] { "chemdraw", "seltezodraw", "marvin" })))["result"];
+                Assert.Equal("-1", (string)editors["chemdraw"]["version"]);
+                Assert.False((bool)editors["chemdraw"]["features"]["available"]);
+                Assert.Equal("-1", (string)editors["marvin"]["version"]);
+                // the MDL Draw stand-in is Foundation 1.0 without Cheshire
+                Assert.Equal("1.0", (string)editors["seltezodraw"]["version"]);
+                Assert.False((bool)editors["seltezodraw"]["features"]["molecularWeight"]);
             });
         }
 
