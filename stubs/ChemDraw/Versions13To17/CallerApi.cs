@@ -1,11 +1,20 @@
 // Stands in for the ChemDraw control's type library (the vendor's outside code, not available here), so that
-// the chemistry integration (005) compiles and runs. These are the types and members of the ChemDraw 15 control
-// that 005 calls, under the names and spellings that its ChemDraw 15 code uses
-// (the interop part 016_ChemDrawControl15 holds none of them).
+// the chemistry integration (005) compiles and runs. These are the types and members of the ChemDraw 13, 15, 16
+// and 17 controls that 005 calls, under the names and spellings that its code for each version uses; the
+// project of each version defines CHEMDRAW13, CHEMDRAW15, CHEMDRAW16 or CHEMDRAW17. The interop parts
+// 016 (15) and 012 (16) hold none of them; 13 and 17 have no part.
 // The members' DispIds and most GUIDs are not known here. The GUIDs given are those of the interfaces of the
 // same name in part 015 (the interop parts keep an interface's GUID from version to version); ChemDrawCtl has
 // IChemDrawCtl's, as a coclass interface does; Document's is made for the stand-in.
+#if CHEMDRAW13
+namespace ChemDrawControl13
+#elif CHEMDRAW15
 namespace ChemDrawControl15
+#elif CHEMDRAW16
+namespace ChemDrawControl16
+#else
+namespace ChemDrawControl17
+#endif
 {
     using System;
     using System.Collections;
@@ -25,7 +34,13 @@ namespace ChemDrawControl15
         /// <summary>
         /// Opens a ChemDraw, CDXML, MOL or RXN file; true when it was opened
         /// </summary>
+#if CHEMDRAW13
+        bool Open([MarshalAs(UnmanagedType.BStr), In] string Path, [In] bool ReadOnly);
+#elif CHEMDRAW15
         bool Open([MarshalAs(UnmanagedType.BStr), In] string Path, [In] bool ViewOnly = false);
+#else
+        bool Open([MarshalAs(UnmanagedType.BStr), In] string Path, [In] bool ViewOnly);
+#endif
 
         /// <summary>
         /// Saves the document to the file it was opened from
@@ -44,7 +59,7 @@ namespace ChemDrawControl15
             [MarshalAs(UnmanagedType.Struct), Optional, In] ref object Height);
 
         /// <summary>
-        /// The control's version, e.g. "15.0.0.0"
+        /// The control's version, e.g. "13.0.0.0"
         /// </summary>
         string Version { get; }
 
@@ -255,19 +270,47 @@ namespace ChemDrawControl15
     /// </summary>
     public enum CDGroupType
     {
+#if CHEMDRAW13
+        kCDGroupType_Group,
+        kCDGroupType_Fragment
+#elif CHEMDRAW15
         CDGroupTypeGroup,
         CDGroupTypeFragment
+#else
+        CDGroupType_Group,
+        CDGroupType_Fragment
+#endif
     }
 
     /// <summary>
-    /// The file formats of SaveAs that 005 uses, spelt as its ChemDraw 15 code does.
+    /// The file formats of SaveAs that 005 uses, spelt as its code for the version does.
     /// The values are the stand-in's own; the stand-in does not convert.
     /// </summary>
     public enum CDFormat
     {
+#if CHEMDRAW13
+        cdFiletype_ChemDrawInteractiveDocument,
+        cdExternal_MDLMOLV3000,
+        cdExternal_RXN,
+        cdExternal_PNG
+#elif CHEMDRAW15
         ChemDrawCDX,
         MDLMolecule,
         MDLRxnV2000,
         PNG
+#else
+        cdPNG
+#endif
     }
+#if CHEMDRAW13
+
+    /// <summary>
+    /// The roles in a reaction scheme (reactants 1, products 2, as 005's plug-ins for ChemDraw 12 and 15 write them)
+    /// </summary>
+    public enum ReactionSchemeRoleConstants
+    {
+        kReactantRole = 1,
+        kProductRole = 2
+    }
+#endif
 }

@@ -4,14 +4,22 @@
 // This managed ChemDrawCtlClass cannot read chemistry. A document is the bytes of the file it was opened from:
 // SaveAs writes them to the given file whatever the format, Save to the opened one. The document shows no
 // atoms, groups or reaction schemes, an empty formula and a molecular weight of 0.
+#if CHEMDRAW13
+namespace ChemDrawControl13
+#elif CHEMDRAW15
+namespace ChemDrawControl15
+#elif CHEMDRAW16
 namespace ChemDrawControl16
+#else
+namespace ChemDrawControl17
+#endif
 {
     using System;
     using System.Collections;
     using ChemDrawStandIn;
 
     /// <summary>
-    /// Managed stand-in of the ChemDraw 16 control
+    /// Managed stand-in of the ChemDraw 13, 15, 16 or 17 control
     /// </summary>
     public class ChemDrawCtlClass : ChemDrawCtl, IChemDrawCtl
     {
@@ -30,7 +38,15 @@ namespace ChemDrawControl16
 
         public string Version
         {
+#if CHEMDRAW13
+            get { return "13.0.0.0"; }
+#elif CHEMDRAW15
+            get { return "15.0.0.0"; }
+#elif CHEMDRAW16
             get { return "16.0.0.0"; }
+#else
+            get { return "17.0.0.0"; }
+#endif
         }
 
         public Application Application
@@ -63,7 +79,11 @@ namespace ChemDrawControl16
             get { return groups; }
         }
 
+#if CHEMDRAW13
+        public bool Open(string Path, bool ReadOnly)
+#else
         public bool Open(string Path, bool ViewOnly)
+#endif
         {
             return document.Open(Path);
         }
