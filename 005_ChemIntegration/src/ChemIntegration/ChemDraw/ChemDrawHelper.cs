@@ -22,12 +22,15 @@ namespace ChemIntegration.ChemDraw
         public static IDictionary<string, object> GetFeatures()
         {
             var version = GetChemDrawMajorVersion();
-            return new Dictionary<string, object>
+            using (var plugin = CreatePlugin(version))
             {
-                { "available", version >= 0 },
-                { "removeNestedGroups", version >= ChemdrawNestedGroupsHelper.MINCHEMDRAWVERSION },
-                { "plugin", CreatePlugin(version) != null }
-            };
+                return new Dictionary<string, object>
+                {
+                    { "available", version >= 0 },
+                    { "removeNestedGroups", version >= ChemdrawNestedGroupsHelper.MINCHEMDRAWVERSION },
+                    { "plugin", plugin != null }
+                };
+            }
         }
 
         /// <summary>
