@@ -4,13 +4,13 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using Obtavik.DesktopConnector.Common;
 using Obtavik.DesktopConnector.Common.Message;
-using Obtavik.DesktopConnector.Common.Message.Result;
+using static Obtavik.DesktopConnector.Common.Message.Result;
 using LordaTix.Common;
 using LordaTix.Notebook.Action;
 using LordaTix.Notebook.Models;
 using LordaTix.UserControls;
 using System.Diagnostics;
-using Obtavik.DesktopConnector.Common.Communication.RestClient;
+using static Obtavik.DesktopConnector.Common.Communication.RestClient;
 using Obtavik.DesktopConnector.Common.Communication;
 using Obtavik.DesktopConnector.Common.Configuration;
 using Obtavik.DesktopConnector.Common.Pipes;
@@ -73,7 +73,7 @@ namespace LordaTix
                 }
                 else
                 {
-                    this.ResultStatus = ResultStatus.REQUEST_NOT_EXECUTED;
+                    this.ResultStatus = ResultStatus.Error;
                     this.ErrorMessage = errorMessage;
                     return;
                 }
@@ -113,7 +113,7 @@ namespace LordaTix
                 this.ResultStatus = sender.ResultStatus;
                 this.ErrorMessage = sender.Message;
 
-                if (ResultStatus.Equals(ResultStatus.OK) && !this.ReadOnly)
+                if (ResultStatus.Equals(ResultStatus.Success) && !this.ReadOnly)
                 {
                     if (sender.MaxFileSizeExceeded)
                     {
@@ -129,7 +129,7 @@ namespace LordaTix
 
                         if (!success)
                         {
-                            this.ResultStatus = ResultStatus.REQUEST_NOT_EXECUTED;
+                            this.ResultStatus = ResultStatus.Error;
                             this.ErrorMessage = errorMessage;
                         }
                     }

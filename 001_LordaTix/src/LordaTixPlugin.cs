@@ -91,6 +91,8 @@ namespace LordaTix
                     return legacy ? new CreateFileAction(desktopId, transactionId, legacyCallback, cmd, parameters) : new CreateFileAction(desktopId, requestMessage, callback, parameters);
                 case "getfileasbase64":
                     return legacy ? new GetFileAsBase64Action(desktopId, transactionId, legacyCallback, cmd, parameters) : new GetFileAsBase64Action(desktopId, requestMessage, callback, parameters);
+                case "pastefromclipboard":
+                    return legacy ? new PasteFromClipboardAction(desktopId, transactionId, legacyCallback, cmd, parameters) : new PasteFromClipboardAction(desktopId, requestMessage, callback, parameters);
                 case "getapplicationversion":
                     return legacy ? new GetApplicationVersionAction(desktopId, transactionId, legacyCallback, cmd, parameters) : new GetApplicationVersionAction(desktopId, requestMessage, callback, parameters);
                 case "openexistingexcel":

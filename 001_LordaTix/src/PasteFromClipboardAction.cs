@@ -8,14 +8,12 @@ using Obtavik.DesktopConnector.Common.Message;
 using ChemIntegration.ChemDraw;
 using ChemIntegration.ClipboardUtils;
 using ChemIntegration.Common;
-using Pelrizo.Automation.Tools;
 using System.Drawing.Imaging;
-using System.Windows;
-using Image = System.Windows.Controls.Image;
-using System.Windows.Media.Imaging;
-using Clipboard = System.Windows.Clipboard;
-using DataFormats = System.Windows.DataFormats;
-using IDataObject = System.Windows.IDataObject;
+using Image = System.Drawing.Image;
+using Clipboard = System.Windows.Forms.Clipboard;
+using DataFormats = System.Windows.Forms.DataFormats;
+using IDataObject = System.Windows.Forms.IDataObject;
+using TextDataFormat = System.Windows.Forms.TextDataFormat;
 using Bitmap = System.Drawing.Bitmap;
 using Rectangle = System.Drawing.Rectangle;
 using Encoder = System.Drawing.Imaging.Encoder;
@@ -124,11 +122,11 @@ namespace LordaTix
             try
             {
                 _Run();
-                ResultStatus = Result.ResultStatus.SUCCESS;
+                ResultStatus = Result.ResultStatus.Success;
             }
             catch (Exception e)
             {
-                ResultStatus = Result.ResultStatus.FAILURE;
+                ResultStatus = Result.ResultStatus.Error;
                 ErrorMessage = e.Message;
             }
         }
@@ -373,7 +371,7 @@ namespace LordaTix
             }
             catch (Exception)
             {
-                // Ignore exception and try to use the WPF supported formats
+                // Ignore exception and try the image that the clipboard offers
             }
 
             if (Clipboard.ContainsImage())
@@ -492,7 +490,7 @@ namespace LordaTix
             return false;
         }
 
-        private void GetClipboardImage(BitmapSource bitmapSource, int maxwidth, int maxheight, bool asBodyTextImageTag = false)
+        private void GetClipboardImage(Image bitmapSource, int maxwidth, int maxheight, bool asBodyTextImageTag = false)
         {
             string mimeType = "image/png";
             byte[] imageBytes;
@@ -515,30 +513,27 @@ namespace LordaTix
                 ContentMap[MSG_KEY_BASE64] = GetBase64(imageBytes);
         }
 
-        private static byte[] GetImageBytesAsPngOrJpeg(string format, BitmapSource bitmapSource, int maxwidth, int maxheight)
+        private static byte[] GetImageBytesAsPngOrJpeg(string format, Image bitmapSource, int maxwidth, int maxheight)
         {
             var imageStream = new MemoryStream();
 
-            BitmapEncoder encoder;
             if (format == "JPEG")
             {
-                encoder = new JpegBitmapEncoder { QualityLevel = 100 };
+                var encoderParameters = new EncoderParameters(1);
+                encoderParameters.Param[0] = new EncoderParameter(Encoder.Quality, 100L);
                 imageStream = new MemoryStream();
-                encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
-                encoder.Save(imageStream);
+                bitmapSource.Save(imageStream, GetImageEncoder(ImageFormat.Jpeg), encoderParameters);
             }
             else // default to PNG even if "PNG" format is not input
             {
-                encoder = new PngBitmapEncoder { Interlace = PngInterlaceOption.On };
                 imageStream = new MemoryStream();
-                encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
-                encoder.Save(imageStream);
+                bitmapSource.Save(imageStream, ImageFormat.Png);
             }
 
             var thumAndImageResults = imageStream.ToArray();
 
-            int w = bitmapSource.PixelWidth;
-            int h = bitmapSource.PixelHeight;
+            int w = bitmapSource.Width;
+            int h = bitmapSource.Height;
             if ((maxwidth > 0 && w > maxwidth) || (maxheight > 0 && h > maxheight))
             {
                 var spec = new ImageSpec();
@@ -549,7 +544,7 @@ namespace LordaTix
             return thumAndImageResults;
         }
 
-        private BitmapFrame ImageFromClipboardDib()
+        private Image ImageFromClipboardDib()
         {
             var ms = Clipboard.GetData("DeviceIndependentBitmap") as MemoryStream;
             if (ms != null)
@@ -579,7 +574,7 @@ namespace LordaTix
                 msBmp.Write(dibBuffer, 0, dibBuffer.Length);
                 msBmp.Seek(0, SeekOrigin.Begin);
 
-                BitmapFrame bitmap = BitmapFrame.Create(msBmp);
+                Image bitmap = new Bitmap(msBmp);
                 return bitmap;
             }
             return null;

@@ -209,7 +209,16 @@ namespace MelvaRo
                         throw new AssemblyInstanceException(string.Format("Requested version: {0}, existed version: {1}", version, GetVersion(assembly).ToString()));
                     }
                 }
-                Type[] types = assembly.GetTypes();
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    // a plug-in's types that need what this runtime lacks (Mono has no WPF) do not stop the others
+                    types = ex.Types.Where(x => x != null).ToArray();
+                }
                 for (int i = 0; i < types.Length; i++)
                 {
                     Type type = assembly.GetType(types[i].FullName);

@@ -89,40 +89,75 @@ namespace DesktopConnector.Tests
             });
         }
 
+        private static List<Control> ControlsOf(Control parent)
+        {
+            var controls = new List<Control>();
+            var pending = new Stack<Control>(new[] { parent });
+            while (pending.Count > 0)
+            {
+                var control = pending.Pop();
+                controls.Add(control);
+                foreach (Control child in control.Controls)
+                {
+                    pending.Push(child);
+                }
+            }
+            return controls;
+        }
+
         /// <summary>
-        /// Waits for the dialog that the plug-in opens, then fills in the file name and presses the button
+        /// Waits for the dialog that the plug-in opens (the visible form with the button to press), then fills in the
+        /// file name and presses the button, again every two seconds until the dialog closes
         /// </summary>
         private static void AnswerDialog(string fileName, string buttonText)
         {
+            Func<Form, Button> button = form => ControlsOf(form).OfType<Button>().FirstOrDefault(x => x.Text.Replace("&", "") == buttonText);
             Form dialog = null;
-            WaitFor(() => (dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible)) != null, "the file dialog");
-            dialog.Invoke((MethodInvoker)(() =>
+            WaitFor(() =>
             {
-                var controls = new List<Control>();
-                var pending = new Stack<Control>(new[] { dialog });
-                while (pending.Count > 0)
+                try
                 {
-                    var control = pending.Pop();
-                    controls.Add(control);
-                    foreach (Control child in control.Controls)
+                    dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && button(x) != null);
+                }
+                catch (InvalidOperationException)
+                {
+                    // the list of forms changed meanwhile
+                }
+                return dialog != null;
+            }, "the file dialog");
+            WaitFor(() =>
+            {
+                try
+                {
+                    dialog.BeginInvoke((MethodInvoker)(() =>
                     {
-                        pending.Push(child);
-                    }
+                        if (dialog.Visible)
+                        {
+                            if (fileName != null)
+                            {
+                                ControlsOf(dialog).OfType<ComboBox>().First(x => x.Visible && x.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+                            }
+                            button(dialog).PerformClick();
+                        }
+                    }));
                 }
-                if (fileName != null)
+                catch (InvalidOperationException)
                 {
-                    controls.OfType<ComboBox>().First(x => x.Visible && x.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+                    // closed meanwhile
                 }
-                controls.OfType<Button>().First(x => x.Text.Replace("&", "") == buttonText).PerformClick();
-            }));
+                Thread.Sleep(2000);
+                return !dialog.Visible;
+            }, "the file dialog to close");
         }
 
         [Fact]
         public void LordaTixFileDialogsAnswerTheChosenPathOrNothingOnCancel()
         {
+            // a folder of its own: the dialogs list /tmp anew each time another test writes there
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "lordatix-dialogs-" + Guid.NewGuid().ToString("N"))).FullName;
             WithBrowser(browser =>
             {
-                var file = Path.Combine(Path.GetTempPath(), "lordatix-" + Guid.NewGuid().ToString("N") + ".txt");
+                var file = Path.Combine(folder, "four.txt");
                 File.WriteAllText(file, "four");
 
                 var selection = new Thread(() => AnswerDialog(file, "Open"));
@@ -139,7 +174,7 @@ namespace DesktopConnector.Tests
                 Assert.Equal(Result.ResultStatus.Success, cancelled.result.code);
                 Assert.False(ContentMap(cancelled).ContainsKey("filePath"));
 
-                var target = Path.Combine(Path.GetTempPath(), "lordatix-" + Guid.NewGuid().ToString("N") + ".txt");
+                var target = Path.Combine(folder, "saved.txt");
                 var saving = new Thread(() => AnswerDialog(target, "Save"));
                 saving.Start();
                 var saved = ContentMap(Ask(browser, "execute", Command("selectsavepath", new[] { "suggested.txt" })));
@@ -147,6 +182,7 @@ namespace DesktopConnector.Tests
                 Assert.Equal(target, saved["filePath"]);
                 Assert.Equal(Path.GetFileName(target), saved["fileName"]);
             });
+            Directory.Delete(folder, true);
         }
 
         [Fact]

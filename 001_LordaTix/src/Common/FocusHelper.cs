@@ -1,4 +1,4 @@
-using Obtavik.DesktopConnector.Common.Communication.RestClient;
+using static Obtavik.DesktopConnector.Common.Communication.RestClient;
 using Obtavik.DesktopConnector.Common.Communication;
 using Obtavik.DesktopConnector.Common.Configuration;
 using Obtavik.DesktopConnector.Common.Message;

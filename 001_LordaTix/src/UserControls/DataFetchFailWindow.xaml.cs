@@ -15,11 +15,7 @@ namespace LordaTix.UserControls
 	using System.Windows;
 	using System.Windows.Input;
 
-	using LordaTix.CustomExceptions;
-	using LordaTix.ELN;
-	using LordaTix.Notebook.ELN;
 	using LordaTix.Notebook.Models;
-	using ControlsLibraryWPF.Exceptions;
 
 	using Controls = System.Windows.Controls;
 

@@ -1,7 +1,6 @@
 using System.Reflection;
 using System.Windows.Controls;
 using System.Windows.Input;
-using LordaTix.Helpers;
 
 namespace LordaTix.UserControls
 {

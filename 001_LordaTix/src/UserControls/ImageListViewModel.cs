@@ -15,7 +15,6 @@ namespace LordaTix.UserControls
 	using System.ComponentModel;
 	using System.Linq;
 
-	using ControlsLibraryWPF.UserControls.ViewModels;
 
 	public class ImageListViewModel : INotifyPropertyChanged
 	{

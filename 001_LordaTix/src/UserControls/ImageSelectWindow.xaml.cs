@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using LordaTix.Helpers;
 
 namespace LordaTix.UserControls
 {

@@ -161,7 +161,16 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
                 {
                     throw new AssemblyInstanceException(string.Format("Unexpected assembly version: Requested: {1}, found: {2}", fileName, version, GetVersion(assembly).ToString()));
                 }
-                Type[] types = assembly.GetTypes();
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    // a plug-in's types that need what this runtime lacks (Mono has no WPF) do not stop the others
+                    types = ex.Types.Where(x => x != null).ToArray();
+                }
                 Type implementingType =
                     types.FirstOrDefault(x => interfaceType.IsAssignableFrom(x));
                 if (implementingType == null)

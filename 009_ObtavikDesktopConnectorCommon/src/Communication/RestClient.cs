@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -54,6 +55,67 @@ namespace Obtavik.DesktopConnector.Common.Communication
             return SendAsync(serviceId, HttpMethod.Put, uri, jsonContent);
         }
 
+        /// <summary>
+        /// One request to a server other than the desktop's services (the notebook): the URL parameters are added to
+        /// the query, Authorization and Accept are sent as given
+        /// </summary>
+        public class Request
+        {
+            private static readonly HttpClient Client = new HttpClient();
+
+            public Uri RequestUri { get; set; }
+            public string MethodName { get; set; }
+            public NameValueCollection UrlParams { get; set; }
+            public string Content { get; set; }
+            public string ContentType { get; set; }
+            public string Authorization { get; set; }
+            public string Accept { get; set; }
+
+            public void AddUrlParameter(string name, string value)
+            {
+                if (UrlParams == null)
+                {
+                    UrlParams = new NameValueCollection();
+                }
+                UrlParams.Add(name, value);
+            }
+
+            public RestResult<string> Execute()
+            {
+                return ExecuteAsync().GetAwaiter().GetResult();
+            }
+
+            public async Task<RestResult<string>> ExecuteAsync()
+            {
+                var method = new HttpMethod(string.IsNullOrEmpty(MethodName) ? "GET" : MethodName.ToUpperInvariant());
+                var uri = RequestUri;
+                var result = new RestResult<string> { HttpMethod = method, RequestUri = uri };
+                try
+                {
+                    if (UrlParams != null && UrlParams.Count > 0)
+                    {
+                        var query = string.Join("&", UrlParams.AllKeys.SelectMany(key => UrlParams.GetValues(key).Select(value => Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(value))));
+                        uri = new UriBuilder(uri) { Query = string.IsNullOrEmpty(uri.Query) ? query : uri.Query.Substring(1) + "&" + query }.Uri;
+                        result.RequestUri = uri;
+                    }
+                    var request = new HttpRequestMessage(method, uri);
+                    request.Headers.TryAddWithoutValidation("Authorization", Authorization);
+                    request.Headers.TryAddWithoutValidation("Accept", Accept);
+                    if (Content != null)
+                    {
+                        request.Content = new StringContent(Content, Encoding.UTF8, ContentType ?? "application/json");
+                        result.RequestContentLength = Encoding.UTF8.GetByteCount(Content);
+                    }
+                    await ReadResponseAsync(await Client.SendAsync(request).ConfigureAwait(false), result).ConfigureAwait(false);
+                }
+                catch (Exception ex)
+                {
+                    result.Exception = ex;
+                }
+                return result;
+            }
+        }
+
         private static async Task<RestResult<string>> SendAsync(Guid serviceId, HttpMethod method, Uri uri, string jsonContent)
         {
             var result = new RestResult<string> { HttpMethod = method, RequestUri = uri };
@@ -67,21 +129,26 @@ namespace Obtavik.DesktopConnector.Common.Communication
                     response = await client.SendAsync(CreateRequest(method, uri, jsonContent, CreateHandshake(nonce))).ConfigureAwait(false);
                 }
 
-                result.StatusCode = response.StatusCode;
-                result.Location = response.Headers.Location == null ? null : response.Headers.Location.ToString();
                 result.RequestContentLength = jsonContent == null ? 0 : Encoding.UTF8.GetByteCount(jsonContent);
-                if (response.Content != null)
-                {
-                    result.Data = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                    result.ContentType = response.Content.Headers.ContentType == null ? null : response.Content.Headers.ContentType.MediaType;
-                    result.ResponseContentLength = result.Data.Length;
-                }
+                await ReadResponseAsync(response, result).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
                 result.Exception = ex;
             }
             return result;
+        }
+
+        private static async Task ReadResponseAsync(HttpResponseMessage response, RestResult<string> result)
+        {
+            result.StatusCode = response.StatusCode;
+            result.Location = response.Headers.Location == null ? null : response.Headers.Location.ToString();
+            if (response.Content != null)
+            {
+                result.Data = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                result.ContentType = response.Content.Headers.ContentType == null ? null : response.Content.Headers.ContentType.MediaType;
+                result.ResponseContentLength = result.Data.Length;
+            }
         }
 
         private static HttpRequestMessage CreateRequest(HttpMethod method, Uri uri, string jsonContent, string authorization)

@@ -11,6 +11,18 @@ namespace Obtavik.DesktopConnector.Common.Communication
     /// <typeparam name="T">The type of the response data</typeparam>
     public class RestResult<T> : IResult
     {
+        public RestResult()
+        {
+        }
+
+        /// <summary>
+        /// The result of a request that could not be sent
+        /// </summary>
+        public RestResult(Exception exception)
+        {
+            Exception = exception;
+        }
+
         public T Data { get; set; }
 
         public object DataObject
@@ -45,6 +57,34 @@ namespace Obtavik.DesktopConnector.Common.Communication
                 data = default(TData);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The data read from JSON as the given type
+        /// </summary>
+        public TData GetData<TData>()
+        {
+            return Data is TData ? (TData)(object)Data : JsonConvert.DeserializeObject<TData>(Data as string);
+        }
+
+        /// <summary>
+        /// What went wrong, for the user
+        /// </summary>
+        public string ToErrorMessage()
+        {
+            if (Exception != null)
+            {
+                return Exception.Message;
+            }
+            return string.Format("The server answered {0} ({1}){2}", (int)StatusCode, StatusCode, Data == null ? string.Empty : ": " + Data);
+        }
+
+        /// <summary>
+        /// The request and its outcome, for the log
+        /// </summary>
+        public string ToLogMessage()
+        {
+            return string.Format("{0} {1}: {2}", HttpMethod, RequestUri, Success ? ((int)StatusCode).ToString() : ToErrorMessage());
         }
 
         /// <summary>

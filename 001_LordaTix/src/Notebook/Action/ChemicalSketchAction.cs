@@ -142,11 +142,11 @@ namespace LordaTix.Notebook.Action
             
             switch (editorType)
             {
-                case EditorType.CHEMDRAW:
+                case EditorType.ChemDraw:
                     return new OpenChemDrawAction(callback, parameters);
-                case EditorType.MARVINJS:
+                case EditorType.Marvin:
                     return new OpenMarvinSketchAction(callback, parameters);
-                case EditorType.BIOVIADRAW:
+                case EditorType.Symyx:
                     return new OpenSeltezoDrawAction(callback, parameters);
                 default:
                     throw new ArgumentException("Invalid editor type: " + editorType.ToString());
@@ -246,19 +246,19 @@ namespace LordaTix.Notebook.Action
             string alternateDefaultContent;
             switch (editorType)
             {
-                case EditorType.CHEMDRAW:
+                case EditorType.ChemDraw:
                     {
                         mimeTypes = new string[] { "chemical/x-cdx" };
                         alternateDefaultContent = "VmpDRDAxMDAEAwIBAAAAAAAAAAAAAACAAAAAAAMAFgAAAENoZW1EcmF3IDEyLjAuMi4xMDc2CAALAAAAZW1wdHkuY2R4BAIQAAAAAAAAAAAAAAAAAAAAAAABCQgAAIAWAAAABgACCQgAAMDQAgDAIgINCAEAAQgHAQABOgQBAAE7BAEAAEUEAQABPAQBAAAMBgEAAQ8GAQABDQYBAABCBAEAAEMEAQAARAQBAAAKCAgAAwBgAMgAAwALCAgABAAAAPAAAwAJCAQAM7MCAAgIBAAAAAIABwgEAAAAAQAGCAQAAAAEAAUIBAAAAB4ABAgCAHgAAwgEAAAAeAAjCAEABQwIAQAAKAgBAAEpCAEAASoIAQABAggQAAAAJAAAACQAAAAkAAAAJAABAwIAAAACAwIAAQAAAzIACAD///////8AAAAAAAD//wAAAAD/////AAAAAP//AAAAAP////8AAAAA/////wAA//8AASQAAAACAAMA5AQFAEFyaWFsBADkBA8AVGltZXMgTmV3IFJvbWFuAAh4AAADAAACWAJYAAAAABqeEpj/nP+cGwIS/ANnBXoD4AACAAACWAJYAAAAABqeEpgAAQBkAGQAAAABAAEBAQACAAEnDwABAAEAAAAAAAAAAAAAAAAAAgAZAZAAAAAAAGAAAAAAAAAAAAABAAAAAAAAAAAAAAAAAAAAAAGAAwAAAAQCEAAAAAAAAAAAABSuAQMzMwsCFggEAAAAJAAYCAQAAAAkABkIAAAQCAIAAQAPCAIAAQAAAAAAAAA=";
                         break;
                     }
-                case EditorType.MARVINJS:
+                case EditorType.Marvin:
                     {
                         mimeTypes = new string[] { "chemical/x-chemaxon-marvinfile", "chemical/x-cml" };
                         alternateDefaultContent = "PD94bWwgdmVyc2lvbj0iMS4wIiBlbmNvZGluZz0iVVRGLTgiPz4KPGNtbCB4bWxucz0iaHR0cDovL3d3dy5jaGVtYXhvbi5jb20iIHhtbG5zOnhzaT0iaHR0cDovL3d3dy53My5vcmcvMjAwMS9YTUxTY2hlbWEtaW5zdGFuY2UiIHhzaTpzY2hlbWFMb2NhdGlvbj0iaHR0cDovL3d3dy5jaGVtYXhvbi5jb20vbWFydmluL3NjaGVtYS9tcnZTY2hlbWFfMTZfMDJfMTUueHNkIiB2ZXJzaW9uPSJDaGVtQXhvbiBmaWxlIGZvcm1hdCB2MTYuMDIuMTUsIGdlbmVyYXRlZCBieSB2MTYuNS4xNi4wIj4KPE1IZWFkPjxNYXJ2aW5HVUk+PC9NYXJ2aW5HVUk+PC9NSGVhZD4KPE1Eb2N1bWVudD48L01Eb2N1bWVudD4KPC9jbWw+";
                         break;
                     }
-                case EditorType.BIOVIADRAW:
+                case EditorType.Symyx:
                     {
                         mimeTypes = new string[] { "chemical/x-mdl-isis", "chemical/x-mdl-molfile", "chemical/x-mdl-rxnfile" };
                         alternateDefaultContent = "AQMABAIEAAAAWAUAAAAAWQUAAAAACwsABUFyaWFsZAAAFAIA";

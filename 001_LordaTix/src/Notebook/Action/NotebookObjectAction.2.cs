@@ -1,5 +1,5 @@
 using System;
-using Obtavik.DesktopConnector.Common.Message.Result;
+using static Obtavik.DesktopConnector.Common.Message.Result;
 using LordaTix.Notebook.Models;
 using LordaTix.Common;
 

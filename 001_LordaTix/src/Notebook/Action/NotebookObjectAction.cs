@@ -1,10 +1,8 @@
 using System;
 using System.IO;
-using Obtavik.DesktopConnector.Common.Message.Result;
-using Obtavik.DesktopConnector.Common.Message.WebApiConnector;
+using static Obtavik.DesktopConnector.Common.Message.Result;
 using LordaTix.Notebook.Models;
 using LordaTix.Common;
-using LordaTix.Notebook.Constants;
 
 namespace LordaTix.Notebook.Action
 {

@@ -1,9 +1,8 @@
-using Seltezo.ELNClient.Core.Action;
 using LordaTix.Common;
 using LordaTix.Notebook.Models;
-using LordaTix.Service;
 using Obtavik.DesktopConnector.Common.Message;
 using ChemIntegration.Common;
+using ResultStatus = Obtavik.DesktopConnector.Common.Message.Result.ResultStatus;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -119,7 +118,7 @@ namespace LordaTix.Notebook.Action
             editorAction.RunInNewThread(true);
             GetActionResults(editorAction);
 
-            if (ResultStatus.Equals(ResultStatus.OK) && !ReadOnly)
+            if (ResultStatus.Equals(ResultStatus.Success) && !ReadOnly)
             {
                 UpdateNotebookObject();
             }
@@ -206,7 +205,7 @@ namespace LordaTix.Notebook.Action
             this.ResultStatus = editorAction.ResultStatus;
             this.Message = editorAction.ErrorMessage;
 
-            if (ReadOnly || !ResultStatus.Equals(ResultStatus.OK))
+            if (ReadOnly || !ResultStatus.Equals(ResultStatus.Success))
                 return;
 
             // The Word editor action reports whether the data changed and where the file is:

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using System.Reflection;
 using Obtavik.DesktopConnector.Common.Communication;
 using Newtonsoft.Json;
-using Obtavik.DesktopConnector.Common.Communication.RestClient;
+using static Obtavik.DesktopConnector.Common.Communication.RestClient;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using System.Runtime.InteropServices;

@@ -56,7 +56,7 @@ namespace LordaTix.Notebook.Models
 
             try
             {
-                var data = await link.GetDataAsync<NotebookData[]>(this.AccessToken);
+                var data = await link.GetDataAsync<NotebookData[]>(this.AccessToken, false);
                 System.Diagnostics.Trace.WriteLine("Successfully got sectiondata for Notebook Section: " + id, "VERBOSE");
                 return data;
             }

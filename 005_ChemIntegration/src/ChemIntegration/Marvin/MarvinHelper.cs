@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using Brilalia.ElectronicLabBook.Common.Utils;
 
 namespace ChemIntegration.Marvin
@@ -29,16 +28,12 @@ namespace ChemIntegration.Marvin
             };
         }
 
-        private static string GetMarvinExePath()
+        /// <summary>
+        /// The program registered for .mrv files, null when there is none
+        /// </summary>
+        public static string GetMarvinExePath()
         {
-            // the open command: the quoted program, then its arguments
-            var path = (FileAssociationHelper.GetAssociationExePath(MARVINFILEEXTENSION) ?? string.Empty).Trim().TrimStart('"');
-            var end = path.IndexOf(".exe", System.StringComparison.OrdinalIgnoreCase);
-            if (end > 0)
-            {
-                path = path.Substring(0, end + 4);
-            }
-            return path.Length == 0 || !File.Exists(path) ? null : path;
+            return FileAssociationHelper.GetAssociatedProgramPath(MARVINFILEEXTENSION);
         }
     }
 }

@@ -38,5 +38,16 @@ namespace Brilalia.ElectronicLabBook.Common.Utils
       }
       return AssociationExePath;
     }
+
+    /// <summary>
+    /// The program of the open command registered for the file type (its arguments cut off), null when there is none
+    /// </summary>
+    public static string GetAssociatedProgramPath(string FileType)
+    {
+      string command = (GetAssociationExePath(FileType) ?? string.Empty).Trim().TrimStart('"');
+      int end = command.IndexOf(".exe", StringComparison.OrdinalIgnoreCase);
+      string path = end > 0 ? command.Substring(0, end + 4) : command;
+      return path.Length == 0 || !System.IO.File.Exists(path) ? null : path;
+    }
   }
 }
