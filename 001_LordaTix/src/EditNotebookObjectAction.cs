@@ -241,7 +241,7 @@ namespace LordaTix
                 : this.RequestMessage.DestinationUrl;
             if (!string.IsNullOrEmpty(focusBaseUrl) && !string.IsNullOrEmpty(url))
             {
-                this.FocusBaseUri = FocusHelper.CreateFocusBaseUri(this.RequestMessage.DestinationUrl, focusBaseUrl);
+                this.FocusBaseUri = FocusHelper.CreateFocusBaseUri(url, focusBaseUrl);
                 this.FocusAccessToken = this.RequestMessage.DestinationAccessToken;
                 this.FocusMessage = "This section is currently being edited via the Desktop Connector";
                 this.FocusWorker = new SectionFocusWorker(this.FocusBaseUri, this.DesktopId, this.NotebookObject,

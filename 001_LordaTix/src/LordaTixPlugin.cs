@@ -93,6 +93,12 @@ namespace LordaTix
                     return legacy ? new GetFileAsBase64Action(desktopId, transactionId, legacyCallback, cmd, parameters) : new GetFileAsBase64Action(desktopId, requestMessage, callback, parameters);
                 case "pastefromclipboard":
                     return legacy ? new PasteFromClipboardAction(desktopId, transactionId, legacyCallback, cmd, parameters) : new PasteFromClipboardAction(desktopId, requestMessage, callback, parameters);
+                case "editnotebookobject":
+                    if (legacy)
+                    {
+                        throw new ArgumentException("Not a command of the local WebSocket server: " + cmd);
+                    }
+                    return new EditNotebookObjectAction(desktopId, requestMessage, callback, parameters);
                 case "getapplicationversion":
                     return legacy ? new GetApplicationVersionAction(desktopId, transactionId, legacyCallback, cmd, parameters) : new GetApplicationVersionAction(desktopId, requestMessage, callback, parameters);
                 case "openexistingexcel":

@@ -60,7 +60,15 @@ namespace DesktopConnector.Tests
 
         private static ResponseMessage Ask(TestClient browser, string action, string data, string application = "LordaTix", string version = "6.2.0.0")
         {
-            var posted = browser.Read<RequestMessage>(browser.Send(HttpMethod.Post, browser.Config.MessagesUri, new { action, application, version, data }));
+            return Ask(browser, new { action, application, version, data });
+        }
+
+        /// <summary>
+        /// Posts the message and waits for its result
+        /// </summary>
+        private static ResponseMessage Ask(TestClient browser, object message)
+        {
+            var posted = browser.Read<RequestMessage>(browser.Send(HttpMethod.Post, browser.Config.MessagesUri, message));
             while (true)
             {
                 var notification = browser.NextNotification();

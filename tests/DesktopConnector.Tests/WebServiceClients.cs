@@ -29,14 +29,20 @@ namespace DesktopConnector.Tests
             DataDirectory = dataDirectory ?? Path.Combine(Path.GetTempPath(), "dcservice-" + Guid.NewGuid());
             if (baseUri == null)
             {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                baseUri = new Uri("http://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/dc/");
-                listener.Stop();
+                baseUri = new Uri("http://localhost:" + FreePort() + "/dc/");
             }
             BaseUri = baseUri;
             _host = ServiceHost.Create(Path.GetDirectoryName(new Uri(typeof(ServiceHost).Assembly.CodeBase).LocalPath));
             _host.Start(BaseUri.AbsoluteUri, DataDirectory);
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         public Uri BaseUri { get; private set; }

@@ -86,7 +86,7 @@ namespace LordaTix.Notebook.Action
                             msg = "Cannot open the selected file:\r\n\r\n" + e.Message;
                         }
 
-                        MessageBox.Show(msg, "Cannot open file", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
+                        System.Windows.Forms.MessageBox.Show(msg, "Cannot open file", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.DefaultDesktopOnly);
                         ResultStatus = ResultStatus.Cancelled;
                         return;
                     }

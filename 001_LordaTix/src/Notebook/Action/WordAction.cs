@@ -85,7 +85,7 @@ namespace LordaTix.Notebook.Action
                         else
                             msg = "Cannot open the selected file:" + Environment.NewLine + Environment.NewLine + ioEx.Message;
 
-                        MessageBox.Show(msg, "Cannot open file", MessageBoxButton.OK, MessageBoxImage.Exclamation, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
+                        System.Windows.Forms.MessageBox.Show(msg, "Cannot open file", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.DefaultDesktopOnly);
                         this.ResultStatus = ResultStatus.Cancelled;
                         return;
                     }
