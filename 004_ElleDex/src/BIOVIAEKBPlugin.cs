@@ -3,7 +3,7 @@ using System;
 using Newtonsoft.Json;
 using Seltezo.ExperimentKnowledgebase.ScrapTaker;
 using Obtavik.DesktopConnector.Common.Message;
-using Obtavik.DesktopConnector.Common.Message.Result;
+using static Obtavik.DesktopConnector.Common.Message.Result;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using System.Reflection;
@@ -64,12 +64,12 @@ namespace ElleDex
             {
                 string result = ExecuteEkbCommand(requestMessage.data);
 
-                ResponseMessage response = requestMessage.CreateResponseMessage(desktopId, ResultStatus.Success, ResultType.Result, ToBase64(result));
+                ResponseMessage response = requestMessage.CreateResponseMessage(desktopId, ResultStatus.Success, ResultType.CommandExecuted, ToBase64(result));
                 callback(response);
             }
             catch (Exception e)
             {
-                ResponseMessage response = requestMessage.CreateResponseMessage(desktopId, ResultStatus.Error, ResultType.Result, ToBase64(e.Message));
+                ResponseMessage response = requestMessage.CreateResponseMessage(desktopId, ResultStatus.Error, ResultType.CommandExecuted, ToBase64(e.Message));
                 callback(response);
             }
         }
@@ -107,10 +107,10 @@ namespace ElleDex
                 case "takecutting":
                     var isExecutedCuttingSuccessfully = CuttingTool.TakeCutting(
                             username: (string)commandParams["username"],
-                            location: (string)commandParams["location"],
+                            url: (string)commandParams["location"],
                             maxWidth: (int)commandParams["maxWidth"],
                             appUrl: (string)commandParams["appUrl"],
-                            sessionId: (string)commandParams["sessionId"]);
+                            plpSessionId: (string)commandParams["sessionId"]);
 
                     if (isExecutedCuttingSuccessfully && !CuttingTool.PublishCuttings((string)commandParams["appUrl"], (string)commandParams["sessionId"]))
                     {
@@ -138,11 +138,11 @@ namespace ElleDex
 
                     var isExecutedReportSectionCuttingSuccessfully = CuttingTool.TakeReportSectionCuttings(
                             username: (string)commandParams["username"],
-                            location: (string)commandParams["location"],
+                            url: (string)commandParams["location"],
                             maxWidth: (int)commandParams["maxWidth"],
-                            fragmentURLs: ekbFragmentIds,
+                            fragments: ekbFragmentIds,
                             appUrl: (string)commandParams["appUrl"],
-                            sessionId: (string)commandParams["sessionId"]);
+                            plpSessionId: (string)commandParams["sessionId"]);
 
                     if (isExecutedReportSectionCuttingSuccessfully && !CuttingTool.PublishCuttings((string)commandParams["appUrl"], (string)commandParams["sessionId"]))
                     {

@@ -18,7 +18,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Seltezo.ExperimentKnowledgebase.Internal;
 
 namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
 {

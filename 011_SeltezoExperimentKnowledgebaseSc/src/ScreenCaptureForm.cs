@@ -149,7 +149,9 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker {
 
 			// The source is in screen coordinates and the destination in client coordinates, so
 			// the live pixels are drawn back at the matching spot on the form.
-			g.CopyFromScreen(CurrentTopLeft.X, CurrentTopLeft.Y, topLeft.X, topLeft.Y, dimensions);
+			// Before the first drag the area is empty: Windows copies nothing, Mono throws.
+			if (dimensions.Width > 0 && dimensions.Height > 0)
+				g.CopyFromScreen(CurrentTopLeft.X, CurrentTopLeft.Y, topLeft.X, topLeft.Y, dimensions);
 			g.DrawRectangle(borderPen, topLeft.X, topLeft.Y, dimensions.Width, dimensions.Height);
 		}
 

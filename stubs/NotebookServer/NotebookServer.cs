@@ -16,45 +16,22 @@ using Newtonsoft.Json.Linq;
 
 namespace NotebookServerStandIn
 {
-    public sealed class NotebookServer : IDisposable
+    public sealed class NotebookServer : StandIns.LoopbackServer
     {
-        private readonly HttpListener _listener = new HttpListener();
         private readonly ConcurrentDictionary<string, string> _documents = new ConcurrentDictionary<string, string>();
         private readonly ConcurrentDictionary<string, string> _locks = new ConcurrentDictionary<string, string>();
 
         public NotebookServer(string baseUri)
+            : base(baseUri)
         {
-            BaseUri = new Uri(baseUri.EndsWith("/") ? baseUri : baseUri + "/");
-            _listener.Prefixes.Add(BaseUri.ToString());
-            _listener.Start();
-            new Thread(Listen) { IsBackground = true }.Start();
         }
-
-        public Uri BaseUri { get; private set; }
 
         private Uri FocusUri
         {
             get { return new Uri(BaseUri, "focus/"); }
         }
 
-        private void Listen()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = _listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                ThreadPool.QueueUserWorkItem(x => Answer(context));
-            }
-        }
-
-        private void Answer(HttpListenerContext context)
+        protected override void Answer(HttpListenerContext context)
         {
             var request = context.Request;
             var path = request.Url.AbsolutePath;
@@ -126,11 +103,6 @@ namespace NotebookServerStandIn
                     status = HttpStatusCode.MethodNotAllowed;
                     return "{}";
             }
-        }
-
-        public void Dispose()
-        {
-            _listener.Close();
         }
     }
 }
