@@ -204,5 +204,36 @@ namespace DesktopConnector.Tests
                 });
             }
         }
+
+        [Fact]
+        public void ElleDexPublishesToANewPageAndToANewTargetOfAnExternalType()
+        {
+            using (var ekb = new KnowledgebaseServer("http://localhost:" + WebService.FreePort() + "/ekb/", "PowerDoc"))
+            {
+                Action<Form, int, string> saveToNew = (dialog, type, name) =>
+                {
+                    Find<ComboBox>(dialog, "cbTargetType").SelectedIndex = type;
+                    Find<CheckBox>(dialog, "chkCreateNew").Checked = true;
+                    Find<TextBox>(dialog, "txtNewName").Text = name;
+                    Find<Button>(dialog, "btnSave").PerformClick();
+                };
+                WithBrowser(browser =>
+                {
+                    var user = DragAndSave(dialog => saveToNew(dialog, 0, "New page"));
+                    Assert.Equal(Result.ResultStatus.Success, Cut(browser, "takecutting", ekb).result.code);
+                    user.Join();
+                    user = DragAndSave(dialog => saveToNew(dialog, 1, "Doc A"));
+                    Assert.Equal(Result.ResultStatus.Success, Cut(browser, "takecutting", ekb).result.code);
+                    user.Join();
+                });
+
+                var cuttings = ekb.Cuttings;
+                Assert.Equal(2, cuttings.Length);
+                Assert.Equal("New page", ekb.Pages[cuttings[0].PageId.Value]);
+                Assert.Equal("PowerDoc", cuttings[1].TargetType);
+                Assert.NotNull(cuttings[1].TargetId);
+                Assert.Null(cuttings[1].User);
+            }
+        }
     }
 }
