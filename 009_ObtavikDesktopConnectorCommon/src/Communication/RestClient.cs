@@ -99,8 +99,14 @@ namespace Obtavik.DesktopConnector.Common.Communication
                         result.RequestUri = uri;
                     }
                     var request = new HttpRequestMessage(method, uri);
-                    request.Headers.TryAddWithoutValidation("Authorization", Authorization);
-                    request.Headers.TryAddWithoutValidation("Accept", Accept);
+                    if (!string.IsNullOrEmpty(Authorization))
+                    {
+                        request.Headers.TryAddWithoutValidation("Authorization", Authorization);
+                    }
+                    if (!string.IsNullOrEmpty(Accept))
+                    {
+                        request.Headers.TryAddWithoutValidation("Accept", Accept);
+                    }
                     if (Content != null)
                     {
                         request.Content = new StringContent(Content, Encoding.UTF8, ContentType ?? "application/json");
