@@ -158,7 +158,11 @@ namespace LordaTix
 
         private String GetClipboardFormats()
         {
-            List<String> formatList = GetAllFormats();
+            List<String> formatList;
+            lock (Obtavik.DesktopConnector.DesktopClientLib.Desktop.ClipboardListener.SyncRoot)
+            {
+                formatList = GetAllFormats();
+            }
 
             //return the list with schema
             return "[ \"" + string.Join("\", \"", formatList) + "\" ]";

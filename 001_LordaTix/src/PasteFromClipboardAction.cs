@@ -99,7 +99,7 @@ namespace LordaTix
             return true;
         }
 
-        private static object lockObject = new object();
+        private static object lockObject = Obtavik.DesktopConnector.DesktopClientLib.Desktop.ClipboardListener.SyncRoot;
 
         private static int getParamValueAsInt(IDictionary<string, object> param, string key)
         {

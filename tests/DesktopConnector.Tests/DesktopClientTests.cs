@@ -69,14 +69,18 @@ namespace DesktopConnector.Tests
         private static ResponseMessage Ask(TestClient browser, object message)
         {
             var posted = browser.Read<RequestMessage>(browser.Send(HttpMethod.Post, browser.Config.MessagesUri, message));
+            // what arrives before the result (a clipboard update may overtake it) is read again later
+            var passedOver = new System.Collections.Generic.List<NotificationMessage>();
             while (true)
             {
                 var notification = browser.NextNotification();
                 var response = JsonConvert.DeserializeObject<ResponseMessage>(notification.Data);
                 if (notification.Type.Equals(NotificationType.MessageResult) && response.MessageId.Equals(posted.MessageId))
                 {
+                    browser.PutBack(passedOver);
                     return response;
                 }
+                passedOver.Add(notification);
             }
         }
 

@@ -23,7 +23,10 @@ namespace DesktopConnector.Tests
                 {
                     data.SetData(format.Key, format.Value);
                 }
-                Clipboard.SetDataObject(data, true);
+                lock (Obtavik.DesktopConnector.DesktopClientLib.Desktop.ClipboardListener.SyncRoot)
+                {
+                    Clipboard.SetDataObject(data, true);
+                }
             });
             copy.SetApartmentState(ApartmentState.STA);
             copy.Start();

@@ -191,7 +191,13 @@ namespace DesktopConnector.Tests
             WithBrowser(browser =>
             {
                 Assert.Equal(Result.ResultStatus.Success, Ask(browser, "execute", Command("startclipboardmonitor", new object[0])).result.code);
-                var copy = new Thread(() => Clipboard.SetText("copied " + Guid.NewGuid()));
+                var copy = new Thread(() =>
+                {
+                    lock (Obtavik.DesktopConnector.DesktopClientLib.Desktop.ClipboardListener.SyncRoot)
+                    {
+                        Clipboard.SetText("copied " + Guid.NewGuid());
+                    }
+                });
                 copy.SetApartmentState(ApartmentState.STA);
                 copy.Start();
                 copy.Join();

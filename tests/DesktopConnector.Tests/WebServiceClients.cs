@@ -186,9 +186,26 @@ namespace DesktopConnector.Tests
             return _connection.Send(message);
         }
 
+        private readonly ConcurrentQueue<NotificationMessage> _putBack = new ConcurrentQueue<NotificationMessage>();
+
+        /// <summary>
+        /// Notifications that a reader passed over, to be read again first
+        /// </summary>
+        public void PutBack(IEnumerable<NotificationMessage> messages)
+        {
+            foreach (var message in messages)
+            {
+                _putBack.Enqueue(message);
+            }
+        }
+
         public NotificationMessage NextNotification()
         {
             NotificationMessage message;
+            if (_putBack.TryDequeue(out message))
+            {
+                return message;
+            }
             if (!Notifications.TryTake(out message, TimeSpan.FromSeconds(20)))
             {
                 throw new TimeoutException("No notification arrived");

@@ -12,6 +12,12 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
     {
         private const int POLLINTERVALMILLISECONDS = 1000;
 
+        /// <summary>
+        /// Taken around each read of the clipboard in this process: under Mono two threads that read the clipboard at
+        /// once get each other's answers, or none
+        /// </summary>
+        public static readonly object SyncRoot = new object();
+
         private readonly Thread _thread;
         private volatile bool _disposed;
 
@@ -35,8 +41,11 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
                 string[] formats;
                 try
                 {
-                    var dataObject = Clipboard.GetDataObject();
-                    formats = dataObject == null ? new string[0] : dataObject.GetFormats();
+                    lock (SyncRoot)
+                    {
+                        var dataObject = Clipboard.GetDataObject();
+                        formats = dataObject == null ? new string[0] : dataObject.GetFormats();
+                    }
                 }
                 catch (Exception)
                 {
