@@ -1,8 +1,13 @@
 // Stands in for part of the ChemDraw control's type library (the vendor's outside code, not available here),
 // so that the chemistry integration (005) compiles and runs. These interfaces are the same, member for member,
 // as the ones of the same name that other ChemDraw interop parts of this repo hold under their own version
-// namespace; they are copied here with the namespace changed.
+// namespace; they are copied here with the namespace changed. The ChemDraw 13 and 17 stand-ins, which have no part
+// of their own, both compile this file; their projects define CHEMDRAW13 or CHEMDRAW17.
+#if CHEMDRAW13
 namespace ChemDrawControl13
+#else
+namespace ChemDrawControl17
+#endif
 {
     using System;
     using System.Collections;

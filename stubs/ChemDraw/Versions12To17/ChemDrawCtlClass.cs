@@ -4,7 +4,9 @@
 // This managed ChemDrawCtlClass cannot read chemistry. A document is the bytes of the file it was opened from:
 // SaveAs writes them to the given file whatever the format, Save to the opened one. The document shows no
 // atoms, groups or reaction schemes, an empty formula and a molecular weight of 0.
-#if CHEMDRAW13
+#if CHEMDRAW12
+namespace ChemDrawControl12
+#elif CHEMDRAW13
 namespace ChemDrawControl13
 #elif CHEMDRAW15
 namespace ChemDrawControl15
@@ -19,7 +21,7 @@ namespace ChemDrawControl17
     using ChemDrawStandIn;
 
     /// <summary>
-    /// Managed stand-in of the ChemDraw 13, 15, 16 or 17 control
+    /// Managed stand-in of the ChemDraw 12, 13, 15, 16 or 17 control
     /// </summary>
     public class ChemDrawCtlClass : ChemDrawCtl, IChemDrawCtl
     {
@@ -29,7 +31,9 @@ namespace ChemDrawControl17
         private readonly ObjectsStandIn objects = new ObjectsStandIn();
         private readonly AtomsStandIn atoms = new AtomsStandIn();
         private readonly ReactionSchemesStandIn reactionSchemes = new ReactionSchemesStandIn();
+#if !CHEMDRAW12
         private readonly GroupsStandIn groups = new GroupsStandIn();
+#endif
 
         public ChemDrawCtlClass()
         {
@@ -38,7 +42,9 @@ namespace ChemDrawControl17
 
         public string Version
         {
-#if CHEMDRAW13
+#if CHEMDRAW12
+            get { return "12.0.0.0"; }
+#elif CHEMDRAW13
             get { return "13.0.0.0"; }
 #elif CHEMDRAW15
             get { return "15.0.0.0"; }
@@ -74,10 +80,12 @@ namespace ChemDrawControl17
             get { return reactionSchemes; }
         }
 
+#if !CHEMDRAW12
         public Groups Groups
         {
             get { return groups; }
         }
+#endif
 
 #if CHEMDRAW13
         public bool Open(string Path, bool ReadOnly)
@@ -190,6 +198,7 @@ namespace ChemDrawControl17
                 return StandIn.EmptyEnumerator();
             }
         }
+#if !CHEMDRAW12
 
         private sealed class GroupsStandIn : Groups
         {
@@ -203,5 +212,6 @@ namespace ChemDrawControl17
                 return StandIn.EmptyEnumerator();
             }
         }
+#endif
     }
 }

@@ -1,12 +1,14 @@
 // Stands in for the ChemDraw control's type library (the vendor's outside code, not available here), so that
-// the chemistry integration (005) compiles and runs. These are the types and members of the ChemDraw 13, 15, 16
-// and 17 controls that 005 calls, under the names and spellings that its code for each version uses; the
-// project of each version defines CHEMDRAW13, CHEMDRAW15, CHEMDRAW16 or CHEMDRAW17. The interop parts
-// 016 (15) and 012 (16) hold none of them; 13 and 17 have no part.
+// the chemistry integration (005) compiles and runs. These are the types and members of the ChemDraw 12, 13, 15,
+// 16 and 17 controls that 005 calls, under the names and spellings that its code for each version uses; the
+// project of each version defines CHEMDRAW12, CHEMDRAW13, CHEMDRAW15, CHEMDRAW16 or CHEMDRAW17. The interop parts
+// 013 (12), 016 (15) and 012 (16) hold none of them; 13 and 17 have no part.
 // The members' DispIds and most GUIDs are not known here. The GUIDs given are those of the interfaces of the
 // same name in part 015 (the interop parts keep an interface's GUID from version to version); ChemDrawCtl has
 // IChemDrawCtl's, as a coclass interface does; Document's is made for the stand-in.
-#if CHEMDRAW13
+#if CHEMDRAW12
+namespace ChemDrawControl12
+#elif CHEMDRAW13
 namespace ChemDrawControl13
 #elif CHEMDRAW15
 namespace ChemDrawControl15
@@ -59,7 +61,7 @@ namespace ChemDrawControl17
             [MarshalAs(UnmanagedType.Struct), Optional, In] ref object Height);
 
         /// <summary>
-        /// The control's version, e.g. "13.0.0.0"
+        /// The control's version, e.g. "12.0.0.0"
         /// </summary>
         string Version { get; }
 
@@ -87,11 +89,13 @@ namespace ChemDrawControl17
         /// The reaction schemes of the document
         /// </summary>
         ReactionSchemes ReactionSchemes { get; }
+#if !CHEMDRAW12
 
         /// <summary>
         /// The top-level groups of the document
         /// </summary>
         Groups Groups { get; }
+#endif
     }
 
     /// <summary>
@@ -215,6 +219,7 @@ namespace ChemDrawControl17
         int Count { get; }
     }
 
+#if !CHEMDRAW12
     /// <summary>
     /// A group or fragment of a document, with the groups nested in it.
     /// Its GUID and first three members are those of IChemDrawGroup in part 015.
@@ -281,6 +286,7 @@ namespace ChemDrawControl17
         CDGroupType_Fragment
 #endif
     }
+#endif
 
     /// <summary>
     /// The file formats of SaveAs that 005 uses, spelt as its code for the version does.
@@ -288,7 +294,12 @@ namespace ChemDrawControl17
     /// </summary>
     public enum CDFormat
     {
-#if CHEMDRAW13
+#if CHEMDRAW12
+        CDFormatCDX,
+        CDFormatMDLMolfile,
+        CDFormatReactiveRXN,
+        CDFormatPNG
+#elif CHEMDRAW13
         cdFiletype_ChemDrawInteractiveDocument,
         cdExternal_MDLMOLV3000,
         cdExternal_RXN,
