@@ -23,20 +23,7 @@ namespace DesktopConnector.Tests
 
         private static Form WaitForForm(string typeName)
         {
-            Form form = null;
-            WaitFor(() =>
-            {
-                try
-                {
-                    form = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == typeName && x.Visible);
-                }
-                catch (InvalidOperationException)
-                {
-                    // the list of forms changed meanwhile
-                }
-                return form != null;
-            }, typeName);
-            return form;
+            return WaitForForm(x => x.GetType().Name == typeName, typeName);
         }
 
         private static T Find<T>(Control parent, string name) where T : Control

@@ -106,25 +106,34 @@ namespace DesktopConnector.Tests
         }
 
         /// <summary>
+        /// Waits for a visible form of this process that the condition picks
+        /// </summary>
+        private static Form WaitForForm(Func<Form, bool> condition, string what)
+        {
+            Form form = null;
+            WaitFor(() =>
+            {
+                try
+                {
+                    form = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && condition(x));
+                }
+                catch (InvalidOperationException)
+                {
+                    // the list of forms changed meanwhile
+                }
+                return form != null;
+            }, what);
+            return form;
+        }
+
+        /// <summary>
         /// Waits for the dialog that the plug-in opens (the visible form with the button to press), then fills in the
         /// file name and presses the button, again every two seconds until the dialog closes
         /// </summary>
         private static void AnswerDialog(string fileName, string buttonText)
         {
             Func<Form, Button> button = form => ControlsOf(form).OfType<Button>().FirstOrDefault(x => x.Text.Replace("&", "") == buttonText);
-            Form dialog = null;
-            WaitFor(() =>
-            {
-                try
-                {
-                    dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && button(x) != null);
-                }
-                catch (InvalidOperationException)
-                {
-                    // the list of forms changed meanwhile
-                }
-                return dialog != null;
-            }, "the file dialog");
+            var dialog = WaitForForm(x => button(x) != null, "the file dialog");
             WaitFor(() =>
             {
                 try
