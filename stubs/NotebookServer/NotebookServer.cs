@@ -1,7 +1,8 @@
 // Stand-in for the notebook's REST server (the electronic notebook web application, which is not here), so that
 // LordaTix's edit-notebook-object command can fetch, lock and save notebook objects. It keeps JSON documents in
-// memory by their path: GET answers the document (404 when there is none), PUT stores the body as it comes; a PUT
-// with overwriteSectionData=true also stores the section's "sectiondata" at the href of its "sectiondata" link.
+// memory by their path: GET answers the document (404 when there is none), PUT stores the body as it comes, but
+// keeps the stored object's "_links" where there are some; a PUT with overwriteSectionData=true also stores
+// the section's "sectiondata" at the href of its "sectiondata" link.
 // Below <base>focus/ it keeps section locks: POST ?sectionid=…&… locks the section, DELETE focus/<sectionid>
 // unlocks it, GET focus/ lists the locked section ids. It checks no access token.
 using System;
@@ -57,10 +58,17 @@ namespace NotebookServerStandIn
             }
             else if (request.HttpMethod == "PUT")
             {
+                // as a notebook server does, an object keeps the links that were handed out with it
+                string stored;
+                var section = JToken.Parse(body) as JObject;
+                if (section != null && _documents.TryGetValue(path, out stored) && JToken.Parse(stored)["_links"] != null)
+                {
+                    section["_links"] = JToken.Parse(stored)["_links"];
+                    body = section.ToString(Formatting.None);
+                }
                 _documents[path] = answer = body;
                 if (request.QueryString["overwriteSectionData"] == "true")
                 {
-                    var section = JObject.Parse(body);
                     var dataLink = (string)section.SelectToken("_links.sectiondata.href");
                     if (dataLink != null && section["sectiondata"] != null)
                     {

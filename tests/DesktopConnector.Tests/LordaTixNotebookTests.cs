@@ -157,6 +157,9 @@ namespace DesktopConnector.Tests
                     {
                         var edited = Edit(browser, section, new { FocusBaseUrl = focus.ToString() });
                         Assert.True(Result.ResultStatus.Success == edited.result.code, edited.result.code + Text(edited));
+                        // the section as LordaTix saved it is edited again
+                        edited = Edit(browser, section, new { FocusBaseUrl = focus.ToString() });
+                        Assert.True(Result.ResultStatus.Success == edited.result.code, edited.result.code + Text(edited));
                         // read-only: the workbook is shown, nothing is saved and nothing locked
                         Assert.Equal(Result.ResultStatus.Success, Edit(browser, readOnly, new { ReadOnly = true, FocusBaseUrl = focus.ToString() }).result.code);
                         Assert.Equal(Result.ResultStatus.Error, Edit(browser, new Uri(notebook.BaseUri, "sections/404"), new { }).result.code);
@@ -171,7 +174,7 @@ namespace DesktopConnector.Tests
                 Assert.Null(Get(readOnly)["sectiondata"]);
                 Assert.Empty(Get(focus));
                 var items = Get(new Uri(notebook.BaseUri, "sections/5/data"));
-                Assert.Equal("PK workbook edited", Encoding.ASCII.GetString(Convert.FromBase64String((string)items[0]["Formats"][0]["Content"])));
+                Assert.Equal("PK workbook edited edited", Encoding.ASCII.GetString(Convert.FromBase64String((string)items[0]["Formats"][0]["Content"])));
                 Assert.Equal("image/png", (string)items[0]["Formats"][1]["Mimetype"]);
                 Assert.Equal("Book.xlsx", (string)items[0]["Properties"]["FileName"]);
                 Assert.Equal(Convert.ToBase64String(Encoding.ASCII.GetBytes("PK view")), (string)Get(new Uri(notebook.BaseUri, "sections/6/data"))[0]["Formats"][0]["Content"]);
