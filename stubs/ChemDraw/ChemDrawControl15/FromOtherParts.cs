@@ -10,34 +10,6 @@ namespace ChemDrawControl15
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
-    // Copied from part 015 (namespace ChemDrawControl18), 015_ChemDrawControl18/src/IChemDrawObject.cs, with the namespace changed.
-    [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), ComImport, Guid("A341E650-F6F0-4068-B499-C231DDEBFBFD")]
-    public interface IChemDrawObject
-    {
-        [DispId(0x13), MethodImpl(MethodImplOptions.InternalCall)]
-        void Delete();
-        [return: MarshalAs(UnmanagedType.Interface)]
-        [MethodImpl(MethodImplOptions.InternalCall), DispId(0x17)]
-        IChemDrawObjectTag GetObjectTag([In, MarshalAs(UnmanagedType.BStr)] string name);
-        [DispId(0x18), MethodImpl(MethodImplOptions.InternalCall)]
-        [return: MarshalAs(UnmanagedType.Interface)]
-        IChemDrawObjectTag MakeObjectTag([In, MarshalAs(UnmanagedType.BStr)] string name, [In] bool duplicatesAllowed);
-    }
-
-    // Copied from part 015 (namespace ChemDrawControl18), 015_ChemDrawControl18/src/IChemDrawObjectTag.cs, with the namespace changed.
-    [Guid("6DA748D4-4F21-45EA-BF09-F493643180F0"), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), ComImport]
-    public interface IChemDrawObjectTag : IChemDrawObject
-    {
-        [DispId(0x13), MethodImpl(MethodImplOptions.InternalCall)]
-        void Delete();
-        [return: MarshalAs(UnmanagedType.Interface)]
-        [MethodImpl(MethodImplOptions.InternalCall), DispId(0x17)]
-        IChemDrawObjectTag GetObjectTag([In, MarshalAs(UnmanagedType.BStr)] string name);
-        [return: MarshalAs(UnmanagedType.Interface)]
-        [DispId(0x18), MethodImpl(MethodImplOptions.InternalCall)]
-        IChemDrawObjectTag MakeObjectTag([In, MarshalAs(UnmanagedType.BStr)] string name, [In] bool duplicatesAllowed);
-    }
-
     // Copied from part 015 (namespace ChemDrawControl18), 015_ChemDrawControl18/src/IChemDrawObjectTags.cs, with the namespace changed.
     [Guid("05BE5E8B-5983-46E5-81A8-F80F5C21957A"), DefaultMember("Item"), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), ComImport]
     public interface IChemDrawObjectTags : IEnumerable
@@ -62,44 +34,6 @@ namespace ChemDrawControl15
         [DispId(0), MethodImpl(MethodImplOptions.InternalCall)]
         [return: MarshalAs(UnmanagedType.Interface)]
         MassFragment Item([In] int index);
-    }
-
-    // Copied from part 012 (namespace ChemDrawControl16), 012_ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
-    [ComImport()]
-    [Guid("F745F388-8D27-4BE8-9A3E-A082E20EEBBC")]
-    [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
-    [DefaultMember("Item")]
-    public interface IChemDrawReactionSchemes : IEnumerable
-    {
-        [DispId(-4)]
-        [TypeLibFunc(TypeLibFuncFlags.FRestricted)]
-        [MethodImpl(MethodImplOptions.InternalCall)]
-        [return : MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
-        new IEnumerator GetEnumerator();
-
-        [DispId(0)]
-        [MethodImpl(MethodImplOptions.InternalCall)]
-        [return : MarshalAs(UnmanagedType.Interface)]
-        ReactionScheme Item([In] int index);
-    }
-
-    // Copied from part 012 (namespace ChemDrawControl16), 012_ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
-    [ComImport()]
-    [Guid("17E5A261-238D-44B1-BE44-704C63DF60DC")]
-    [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
-    [DefaultMember("Item")]
-    public interface IChemDrawReactionStepComponents : IEnumerable
-    {
-        [DispId(-4)]
-        [TypeLibFunc(TypeLibFuncFlags.FRestricted)]
-        [MethodImpl(MethodImplOptions.InternalCall)]
-        [return : MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
-        new IEnumerator GetEnumerator();
-
-        [DispId(0)]
-        [MethodImpl(MethodImplOptions.InternalCall)]
-        [return : MarshalAs(UnmanagedType.Interface)]
-        Objects Item([In] int index);
     }
 
     // Copied from part 012 (namespace ChemDrawControl16), 012_ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.

@@ -10,34 +10,6 @@ namespace ChemDrawControl16
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
-    // Copied from part 015 (namespace ChemDrawControl18), 015_ChemDrawControl18/src/IChemDrawObject.cs, with the namespace changed.
-    [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), ComImport, Guid("A341E650-F6F0-4068-B499-C231DDEBFBFD")]
-    public interface IChemDrawObject
-    {
-        [DispId(0x13), MethodImpl(MethodImplOptions.InternalCall)]
-        void Delete();
-        [return: MarshalAs(UnmanagedType.Interface)]
-        [MethodImpl(MethodImplOptions.InternalCall), DispId(0x17)]
-        IChemDrawObjectTag GetObjectTag([In, MarshalAs(UnmanagedType.BStr)] string name);
-        [DispId(0x18), MethodImpl(MethodImplOptions.InternalCall)]
-        [return: MarshalAs(UnmanagedType.Interface)]
-        IChemDrawObjectTag MakeObjectTag([In, MarshalAs(UnmanagedType.BStr)] string name, [In] bool duplicatesAllowed);
-    }
-
-    // Copied from part 015 (namespace ChemDrawControl18), 015_ChemDrawControl18/src/IChemDrawObjectTag.cs, with the namespace changed.
-    [Guid("6DA748D4-4F21-45EA-BF09-F493643180F0"), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), ComImport]
-    public interface IChemDrawObjectTag : IChemDrawObject
-    {
-        [DispId(0x13), MethodImpl(MethodImplOptions.InternalCall)]
-        void Delete();
-        [return: MarshalAs(UnmanagedType.Interface)]
-        [MethodImpl(MethodImplOptions.InternalCall), DispId(0x17)]
-        IChemDrawObjectTag GetObjectTag([In, MarshalAs(UnmanagedType.BStr)] string name);
-        [return: MarshalAs(UnmanagedType.Interface)]
-        [DispId(0x18), MethodImpl(MethodImplOptions.InternalCall)]
-        IChemDrawObjectTag MakeObjectTag([In, MarshalAs(UnmanagedType.BStr)] string name, [In] bool duplicatesAllowed);
-    }
-
     // Copied from part 016 (namespace ChemDrawControl15), 016_ChemDrawControl15/src/Interop.ChemDrawControl15.cs, with the namespace changed.
     [Guid("C6812BB8-208C-4B0E-8393-FFE017B66A8E"), TypeLibType((short) 4176), ComImport]
     public interface IChemDrawTable : IChemDrawObject

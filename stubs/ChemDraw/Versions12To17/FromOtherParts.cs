@@ -1,10 +1,16 @@
 // Stands in for part of the ChemDraw control's type library (the vendor's outside code, not available here),
 // so that the chemistry integration (005) compiles and runs. These interfaces are the same, member for member,
 // as the ones of the same name that other ChemDraw interop parts of this repo hold under their own version
-// namespace; they are copied here with the namespace changed. The ChemDraw 13 and 17 stand-ins, which have no part
-// of their own, both compile this file; their projects define CHEMDRAW13 or CHEMDRAW17.
-#if CHEMDRAW13
+// namespace; they are copied here with the namespace changed, for each of the versions 12 to 17 that needs them
+// (the project of each version defines CHEMDRAW12, CHEMDRAW13, CHEMDRAW15, CHEMDRAW16 or CHEMDRAW17).
+#if CHEMDRAW12
+namespace ChemDrawControl12
+#elif CHEMDRAW13
 namespace ChemDrawControl13
+#elif CHEMDRAW15
+namespace ChemDrawControl15
+#elif CHEMDRAW16
+namespace ChemDrawControl16
 #else
 namespace ChemDrawControl17
 #endif
@@ -43,6 +49,7 @@ namespace ChemDrawControl17
         IChemDrawObjectTag MakeObjectTag([In, MarshalAs(UnmanagedType.BStr)] string name, [In] bool duplicatesAllowed);
     }
 
+#if CHEMDRAW13 || CHEMDRAW15 || CHEMDRAW17
     // Copied from part 012 (namespace ChemDrawControl16), 012_ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
     [ComImport()]
     [Guid("F745F388-8D27-4BE8-9A3E-A082E20EEBBC")]
@@ -80,4 +87,5 @@ namespace ChemDrawControl17
         [return : MarshalAs(UnmanagedType.Interface)]
         Objects Item([In] int index);
     }
+#endif
 }
