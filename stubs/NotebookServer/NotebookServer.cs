@@ -60,19 +60,20 @@ namespace NotebookServerStandIn
             {
                 // as a notebook server does, an object keeps the links that were handed out with it
                 string stored;
-                var section = JToken.Parse(body) as JObject;
-                if (section != null && _documents.TryGetValue(path, out stored) && JToken.Parse(stored)["_links"] != null)
+                var document = JToken.Parse(body) as JObject;
+                var links = document != null && _documents.TryGetValue(path, out stored) ? JToken.Parse(stored)["_links"] : null;
+                if (links != null)
                 {
-                    section["_links"] = JToken.Parse(stored)["_links"];
-                    body = section.ToString(Formatting.None);
+                    document["_links"] = links;
+                    body = document.ToString(Formatting.None);
                 }
                 _documents[path] = answer = body;
                 if (request.QueryString["overwriteSectionData"] == "true")
                 {
-                    var dataLink = (string)section.SelectToken("_links.sectiondata.href");
-                    if (dataLink != null && section["sectiondata"] != null)
+                    var dataLink = (string)document.SelectToken("_links.sectiondata.href");
+                    if (dataLink != null && document["sectiondata"] != null)
                     {
-                        _documents[new Uri(request.Url, dataLink).AbsolutePath] = section["sectiondata"].ToString(Formatting.None);
+                        _documents[new Uri(request.Url, dataLink).AbsolutePath] = document["sectiondata"].ToString(Formatting.None);
                     }
                 }
             }
