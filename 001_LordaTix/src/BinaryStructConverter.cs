@@ -55,7 +55,7 @@ namespace LordaTix
                 //the struct
                 int size = Marshal.SizeOf(typeof(T));
                 ptr = Marshal.AllocHGlobal(size);
-                Marshal.StructureToPtr(obj, ptr, true);
+                Marshal.StructureToPtr(obj, ptr, false);
                 //Create a byte array
                 byte[] bytes = new byte[size];
                 Marshal.Copy(ptr, bytes, 0, size);
