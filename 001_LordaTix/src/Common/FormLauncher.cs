@@ -23,7 +23,10 @@ namespace LordaTix.Common
                 using (ManualResetEvent manual = new ManualResetEvent(false))
                 {
                     TForm form = _internalLauncher.Show(formFunc, manual);
-                    manual.WaitOne();
+                    while (!manual.WaitOne(10))
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                    }
                     return form;
                 }
             }
