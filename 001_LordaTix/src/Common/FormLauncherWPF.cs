@@ -28,7 +28,16 @@ namespace LordaTix.Common
                 using (ManualResetEvent manual = new ManualResetEvent(false))
                 {
                     TForm form = _internalLauncher.Show(formFunc, manual);
-                    manual.WaitOne();
+                    if (System.Windows.Application.Current.Dispatcher.CheckAccess())
+                    {
+                        System.Windows.Threading.DispatcherFrame frame = new System.Windows.Threading.DispatcherFrame();
+                        form.FormClosed += (s, e) => frame.Continue = false;
+                        System.Windows.Threading.Dispatcher.PushFrame(frame);
+                    }
+                    else
+                    {
+                        manual.WaitOne();
+                    }
                     return form;
                 }
             }
