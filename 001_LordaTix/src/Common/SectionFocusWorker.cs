@@ -81,8 +81,13 @@ namespace LordaTix.Common
                 //If this is the first call to set, make sure the worker is created.
                 if (Worker == null) CreateWorker();
 
-                State = new SectionFocusWorkerState { Success = true };
-                Worker.RunWorkerAsync(State);//start the background process to keep the focus lock held.
+                if (!Worker.IsBusy)
+                {
+                    _doWorkCancelWaitHandle.Reset();
+                    _releaseAndExitWaitHandle.Reset();
+                    State = new SectionFocusWorkerState { Success = true };
+                    Worker.RunWorkerAsync(State);//start the background process to keep the focus lock held.
+                }
             }
             return success;
         }
@@ -145,6 +150,7 @@ namespace LordaTix.Common
                     string errorMessage = "";
                     state.Success = FocusHelper.SetSectionFocus(FocusBaseUri, DesktopId, NotebookObject, Message, AccessToken, true, out errorMessage);
                     state.ErrorMessage = errorMessage;
+                    Worker.ReportProgress(0, state);
                 }
                 catch (Exception ex)
                 {
@@ -165,6 +171,7 @@ namespace LordaTix.Common
             {
                 Trace.WriteLine("SectionFocusWorker (section ID: " + sectionId + ") failed: " + state.ErrorMessage, "ERROR");
             }
+            OnSectionFocusStateChanged(state);
         }
 
         private void SectionFocusWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
