@@ -45,7 +45,7 @@ namespace LordaTix
             StringBuilder sb = new StringBuilder();
             foreach (var value in dictionary)
             {
-                sb.Append(value.Value + "='" + value.Key + "' ");
+                sb.Append(value.Key + "='" + value.Value + "' ");
             }
 
             return sb.ToString();
