@@ -149,7 +149,7 @@ namespace LordaTix.Notebook.Action
                 case EditorType.Symyx:
                     return new OpenSeltezoDrawAction(callback, parameters);
                 default:
-                    throw new ArgumentException("Invalid editor type: " + editorType.ToString());
+                    return null;
             }
         }
         
