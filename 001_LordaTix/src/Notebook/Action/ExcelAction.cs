@@ -328,6 +328,28 @@ namespace LordaTix.Notebook.Action
                 imageObjects.Add(notebookData);
             }
 
+            if (imageObjects.Count == 0)
+            {
+                NotebookData notebookData = new NotebookData();
+                notebookData.sectionid = NotebookObject.GetSectionId();
+                notebookData.datatypeid = 12;
+                if (!string.IsNullOrEmpty(ExcelFileName))
+                {
+                    notebookData.Properties = new Dictionary<string, object>();
+                    notebookData.Properties.Add(DATAPROPERTY_FILENAME_KEY, ExcelFileName);
+                }
+
+                notebookData.Formats = new NotebookData.Format[]
+                {
+                    new NotebookData.Format()
+                    {
+                        Mimetype = excelFileContentType,
+                        Content = excelFileBase64
+                    }
+                };
+                imageObjects.Add(notebookData);
+            }
+
             this.NotebookObject.sectiondata = imageObjects.ToArray();
         }
 
