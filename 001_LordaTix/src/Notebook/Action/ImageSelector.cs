@@ -35,17 +35,28 @@ namespace LordaTix.Notebook.Action
         private static void SelectImages(string[] imagePaths, string[] thumbnailPaths, string[] fileInfo, int maxItemsSelected, string objectDescription, out string[] selectedImagePaths, out bool cancelled)
         {
             ImageSelectWindow win = null;
+            Exception threadError = null;
 
             var thread = new Thread(() =>
             {
-                win = new ImageSelectWindow(imagePaths, thumbnailPaths, fileInfo, maxItemsSelected, objectDescription);
-                win.ShowDialog();
+                try
+                {
+                    win = new ImageSelectWindow(imagePaths, thumbnailPaths, fileInfo, maxItemsSelected, objectDescription);
+                    win.ShowDialog();
+                }
+                catch (Exception ex)
+                {
+                    threadError = ex;
+                }
             });
 
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
             thread.Join();
+
+            if (threadError != null)
+                throw new Exception(threadError.Message, threadError);
 
             selectedImagePaths = win.SelectedImagePaths;
             cancelled = win.Cancelled;
