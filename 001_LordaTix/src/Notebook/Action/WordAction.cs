@@ -322,6 +322,21 @@ namespace LordaTix.Notebook.Action
                 }
             }
 
+            if (notebookDatas.Count == 0)
+            {
+                // No page images came back, so keep the Word file content on its own.
+                NotebookData notebookData = new NotebookData();
+                notebookData.sectionid = this.NotebookObject.GetSectionId();
+                notebookData.datatypeid = (int)NotebookDataType.WordFile;
+                if (!string.IsNullOrEmpty(WordFileName))
+                {
+                    notebookData.Properties = new Dictionary<string, object>();
+                    notebookData.Properties.Add(DATAPROPERTY_FILENAME_KEY, this.WordFileName);
+                }
+                notebookData.Formats = new[] { new NotebookData.Format() { Mimetype = fileMimetype, Content = fileBase64 } };
+                notebookDatas.Add(notebookData);
+            }
+
             this.NotebookObject.sectiondata = notebookDatas.ToArray();
         }
 
