@@ -71,7 +71,7 @@ namespace LordaTix.Notebook.Models
         {
             mimeTypeFound = null;
 
-            if (mimeTypes != null)
+            if (mimeTypes != null && this.Formats != null)
             {
                 foreach (String mimeType in mimeTypes)
                 {
