@@ -141,7 +141,7 @@ namespace LordaTix.Notebook.Models
                 if (typeof(NotebookObject).IsAssignableFrom(typeof(T)))
                 {
                     var nbObj = await NotebookObject.CreateInstanceAsync(res.Data, accessToken, getChildObjects);
-                    return (T)Convert.ChangeType(nbObj, typeof(T));
+                    return (T)(object)nbObj;
                 }
                 else
                 {
