@@ -289,7 +289,7 @@ namespace LordaTix
                         ido = Clipboard.GetDataObject();
                         if (ido.GetDataPresent("MRV") && TryGetString(ido, "MRV", out val, Encoding.UTF8))
                         {
-                            var bytes = new byte[0];
+                            var bytes = Encoding.UTF8.GetBytes(val);
 
                             //CS-46468 - remove excess content after closing cml tag that was causing mrv -> cdx conversion to throw an error
                             int index = val.IndexOf("</cml>", StringComparison.OrdinalIgnoreCase);
@@ -341,8 +341,8 @@ namespace LordaTix
                         if (binary_data != null)
                         {
                             ContentMap[MSG_KEY_BASE64] = GetBase64(binary_data);
+                            blnFound = true;
                         }
-                        blnFound = true;
                     }
                     break;
 
@@ -357,7 +357,7 @@ namespace LordaTix
         {
             try
             {
-                var bitmap = System.Windows.Forms.Clipboard.GetImage() as Bitmap;
+                using (var bitmap = System.Windows.Forms.Clipboard.GetImage() as Bitmap)
                 if (bitmap != null)
                 {
                     var bytes = ImageHelper.ImageToBitmapBytes(bitmap, ImageFormat.Png);
@@ -564,7 +564,11 @@ namespace LordaTix
                 fileHeader.bfSize = fileSize;
                 fileHeader.bfReserved1 = 0;
                 fileHeader.bfReserved2 = 0;
-                fileHeader.bfOffBits = fileHeaderSize + infoHeaderSize + infoHeader.biClrUsed * 4;
+                int colorCount = infoHeader.biClrUsed;
+                if (colorCount == 0 && infoHeader.biBitCount > 0 && infoHeader.biBitCount <= 8)
+                    colorCount = 1 << infoHeader.biBitCount;
+                int maskSize = (infoHeader.biCompression == 3 && infoHeaderSize == 40) ? 12 : 0;
+                fileHeader.bfOffBits = fileHeaderSize + infoHeaderSize + maskSize + colorCount * 4;
 
                 byte[] fileHeaderBytes = BinaryStructConverter.ToByteArray(fileHeader);
 

@@ -84,6 +84,10 @@ namespace DesktopConnector.Tests
                 Assert.Equal("<cml><MDocument/></cml>", Encoding.UTF8.GetString(Pasted(browser, "MRV")));
                 // no ChemDraw here to remove nested groups: the drawing comes as it was
                 Assert.Equal(cdx, Pasted(browser, "ChemDraw Interchange Format"));
+
+                // a drawing with no closing cml tag comes whole
+                Copy(new Dictionary<string, object> { { "MRV", "<cml xmlns=\"http://www.chemaxon.com\"/>" } });
+                Assert.Equal("<cml xmlns=\"http://www.chemaxon.com\"/>", Encoding.UTF8.GetString(Pasted(browser, "MRV")));
             });
         }
 
