@@ -293,7 +293,7 @@ namespace Obtavik.DesktopConnector.WebUtils.Server
             if (routeName == null)
             {
                 string message = "PublicUrlHelper: Route name cannot be null";
-                throw new ArgumentNullException(message);
+                throw new ArgumentNullException("routeName", message);
             }
 
             if (!HttpConfiguration.Routes.ContainsKey(routeName))
@@ -671,7 +671,7 @@ namespace Obtavik.DesktopConnector.WebUtils.Server
             Uri uri;
             if (Uri.TryCreate(url, UriKind.Absolute, out uri))
             {
-                var localUrl = Configuration.PathRegex.Replace(uri.LocalPath, Configuration.PathReplacement ?? string.Empty);
+                var localUrl = Configuration.PathRegex.Replace(uri.AbsolutePath, Configuration.PathReplacement ?? string.Empty);
                 var queryAndFragment = localUrl + uri.Query;
                 uri = new Uri(uri, queryAndFragment);
                 return uri.AbsoluteUri;
