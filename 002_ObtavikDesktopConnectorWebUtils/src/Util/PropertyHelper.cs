@@ -86,7 +86,7 @@ namespace Obtavik.DesktopConnector.WebUtils.Util
 		}
 
 		// Return the value of the specified resource object when resolved by the specified property path.
-		// Only non-static public properties are found.
+		// By default only non-static public properties are found.
         // Will throw ArgumentNullException if either argument is null.
 		public static object GetPropertyValue(this object resource, string propertyPath, BindingFlags flags = BindingFlags.Instance | BindingFlags.Public)
 		{
@@ -102,7 +102,7 @@ namespace Obtavik.DesktopConnector.WebUtils.Util
 		static object GetPropertyValue(object resource, Queue<string> propertyNameQueue, BindingFlags flags)
 		{
 			string propertyName = propertyNameQueue.Dequeue();
-			object result = GetPropertyValue(resource, propertyName);
+			object result = GetSinglePropertyValue(resource, propertyName, flags);
 			if (propertyNameQueue.Count > 0)
 			{
 				return GetPropertyValue(result, propertyNameQueue, flags);
@@ -110,11 +110,8 @@ namespace Obtavik.DesktopConnector.WebUtils.Util
 			return result;
 		}
 
-		static object GetPropertyValue(object resource, string propertyName)
+		static object GetSinglePropertyValue(object resource, string propertyName, BindingFlags flags)
 		{
-			// Only get public, non-static properties.
-			var flags = BindingFlags.Instance | BindingFlags.Public;
-
 			Type type = resource.GetType();
 			var propertyInfo = type.GetProperty(propertyName, flags);
 			if ( propertyInfo == null )
