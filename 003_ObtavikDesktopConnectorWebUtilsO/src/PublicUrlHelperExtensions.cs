@@ -35,13 +35,13 @@ namespace Obtavik.DesktopConnector.WebUtilsOwin.Server
                 options.Domain = uri.Host;
             }
 
-            options.Path = uri.LocalPath.Trim().TrimEnd('/');
+            options.Path = "/" + uri.LocalPath.Trim().Trim('/');
             options.Secure = uri.Scheme.Equals("https");
             options.HttpOnly = httpOnly;
 
             if (lifetime != null)
             {
-                options.Expires = DateTime.Now.Add(lifetime.Value);
+                options.Expires = DateTime.UtcNow.Add(lifetime.Value);
             }
 
             return options;
