@@ -13,20 +13,20 @@ namespace Brilalia.ElectronicLabBook.Common.Utils
       {
         // First find out what program is associated with this file type, by
         // opening the registry key HKEY_CLASSES_ROOT\{file type}\shell\open\command\
-        RegistryKey fileExecute = Registry.ClassesRoot.OpenSubKey(FileType);
+        using (RegistryKey fileExecute = Registry.ClassesRoot.OpenSubKey(FileType))
         if (fileExecute != null)
         {
           // If no valid key had been found, the empty string is returned.
           string executable = (string)fileExecute.GetValue("");
           if (executable != null) // Returns null if the key has not been found
           {
-            RegistryKey exeKey = Registry.ClassesRoot.OpenSubKey(executable);
+            using (RegistryKey exeKey = Registry.ClassesRoot.OpenSubKey(executable))
             if (exeKey != null) // Returns null if the key has not been found
             {
-              exeKey = exeKey.OpenSubKey("shell\\open\\command");
-              if (exeKey != null) // Returns null if the key has not been found
+              using (RegistryKey commandKey = exeKey.OpenSubKey("shell\\open\\command"))
+              if (commandKey != null) // Returns null if the key has not been found
               {
-                AssociationExePath = (string)exeKey.GetValue("");
+                AssociationExePath = (string)commandKey.GetValue("");
               }
             }
           }
