@@ -19,8 +19,8 @@ namespace ChemIntegration.ChemDraw
 						prefRes = ctl.Application.Preferences.PNGResolution;
 						ctl.Application.Preferences.PNGResolution = resolution;
 					}
-					ctl.SaveAs(ref oPath, ref ofmt);
-					if (prefRes > 0) ctl.Application.Preferences.PNGResolution = prefRes;
+					try { ctl.SaveAs(ref oPath, ref ofmt); }
+					finally { if (prefRes > 0) ctl.Application.Preferences.PNGResolution = prefRes; }
 				}
 
 			}
