@@ -29,13 +29,16 @@ namespace ChemIntegration.ChemDraw
                         ctl.Application.Preferences.PNGResolution = resolution;
                     }
 
+                    try
                     {
                         ctl.SaveAs(ref objectPathObj, ref formatObj, Missing.Value, Missing.Value, Missing.Value);
                     }
-
-                    if (resPreferencesBackup > 0)
+                    finally
                     {
-                        ctl.Application.Preferences.PNGResolution = resPreferencesBackup;
+                        if (resPreferencesBackup > 0)
+                        {
+                            ctl.Application.Preferences.PNGResolution = resPreferencesBackup;
+                        }
                     }
                 }
             }
