@@ -23,11 +23,16 @@ namespace ChemIntegration.ChemDraw
                     object missing1 = Missing.Value;
                     object missing2 = Missing.Value;
                     object missing3 = Missing.Value;
-                    ctl.SaveAs(ref FilePath, ref dataformat3, ref missing1, ref missing2, ref missing3);
-
-                    if (oldResolution > 0)
+                    try
                     {
-                        ctl.Application.Preferences.PNGResolution = oldResolution;
+                        ctl.SaveAs(ref FilePath, ref dataformat3, ref missing1, ref missing2, ref missing3);
+                    }
+                    finally
+                    {
+                        if (oldResolution > 0)
+                        {
+                            ctl.Application.Preferences.PNGResolution = oldResolution;
+                        }
                     }
                 }
             }
