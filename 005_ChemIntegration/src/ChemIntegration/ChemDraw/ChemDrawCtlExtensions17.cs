@@ -26,11 +26,16 @@ namespace ChemIntegration.ChemDraw
                     Object obj3 = Missing.Value;
                     Object obj4 = Missing.Value;
                     Object obj5 = Missing.Value;
-                    ctl.SaveAs(ref obj1, ref obj2, ref obj3, ref obj4, ref obj5);
-
-                    if (oldResolution > 0)
+                    try
                     {
-                        ctl.Application.Preferences.PNGResolution = oldResolution;
+                        ctl.SaveAs(ref obj1, ref obj2, ref obj3, ref obj4, ref obj5);
+                    }
+                    finally
+                    {
+                        if (oldResolution > 0)
+                        {
+                            ctl.Application.Preferences.PNGResolution = oldResolution;
+                        }
                     }
                 }
             }
