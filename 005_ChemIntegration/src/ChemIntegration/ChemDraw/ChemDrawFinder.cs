@@ -70,21 +70,25 @@ namespace ChemIntegration.ChemDraw
                 if (appMajorVersion >= 0) appClass += "." + appMajorVersion + ".0";
                 var appReg = Registry.ClassesRoot.OpenSubKey(appClass);
 
+                using (appReg)
                 if (appReg != null)
                 {
                     // find the CLSID for the application
-                    var classId = (string) appReg.OpenSubKey("CLSID").GetValue("");
+                    string classId;
+                    using (var clsidReg = appReg.OpenSubKey("CLSID")) classId = (string) clsidReg.GetValue("");
 
                     // sometimes when running 32-bit app on 64-bit mechine you would be expected to do this
                     // but it doesn't seem to work for 32-bit chemdraw running on 64-bit windows
                     var classReg = Registry.ClassesRoot.OpenSubKey(@"Wow6432Node\CLSID\" + classId);
                     if (classReg == null) classReg = Registry.ClassesRoot.OpenSubKey(@"CLSID\" + classId);
 
+                    using (classReg)
                     if (classReg != null)
                     {
                         var appServerReg = classReg.OpenSubKey("LocalServer");
                         if (appServerReg == null) appServerReg = classReg.OpenSubKey("LocalServer32");
 
+                        using (appServerReg)
                         if (appServerReg != null) exePath = (string) appServerReg.GetValue("");
                     }
                 }
