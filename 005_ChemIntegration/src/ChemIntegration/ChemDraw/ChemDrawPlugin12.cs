@@ -101,7 +101,10 @@ namespace ChemIntegration.ChemDraw
 				{
 					string tempPngFile = tempFile + ".png";
 					ctl.SaveTo(tempPngFile, CDFormat.CDFormatPNG, 300);
-					compound.ImageByteArray = File.ReadAllBytes(tempPngFile);
+					if (File.Exists(tempPngFile))
+					{
+						compound.ImageByteArray = File.ReadAllBytes(tempPngFile);
+					}
 				}
 			}
 			finally
@@ -339,7 +342,7 @@ namespace ChemIntegration.ChemDraw
 						{
 							ctl = GetChemDrawCtl();
 							ctl.Open(tfIn.GetPath(), false);
-							ctl.SaveTo(tfOut.GetPath(), ChemDrawControl12.CDFormat.CDFormatPNG, resolution);
+							ctl.SaveTo(tfOut.GetPath(), format, resolution);
 							data = tfOut.GetBinaryContent();
 						}
 						finally
