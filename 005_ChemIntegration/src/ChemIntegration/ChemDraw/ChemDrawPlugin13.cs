@@ -135,7 +135,10 @@ namespace ChemIntegration.ChemDraw
 				{
 					var compoundPng = compoundCdx + ".png";
 					ctl.SaveTo(compoundPng, CDFormat.cdExternal_PNG, 300);
-					compound.ImageByteArray = File.ReadAllBytes(compoundPng);
+					if (File.Exists(compoundPng))
+					{
+						compound.ImageByteArray = File.ReadAllBytes(compoundPng);
+					}
 				}
 			}
 			finally
@@ -382,7 +385,7 @@ namespace ChemIntegration.ChemDraw
 
 							ctl.Open(chemDrawFile.GetPath(), ReadOnly: false);
 
-							ctl.SaveTo(convertedFile.GetPath(), CDFormat.cdExternal_PNG, resolution);
+							ctl.SaveTo(convertedFile.GetPath(), format, resolution);
 								
 							convertedData = convertedFile.GetBinaryContent();
 						}
@@ -473,11 +476,16 @@ namespace ChemIntegration.ChemDraw
 					ctl.Application.Preferences.PNGResolution = resolution;
 				}
 
-				ctl.SaveAs(ref destPath, ref _format);
-
-				if (originalResolution > 0)
+				try
 				{
-					ctl.Application.Preferences.PNGResolution = originalResolution;
+					ctl.SaveAs(ref destPath, ref _format);
+				}
+				finally
+				{
+					if (originalResolution > 0)
+					{
+						ctl.Application.Preferences.PNGResolution = originalResolution;
+					}
 				}
 			}
 			catch (Exception ex)
