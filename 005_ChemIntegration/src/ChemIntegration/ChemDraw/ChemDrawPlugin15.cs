@@ -135,7 +135,10 @@ namespace ChemIntegration.ChemDraw
                 {
                     string tempFilePathMol = nativeTempFilePath + ".png";
                     ctl.SaveTo(tempFilePathMol, CDFormat.PNG, 300);
-                    compound.ImageByteArray = File.ReadAllBytes(tempFilePathMol);
+                    if (File.Exists(tempFilePathMol))
+                    {
+                        compound.ImageByteArray = File.ReadAllBytes(tempFilePathMol);
+                    }
                 }
             }
             finally
@@ -378,7 +381,7 @@ namespace ChemIntegration.ChemDraw
         }
 
         /// <summary>
-        /// Gets a byte representation in png format of a given ChemDraw object
+        /// Gets a byte representation in the given format of a given ChemDraw object
         /// </summary>
         public byte[] ConvertContent(byte[] cdxData, CDFormat format, int resolution = 0)
         {
@@ -393,7 +396,7 @@ namespace ChemIntegration.ChemDraw
                     {
                         ctl = GetChemDrawCtl();
                         ctl.Open(t.GetPath(), false);
-                        ctl.SaveTo(o.GetPath(), CDFormat.PNG, resolution);
+                        ctl.SaveTo(o.GetPath(), format, resolution);
 
                         res = o.GetBinaryContent();
                     }
