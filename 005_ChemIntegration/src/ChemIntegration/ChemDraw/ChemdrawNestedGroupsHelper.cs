@@ -84,6 +84,9 @@ namespace ChemIntegration.ChemDraw
                 changed = false;
             }
 
+            if (!string.IsNullOrEmpty(errorMessage))
+                Trace.WriteLine("TryRemoveNestedGroups error: " + errorMessage, "ERROR");
+
             if (showDialogs)
                 changed = ShowDialogs(changed , errorMessage);
 
@@ -151,6 +154,8 @@ namespace ChemIntegration.ChemDraw
         {
             var ok = false;
             var createdTempFolder = false;
+            string orgFilePath = null;
+            string fixedFilePath = null;
             fixedCdxData = null;
 
             try
@@ -167,8 +172,8 @@ namespace ChemIntegration.ChemDraw
                 var originalFileName = "RemoveNestedGroups.org" + extension;
                 var fixedFilename = "RemoveNestedGroups.fixed" + extension;
 
-                var orgFilePath = Path.Combine(tempFolderPath, originalFileName);
-                var fixedFilePath = Path.Combine(tempFolderPath, fixedFilename);
+                orgFilePath = Path.Combine(tempFolderPath, originalFileName);
+                fixedFilePath = Path.Combine(tempFolderPath, fixedFilename);
 
                 File.WriteAllBytes(orgFilePath, originalCdxData);
 
@@ -209,6 +214,11 @@ namespace ChemIntegration.ChemDraw
             {
                 if (createdTempFolder)
                     DeleteTempFolder(tempFolderPath);
+                else
+                {
+                    DeleteTempFile(orgFilePath);
+                    DeleteTempFile(fixedFilePath);
+                }
             }
 
             return ok;
@@ -230,22 +240,37 @@ namespace ChemIntegration.ChemDraw
 
         private static bool ConfirmChangeDialog()
         {
-            var form = new ChemdrawNestedGroupsForm();
+            using (var form = new ChemdrawNestedGroupsForm())
+            {
+                form.TopMost = true;
+                form.StartPosition = FormStartPosition.CenterScreen;
+                form.ShowDialog();
 
-            form.TopMost = true;
-            form.StartPosition = FormStartPosition.CenterScreen;
-            form.ShowDialog();
-
-            return DialogResult.Yes.Equals(form.DialogResult);
+                return DialogResult.Yes.Equals(form.DialogResult);
+            }
         }
 
         private static void ShowErrorDialog(string errorMessage)
         {
-            var form = new ChemdrawNestedGroupsErrorForm(errorMessage);
+            using (var form = new ChemdrawNestedGroupsErrorForm(errorMessage))
+            {
+                form.TopMost = true;
+                form.StartPosition = FormStartPosition.CenterScreen;
+                form.ShowDialog();
+            }
+        }
 
-            form.TopMost = true;
-            form.StartPosition = FormStartPosition.CenterScreen;
-            form.ShowDialog();
+        private static void DeleteTempFile(string filePath)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(filePath))
+                    File.Delete(filePath);
+            }
+            catch (Exception)
+            {
+                // ignore cleanup failures
+            }
         }
 
         private static bool IsSupportedChemDrawAndFile(byte[] originalCdxData, out int chemDrawMajorVersion)
