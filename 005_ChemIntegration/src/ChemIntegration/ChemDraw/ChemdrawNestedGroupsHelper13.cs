@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ChemDrawControl13;
 using System.Diagnostics;
+using System.Runtime.InteropServices;
 
 namespace ChemIntegration.ChemDraw
 {
@@ -28,11 +29,11 @@ namespace ChemIntegration.ChemDraw
                     throw new ApplicationException("Formula mismatch between original and fixed molecule: \"" + origFormula + "\"/\"" + fixedFormula + "\"");
 
                 ctl.SaveAs(fixedFilePath); // Save fixed molecule
-
-                ctl = null;
             }
             finally
             {
+                if (ctl != null && Marshal.IsComObject(ctl))
+                    Marshal.ReleaseComObject(ctl);
                 ctl = null;
             }
 
@@ -47,7 +48,7 @@ namespace ChemIntegration.ChemDraw
             {
                 IEnumerable<Group> topLevelGroups = groups.TypeGroupOnly();
 
-                var nestedTopLevelGroups = topLevelGroups.Where(x => x.Groups.TypeGroupOnly().Any());
+                var nestedTopLevelGroups = topLevelGroups.Where(x => x.Groups.TypeGroupOnly().Any()).ToList();
 
                 foreach (var g in nestedTopLevelGroups)
                 {
