@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 using ChemDrawControl15;
 
 namespace ChemIntegration.ChemDraw
@@ -27,10 +28,13 @@ namespace ChemIntegration.ChemDraw
 					}
 				}
 				cdCtrl.SaveAs(fixedFilePath);
-				cdCtrl = null;
 			}
 			finally
 			{
+				if (cdCtrl != null && Marshal.IsComObject(cdCtrl))
+				{
+					Marshal.ReleaseComObject(cdCtrl);
+				}
 				cdCtrl = null;
 			}
 			return success;
@@ -42,7 +46,7 @@ namespace ChemIntegration.ChemDraw
 			if (groups != null)
 			{
 				var groupRef = groups.TypeGroupOnly();
-				var groupRefs = groupRef.Where(x => x.Groups.TypeGroupOnly().Any());
+				var groupRefs = groupRef.Where(x => x.Groups.TypeGroupOnly().Any()).ToList();
 				foreach (var chemDrawGroup in groupRefs)
 				{
 					chemDrawGroup.Delete();
