@@ -30,10 +30,13 @@ namespace ChemIntegration.ChemDraw
                 }
 
                 ctl.SaveAs(fixedFilePath);
-                ctl = null;
             }
             finally
             {
+                if (ctl != null && System.Runtime.InteropServices.Marshal.IsComObject(ctl))
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ctl);
+                }
                 ctl = null;
             }
             return changed;
@@ -46,7 +49,7 @@ namespace ChemIntegration.ChemDraw
             {
                 IEnumerable<ChemDrawControl16.Group> groupsOnly = groups.TypeGroupOnly();
 
-                var nestedGroups = groupsOnly.Where(x => x.Groups.TypeGroupOnly().Any());
+                var nestedGroups = groupsOnly.Where(x => x.Groups.TypeGroupOnly().Any()).ToList();
                 
                 foreach (var nestedGroup in nestedGroups)
                 {
