@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 
 namespace ChemIntegration.ChemDraw
 {
@@ -30,10 +31,13 @@ namespace ChemIntegration.ChemDraw
                 }
 
                 ctl.SaveAs(fixedFilePath);
-                ctl = null;
             }
             finally
             {
+                if (ctl != null && Marshal.IsComObject(ctl))
+                {
+                    Marshal.ReleaseComObject(ctl);
+                }
                 ctl = null;
             }
             return changed;
@@ -46,7 +50,7 @@ namespace ChemIntegration.ChemDraw
             {
                 IEnumerable<ChemDrawControl18.Group> groupsOnly = groups.TypeGroupOnly();
 
-                var nestedGroups = groupsOnly.Where(x => x.Groups.TypeGroupOnly().Any());
+                var nestedGroups = groupsOnly.Where(x => x.Groups.TypeGroupOnly().Any()).ToList();
                 
                 foreach (var nestedGroup in nestedGroups)
                 {
