@@ -34,10 +34,10 @@ namespace ChemIntegration.ClipboardUtils
             if (clsid != null)
             {
                 var editorRegPath = "Software\\Classes\\Wow6432Node\\CLSID\\{" + clsid.ToString() + "}";
-                var editorProgIDKey = Registry.LocalMachine.OpenSubKey(editorRegPath);
+                using (var editorProgIDKey = Registry.LocalMachine.OpenSubKey(editorRegPath))
                 if (null != editorProgIDKey)
                 {
-                    var progIDKey = editorProgIDKey.OpenSubKey("ProgID");
+                    using (var progIDKey = editorProgIDKey.OpenSubKey("ProgID"))
                     if (null != progIDKey)
                     {
                         var val = progIDKey.GetValue(String.Empty);
