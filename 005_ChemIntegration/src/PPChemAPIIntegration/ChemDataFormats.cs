@@ -140,7 +140,9 @@ namespace PPChemAPIIntegration
                      &&
                      !HasSDFileSignature(input)
                      &&
-                     !HasRGFileSignature(input));
+                     !HasRGFileSignature(input)
+                     &&
+                     !HasRDFileSignature(input));
         }
 
         /// <summary>
