@@ -39,7 +39,7 @@ namespace Pelrizo.ElnAPI.Helper
                 {
                     var binaryFormatter = new BinaryFormatter();
                     binaryFormatter.Serialize(memoryStream, obj);
-                    return memoryStream.GetBuffer();
+                    return memoryStream.ToArray();
                 }
             }
             else
