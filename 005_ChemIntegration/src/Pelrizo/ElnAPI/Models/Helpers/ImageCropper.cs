@@ -125,9 +125,9 @@ namespace Pelrizo.ElnAPI.Models.Helpers
 
             int i;
             int j;
-            if (bottom > height)
+            if (bottom >= height)
             {
-                for (i = height + 1; i < bottom; i++)
+                for (i = height; i <= bottom; i++)
                 {
                     for (j = 0; j < width; j++)
                     {
