@@ -316,7 +316,9 @@ namespace DesktopClient.CustomControls
                 if (targetElement != null)
                 {
                     // Set Transform(s)
-                    double centerX = targetElement.Width / 2.0, centerY = targetElement.Height / 2.0;
+                    // The centre comes from the render origin, so it follows the element's actual size.
+                    targetElement.RenderTransformOrigin = new Point(0.5, 0.5);
+                    double centerX = 0.0, centerY = 0.0;
                     double onToOffAngle;
 
                     switch (animationType)
