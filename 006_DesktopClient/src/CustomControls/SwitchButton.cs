@@ -347,6 +347,9 @@ namespace DesktopClient.CustomControls
 			CornerRadius = new CornerRadius(Height / 2.0);
 
 			SetCircleProperties();
+
+			if (IsCheckedAnimation != null)
+				Control_Loaded(this, null);
 		}
 
 		private void SetCircleProperties()
