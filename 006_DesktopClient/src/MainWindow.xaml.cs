@@ -55,6 +55,7 @@ namespace DesktopClient
         }
         protected override void OnClosed(EventArgs e)
         {
+            base.OnClosed(e);
         }
 
         void OnMinimizeWindow(object target, ExecutedRoutedEventArgs e)
