@@ -9,7 +9,7 @@ namespace DesktopClient.UserControls
     {
         protected override object DefaultValue
         {
-            get { return "\xf204;"; } //Power
+            get { return _conversionMap["Disconnected"]; } //Disconnected color
         }
 
         protected override Dictionary<string, object> ConversionMap
