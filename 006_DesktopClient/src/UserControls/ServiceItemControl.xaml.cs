@@ -57,24 +57,37 @@ namespace DesktopClient.UserControls
 
         private async void ServiceItemControl_Refresh_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            await RefreshItem();
+            try
+            {
+                await RefreshItem();
+            }
+            catch (Exception ex)
+            {
+                HandleException("Failed to refresh service", ex);
+            }
         }
 
         private async Task RefreshItem()
         {
             //Refresh button was clicked
             var storyBoardExt = SpinControlStart(this.refreshIcon);
-            var selectedItem = this.DataContext as ServiceListItem;
-
-            if (selectedItem != null)
+            try
             {
-                await selectedItem.RefreshPropertiesAsync(true);
+                var selectedItem = this.DataContext as ServiceListItem;
 
-                //Auto-start connection
-                if (selectedItem.AutoStart && !selectedItem.IsConnected)
+                if (selectedItem != null)
                 {
-                    await DesktopController.Instance.ConnectToServiceAsync(selectedItem.ServiceId);
+                    await selectedItem.RefreshPropertiesAsync(true);
+
+                    //Auto-start connection
+                    if (selectedItem.AutoStart && !selectedItem.IsConnected)
+                    {
+                        await DesktopController.Instance.ConnectToServiceAsync(selectedItem.ServiceId);
+                    }
                 }
+            }
+            finally
+            {
                 if (storyBoardExt != null)
                 {
                     storyBoardExt.RequestStop();
@@ -175,7 +188,14 @@ namespace DesktopClient.UserControls
 
             if (serviceInfo.ServiceConnectionState.Equals(ServiceConnection.State.Disconnected))
             {
-                await DesktopController.Instance.ConnectToServiceAsync(serviceInfo.ServiceId);
+                try
+                {
+                    await DesktopController.Instance.ConnectToServiceAsync(serviceInfo.ServiceId);
+                }
+                catch (Exception ex)
+                {
+                    HandleException("Failed to connect service", ex);
+                }
             }
         }
 
