@@ -151,7 +151,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Browsers
             {
                 idx += 4;
             }
-            if (idx < s.Length)
+            if (idx >= 0 && idx < s.Length)
             {
                 s = s.Remove(idx);
             }
