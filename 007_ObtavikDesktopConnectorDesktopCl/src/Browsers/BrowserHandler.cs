@@ -93,7 +93,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Browsers
         public static bool IsFound(BrowserType browserType)
         {
             Browser browser;
-            return Browsers.TryGetValue(browserType, out browser);
+            return Browsers.TryGetValue(browserType, out browser) && browser.Found;
         }
 
         public static bool IsRunning(BrowserType browserType)
