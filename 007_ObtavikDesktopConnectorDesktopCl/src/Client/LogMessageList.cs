@@ -66,22 +66,30 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Client
             if (item.Level > MaxLevel)
                 return;
 
-            lock (_lockobject)
+            // The list changes on the context's thread, so no thread holds the lock while it waits for that thread.
+            SendOrPostCallback insert = state =>
             {
-                switch (_addBehaviour)
+                lock (_lockobject)
                 {
-                    case AddBehaviour.AddFirst:
-                        if (Count >= MaxSize)
-                            RemoveAt(Count - 1);
-                        base.InsertItem(0, item);
-                        break;
-                    case AddBehaviour.AddLast:
-                        if (Count >= MaxSize)
-                            RemoveAt(0);
-                        base.InsertItem(Count, item);
-                        break;
+                    switch (_addBehaviour)
+                    {
+                        case AddBehaviour.AddFirst:
+                            if (Count >= MaxSize)
+                                RemoveAt(Count - 1);
+                            base.InsertItem(0, item);
+                            break;
+                        case AddBehaviour.AddLast:
+                            if (Count >= MaxSize)
+                                RemoveAt(0);
+                            base.InsertItem(Count, item);
+                            break;
+                    }
                 }
-            }
+            };
+            if (_ctx == null)
+                insert(null);
+            else
+                _ctx.Send(insert, null);
 
             if (AutoTrace)
             {
