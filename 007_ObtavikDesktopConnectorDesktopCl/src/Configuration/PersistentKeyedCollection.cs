@@ -106,7 +106,8 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
             }
             set
             {
-                if (!Value[key].Equals(value))
+                TValue existing;
+                if (!Value.TryGetValue(key, out existing) || !existing.Equals(value))
                 {
                     Value[key] = value;
                     Flush();
