@@ -65,6 +65,8 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
             DefaultValue = defaultValue;
             try
             {
+                if (!File.Exists(FilePath))
+                    throw new FileNotFoundException("Storage file not found", FilePath);
                 _value = ReadValue();
             }
             catch (FileNotFoundException)
@@ -88,6 +90,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
             }
             catch (Exception ex)
             {
+                _value = DefaultValue;
                 Trace.WriteLine(
                     string.Format(
                         "Failed to read storage file \"{0}\": {1}", FilePath, ex.Message),
