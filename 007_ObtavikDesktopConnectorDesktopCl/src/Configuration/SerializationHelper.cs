@@ -37,7 +37,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
                     serializer.Serialize(ms, obj);
 
                     // Return our serialized stream
-                    return ms.GetBuffer();
+                    return ms.ToArray();
                 }
             }
             else
