@@ -730,7 +730,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
         /// </summary>
         public override string ToString()
         {
-            return $"{nameof(ServiceId)}: {ServiceId}, {nameof(Name)}: {Name}, {nameof(BaseUri)}: {BaseUri.AbsoluteUri}";
+            return $"{nameof(ServiceId)}: {ServiceId}, {nameof(Name)}: {Name}, {nameof(BaseUri)}: {BaseUri?.AbsoluteUri}";
         }
 
         /// <summary>
@@ -744,7 +744,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
             // no part.
             return other != null
                 && ServiceId.Equals(other.ServiceId)
-                && BaseUri.Equals(other.BaseUri)
+                && BaseUri == other.BaseUri
                 && Name.Equals(other.Name)
                 && AutoStart.Equals(other.AutoStart)
                 ;
@@ -768,7 +768,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
         {
             // Hashes only BaseUri, which Equals also requires to match, so equal instances always
             // hash alike.
-            return BaseUri.GetHashCode();
+            return BaseUri?.GetHashCode() ?? 0;
         }
 
         /// <summary>
