@@ -183,6 +183,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Connections
             catch (Exception ex)
             {
                 System.Diagnostics.Trace.WriteLine("SendAsync: " + ex.ToString(), "ERROR");
+                throw;
             }
         }
 
