@@ -333,7 +333,14 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Connections
         /// </summary>
         public async Task<bool> StartAsync()
         {
-            return await TryConnect();
+            bool connected = await TryConnect();
+            if (!this.ConnectionRequested)
+            {
+                // Stop was called while this attempt was running; stop what it started.
+                Stop();
+                return false;
+            }
+            return connected;
         }
 
         /// <summary>
@@ -441,6 +448,12 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Connections
                         Trace.WriteLine($"ServiceConnection.DoConnect: Name={this.ServiceInfo.Name}" +
                             $", iteration={i}", "VERBOSE");
                         bool started = await TryConnect();
+                        if (cancelToken.IsCancellationRequested && !this.ConnectionRequested)
+                        {
+                            // Stop was called while this attempt was running; stop what it started.
+                            Stop();
+                            break;
+                        }
                         if (started) continue;
 
                         // The counter counts only failed attempts: failures 0 through 9 wait 5000
