@@ -27,9 +27,22 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Connections
 
         public ServiceConnection GetOrAdd(Guid serviceId, out bool itemAdded)
         {
-            itemAdded = !_dictionary.ContainsKey(serviceId);
+            while (true)
+            {
+                ServiceConnection existing;
+                if (_dictionary.TryGetValue(serviceId, out existing))
+                {
+                    itemAdded = false;
+                    return existing;
+                }
 
-            return _dictionary.GetOrAdd(serviceId, ServiceConnection.CreateInstance);
+                ServiceConnection created = ServiceConnection.CreateInstance(serviceId);
+                if (_dictionary.TryAdd(serviceId, created))
+                {
+                    itemAdded = true;
+                    return created;
+                }
+            }
         }
 
         public bool TryRemove(Guid serviceId, out ServiceConnection value)
