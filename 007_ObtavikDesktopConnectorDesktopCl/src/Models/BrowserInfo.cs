@@ -208,7 +208,14 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked {
+                int hash = 17;
+                hash = hash * 31 + (Name != null ? Name.GetHashCode() : 0);
+                hash = hash * 31 + (ExePath != null ? ExePath.GetHashCode() : 0);
+                hash = hash * 31 + (Version != null ? Version.GetHashCode() : 0);
+                hash = hash * 31 + ServiceId.GetHashCode();
+                return hash;
+            }
         }
 
     }
