@@ -43,9 +43,17 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Util
 
         public static Bitmap GetApplicationIconAsBitmap(string exePath, float opacity=1.0f)
         {
-            Bitmap bitmap = GetApplicationIcon(exePath).ToBitmap();
+            Icon icon = GetApplicationIcon(exePath);
+            Bitmap bitmap = icon.ToBitmap();
+            if (icon != SystemIcons.Application)
+                icon.Dispose();
             if (opacity != 1.0f)
-                return bitmap.CreateOpaqueImage(opacity);
+            {
+                Bitmap opaque = bitmap.CreateOpaqueImage(opacity);
+                if (opaque != bitmap)
+                    bitmap.Dispose();
+                return opaque;
+            }
             else
                 return bitmap;
         }
@@ -62,7 +70,15 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Util
         public static ImageSource GetApplicationIconAsImageSource(string exePath)
         {
             Icon icon = GetApplicationIcon(exePath);
-            return Imaging.CreateBitmapSourceFromHIcon(icon.Handle, new Int32Rect(0, 0, icon.Width, icon.Height), BitmapSizeOptions.FromEmptyOptions());
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHIcon(icon.Handle, new Int32Rect(0, 0, icon.Width, icon.Height), BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                if (icon != SystemIcons.Application)
+                    icon.Dispose();
+            }
         }
 
         public static ImageSource GetApplicationIcon(Applications application)
