@@ -199,6 +199,7 @@ namespace DesktopClientMonitor
             {
                 // DesktopClient already stopped.
                 this.ExitOrRestart(ExitRequested);
+                return;
             }
 
             var threadKill = id < 0 ? null : new System.Threading.Thread(() => KillDesktopClient(id, ExitRequested));
@@ -220,6 +221,7 @@ namespace DesktopClientMonitor
                     Trace.WriteLine(msg, "WARNING");
                     TryKill(process);
                 }
+                SafeDispose(process);
             }
             catch (Exception ex2)
             {
@@ -289,6 +291,10 @@ namespace DesktopClientMonitor
                 message,
                 Config.DESKTOPCLIENTMESSAGEPIPENAME,
                 7000);
+            if (ex != null)
+            {
+                Trace.WriteLine("DesktopClientMonitor failed to send message : " + ex.Message, "ERROR");
+            }
         }
         #endregion static
 
@@ -439,6 +445,7 @@ namespace DesktopClientMonitor
 
             if (SafeHasExited(process))
             {
+                SafeDispose(process);
                 return true;
             }
 
@@ -458,10 +465,12 @@ namespace DesktopClientMonitor
                 {
                     lastException = ex;
                 }
+                SafeDispose(process);
                 if (!TryGetProcessById(processId, out process))
                 {
                     return true;
                 }
+                SafeDispose(process);
                 if ((--maxTries) > 0)
                 {
                     System.Threading.Thread.Sleep(1000);
