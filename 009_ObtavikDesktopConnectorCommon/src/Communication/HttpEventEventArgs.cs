@@ -89,8 +89,9 @@ namespace Obtavik.DesktopConnector.Common.Communication
             }
             else
             {
-                message.Append(Result.HttpMethod.ToString().ToUpper() + " " + Result.RequestUri);
-                message.Append(", exception: " + Exception.Message);
+                if (Result != null)
+                    message.Append(Result.HttpMethod.ToString().ToUpper() + " " + Result.RequestUri + ", ");
+                message.Append("exception: " + Exception.Message);
             }
 
             return message.ToString();
