@@ -90,7 +90,7 @@ namespace Obtavik.DesktopConnector.Common.Message
                 // deserialize the json data to create the notification message
                 message = JsonConvert.DeserializeObject<NotificationMessage>(jsonData);
 
-                return true;
+                return message != null;
             }
             catch (Exception)
             {
