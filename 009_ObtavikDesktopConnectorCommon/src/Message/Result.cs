@@ -66,7 +66,7 @@ namespace Obtavik.DesktopConnector.Common.Message
                 return;
             }
 
-            if (this.code < 0)
+            if (this.code == ResultStatus.Unknown)
             {
                 this.code = sourceResult.code;
             }
@@ -112,6 +112,10 @@ namespace Obtavik.DesktopConnector.Common.Message
             {
                 content = this.content;
             }
+            catch (ArgumentNullException)
+            {
+                content = this.content;
+            }
 
             return content;
         }
@@ -126,7 +130,11 @@ namespace Obtavik.DesktopConnector.Common.Message
                 var dictionary = JsonConvert.DeserializeObject<Dictionary<string, object>>(content);
                 return dictionary;
             }
-            catch (JsonReaderException)
+            catch (JsonException)
+            {
+                return new Dictionary<string, object>();
+            }
+            catch (ArgumentNullException)
             {
                 return new Dictionary<string, object>();
             }
