@@ -287,6 +287,9 @@ namespace Obtavik.DesktopConnector.Common.Pipes
             DisconnectListeners(_connected);
             DisconnectListeners(_messageReceived);
             DisconnectListeners(_disposing);
+            _connected = null;
+            _messageReceived = null;
+            _disposing = null;
 
             if (this.PipeStream != null)
             {
