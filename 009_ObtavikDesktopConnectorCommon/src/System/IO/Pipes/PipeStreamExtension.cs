@@ -152,11 +152,21 @@ namespace System.IO.Pipes
         public static string ReadStreamString(this Stream stream)
         {
             var length = 0;
-            length = stream.ReadByte() * 256;
-            length += stream.ReadByte();
+            var high = stream.ReadByte();
+            var low = stream.ReadByte();
+            if (high < 0 || low < 0)
+                throw new EndOfStreamException();
+            length = high * 256 + low;
 
             var buffer = new byte[length];
-            stream.Read(buffer, 0, length);
+            var offset = 0;
+            while (offset < length)
+            {
+                var bytesRead = stream.Read(buffer, offset, length - offset);
+                if (bytesRead == 0)
+                    throw new EndOfStreamException();
+                offset += bytesRead;
+            }
 
             return Encoding.UTF8.GetString(buffer);
         }
@@ -169,7 +179,14 @@ namespace System.IO.Pipes
             length += await stream.ReadByteAsync();
 
             var buffer = new byte[length];
-            await stream.ReadAsync(buffer, 0, length);
+            var offset = 0;
+            while (offset < length)
+            {
+                var bytesRead = await stream.ReadAsync(buffer, offset, length - offset);
+                if (bytesRead == 0)
+                    throw new EndOfStreamException();
+                offset += bytesRead;
+            }
 
             return Encoding.UTF8.GetString(buffer);
         }
@@ -177,7 +194,8 @@ namespace System.IO.Pipes
         public static async Task<byte> ReadByteAsync(this Stream stream)
         {
             var buffer = new byte[1];
-            await stream.ReadAsync(buffer, 0, 1);
+            if (await stream.ReadAsync(buffer, 0, 1) == 0)
+                throw new EndOfStreamException();
             return buffer[0];
         }
 
@@ -186,6 +204,8 @@ namespace System.IO.Pipes
             // Get the bytes from the string
             var out_buffer = Encoding.UTF8.GetBytes(value);
             var length = out_buffer.Length;
+            if (length > 0xFFFF)
+                throw new ArgumentException("Message is too long for a StreamString", nameof(value));
 
             // Create the Streamstring preambled buffer 
             var bufferToSend = new byte[length + 2];
