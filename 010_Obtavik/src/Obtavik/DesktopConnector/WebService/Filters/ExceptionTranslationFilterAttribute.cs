@@ -38,7 +38,7 @@ namespace Obtavik.DesktopConnector.WebService.Filters
             string contextDescription = controllerDescriptor.ControllerName;
             HttpResponseMessage response = new HttpResponseMessage(status)
             {
-                ReasonPhrase = CreateMessageContent(contextDescription, exception, showContext, showInnerException)
+                ReasonPhrase = CreateMessageContent(contextDescription, exception, showContext, showInnerException).Replace("\r", " ").Replace("\n", " ")
             };
 
             // add any custom information held in the exception
