@@ -51,6 +51,7 @@ namespace Obtavik.DesktopConnector.WebService.Models
                 action = this.action,
                 transactionid = this.transactionid,
                 application = this.application,
+                version = this.version,
                 MessageId = this.MessageId,
                 BrowserId = this.BrowserId,
                 DesktopId = this.DesktopId,
