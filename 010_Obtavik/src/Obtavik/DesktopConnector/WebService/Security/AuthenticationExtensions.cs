@@ -5,6 +5,7 @@ using Obtavik.DesktopConnector.WebService.Storage;
 using Obtavik.DesktopConnector.Common.Util;
 using Microsoft.Owin;
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net.Http;
 using System.Web.Http.Controllers;
@@ -14,6 +15,18 @@ namespace Obtavik.DesktopConnector.WebService.Security
 {
     public static class AuthenticationExtensions
     {
+        private static readonly HashSet<String> UsedNonces = new HashSet<String>();
+        private static readonly Object UsedNoncesLock = new Object();
+
+        private static Boolean TryConsumeNonce(String nonce)
+        {
+            lock (UsedNoncesLock)
+            {
+                UsedNonces.RemoveWhere(n => !NonceCache.Contains(n));
+                return NonceCache.Contains(nonce) && UsedNonces.Add(nonce);
+            }
+        }
+
         #region Helper classes
 
         private class UserAgent
@@ -384,6 +397,11 @@ namespace Obtavik.DesktopConnector.WebService.Security
 
             if (isValidResponse)
             {
+                if (!TryConsumeNonce(authData.DCHandshakeHeader.NOnce))
+                {
+                    Trace.WriteLine(authData.UserAgent.Client_Type + " " + authData.ClientId + " failed authentication using " + authData.AuthenticationScheme + ", invalid nonce value", "DEBUG");
+                    return false;
+                }
                 Trace.WriteLine(authData.UserAgent.Client_Type + " " + authData.ClientId + " authenticated using " + authData.AuthenticationScheme, "DEBUG");
                 authData.SetClientSession();
                 return true;
