@@ -9,6 +9,7 @@ namespace Obtavik.DesktopConnector.WebService.Storage
 
         private static IClientStore _instance = null;
         private static Type _type = null;
+        private static readonly object _instanceLock = new object();
 
         public static Type Type
         {
@@ -33,12 +34,15 @@ namespace Obtavik.DesktopConnector.WebService.Storage
         {
             get
             {
-                if (_instance == null && Type != null)
+                lock (_instanceLock)
                 {
-                    _instance = Activator.CreateInstance(Type) as IClientStore;
-                    _instance.ClientStoreChanged += Instance_ClientStoreChanged;
+                    if (_instance == null && Type != null)
+                    {
+                        _instance = Activator.CreateInstance(Type) as IClientStore;
+                        _instance.ClientStoreChanged += Instance_ClientStoreChanged;
+                    }
+                    return _instance;
                 }
-                return _instance;
             }
         }
 
