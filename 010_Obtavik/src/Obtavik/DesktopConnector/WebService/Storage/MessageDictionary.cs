@@ -129,9 +129,11 @@ namespace Obtavik.DesktopConnector.WebService.Storage
                 }
 
                 JsonSerializer serializer = new JsonSerializer();
-                StreamWriter writer = new StreamWriter(new FileStream(storeFile, FileMode.Create, FileAccess.Write, FileShare.None));
-                serializer.Serialize(writer, messages);
-                writer.Close();
+                using (StreamWriter writer = new StreamWriter(new FileStream(storeFile, FileMode.Create, FileAccess.Write, FileShare.None)))
+                {
+                    serializer.Serialize(writer, messages);
+                    writer.Close();
+                }
                 Trace.WriteLine(string.Format("Obtavik.DesktopConnector.WebService storing messages to disk is done"));
             }
             catch (Exception ex)
@@ -148,9 +150,12 @@ namespace Obtavik.DesktopConnector.WebService.Storage
                 if (File.Exists(storeFile))
                 {
                     JsonSerializer serializer = new JsonSerializer();
-                    StreamReader reader = new StreamReader(new FileStream(storeFile, FileMode.Open, FileAccess.Read, FileShare.Read));
-                    ConcurrentDictionary<Guid, Message> loaded = (ConcurrentDictionary<Guid, Message>)serializer.Deserialize(reader, typeof(ConcurrentDictionary<Guid, Message>));
-                    reader.Close();
+                    ConcurrentDictionary<Guid, Message> loaded;
+                    using (StreamReader reader = new StreamReader(new FileStream(storeFile, FileMode.Open, FileAccess.Read, FileShare.Read)))
+                    {
+                        loaded = (ConcurrentDictionary<Guid, Message>)serializer.Deserialize(reader, typeof(ConcurrentDictionary<Guid, Message>));
+                        reader.Close();
+                    }
                     if (loaded != null)
                     {
                         messages = loaded;
