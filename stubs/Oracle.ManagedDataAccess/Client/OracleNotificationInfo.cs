@@ -9,6 +9,9 @@ namespace Oracle.ManagedDataAccess.Client
     {
         Startup,
         Shutdown,
-        Dereg
+        Dereg,
+        Insert,
+        Delete,
+        Update
     }
 }

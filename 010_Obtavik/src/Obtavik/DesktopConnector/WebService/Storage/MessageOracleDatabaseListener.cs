@@ -53,7 +53,10 @@ namespace Obtavik.DesktopConnector.WebService.Storage
                 else if (DependencyObject.IsEnabled)
                     return true;
             }
-            if (startStopEvent.WaitOne(100) && !IsEnabled)
+            bool acquired = startStopEvent.WaitOne(100);
+            if (acquired && IsEnabled)
+                startStopEvent.Set();
+            if (acquired && !IsEnabled)
             {
                 try
                 {
@@ -229,6 +232,18 @@ namespace Obtavik.DesktopConnector.WebService.Storage
 
         private MessageStoreAction ToMessageStoreAction(object stateObject)
         {
+            if (stateObject is OracleNotificationInfo)
+            {
+                switch ((OracleNotificationInfo)stateObject)
+                {
+                    case OracleNotificationInfo.Insert:
+                        return MessageStoreAction.Add;
+                    case OracleNotificationInfo.Delete:
+                        return MessageStoreAction.Remove;
+                    case OracleNotificationInfo.Update:
+                        return MessageStoreAction.Update;
+                }
+            }
             int state = stateObject as int? ?? 0;
             switch (state)
             {
