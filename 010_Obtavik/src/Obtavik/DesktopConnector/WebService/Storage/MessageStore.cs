@@ -10,6 +10,7 @@ namespace Obtavik.DesktopConnector.WebService.Storage
     {
         private static IMessageStore _instance;
         private static Type _type;
+        private static readonly object _instanceLock = new object();
 
         public static Type Type
         {
@@ -28,11 +29,14 @@ namespace Obtavik.DesktopConnector.WebService.Storage
         {
             get
             {
-                if (_instance == null && Type != null)
+                lock (_instanceLock)
                 {
-                    _instance = Activator.CreateInstance(Type) as IMessageStore;
+                    if (_instance == null && Type != null)
+                    {
+                        _instance = Activator.CreateInstance(Type) as IMessageStore;
+                    }
+                    return _instance;
                 }
-                return _instance;
             }
         }
 
