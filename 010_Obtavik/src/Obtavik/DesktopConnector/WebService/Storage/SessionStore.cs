@@ -9,6 +9,7 @@ namespace Obtavik.DesktopConnector.WebService.Storage
     {
         private static ISessionStore _instance = null;
         private static Type _type = null;
+        private static readonly object _instanceLock = new object();
 
         /// <summary>
         /// Type of the underlying ISessionStore instance.   The type must implement the ISessionStore interface
@@ -23,6 +24,7 @@ namespace Obtavik.DesktopConnector.WebService.Storage
                     typeof(ISessionStore).IsAssignableFrom(value))
                 {
                     _type = value;
+                    _instance = null;
                 }
             }
         }
@@ -34,11 +36,14 @@ namespace Obtavik.DesktopConnector.WebService.Storage
         {
             get
             {
-                if (_instance == null && Type != null)
+                lock (_instanceLock)
                 {
-                    _instance = Activator.CreateInstance(Type) as ISessionStore;
+                    if (_instance == null && Type != null)
+                    {
+                        _instance = Activator.CreateInstance(Type) as ISessionStore;
+                    }
+                    return _instance;
                 }
-                return _instance;
             }
         }
     }
