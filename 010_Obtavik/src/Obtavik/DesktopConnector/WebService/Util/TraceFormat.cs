@@ -121,9 +121,9 @@ namespace Obtavik.DesktopConnector.WebService.Util
                 var headVals = reqM.Headers.FirstOrDefault(x => x.Key.Equals("X-RequestId"));
                 id = headVals.Value.First();
             }
-            else if (reqM.Headers.Any(x => x.Key.Equals("Content-Type")))
+            else if ((reqM.Content != null) && reqM.Content.IsMimeMultipartContent())
             {
-                var headVals = reqM.Headers.FirstOrDefault(x => x.Key.Equals("Content-Type"));
+                var headVals = reqM.Content.Headers.FirstOrDefault(x => x.Key.Equals("Content-Type"));
                 var cont = headVals.Value.First();
                 var bnd = cont.Substring(cont.IndexOf('=') + 1);
                 id = bnd.Replace("-", string.Empty);
