@@ -117,11 +117,18 @@ namespace Pelrizo.ElnAPI.DbUtil
             var state = conn.State;
             if (state != ConnectionState.Open)
                 conn.Open();
-            command.Connection = conn;
-            var result = command.ExecuteScalar();
-            command.Dispose();
-            if (state == ConnectionState.Closed)
-                conn.Close();
+            object result;
+            try
+            {
+                command.Connection = conn;
+                result = command.ExecuteScalar();
+                command.Dispose();
+            }
+            finally
+            {
+                if (state == ConnectionState.Closed)
+                    conn.Close();
+            }
 
             return result;
         }
@@ -233,18 +240,24 @@ namespace Pelrizo.ElnAPI.DbUtil
                 var state = conn.State;
                 if (state != ConnectionState.Open)
                     conn.Open();
-                command.Connection = conn;
-                command.ExecuteNonQuery();
-                if (convertOutputValues)
+                try
                 {
-                    foreach (DbParameter p in command.Parameters)
+                    command.Connection = conn;
+                    command.ExecuteNonQuery();
+                    if (convertOutputValues)
                     {
-                        if (p.Direction != ParameterDirection.Input)
-                            ConvertParameterValue(p);
+                        foreach (DbParameter p in command.Parameters)
+                        {
+                            if (p.Direction != ParameterDirection.Input)
+                                ConvertParameterValue(p);
+                        }
                     }
                 }
-                if (state == ConnectionState.Closed)
-                    conn.Close();
+                finally
+                {
+                    if (state == ConnectionState.Closed)
+                        conn.Close();
+                }
             }
         }
 
@@ -310,8 +323,8 @@ namespace Pelrizo.ElnAPI.DbUtil
             {
                 if (ignoreIfNullCommand) { return; }
             }
-            var command = CreateDBCommand(CommandType.Text, commandText);
-            ExecuteSqlCommand(conn, command);
+            using (var command = CreateDBCommand(CommandType.Text, commandText))
+                ExecuteSqlCommand(conn, command);
         }
 
         /// <summary>
@@ -326,8 +339,8 @@ namespace Pelrizo.ElnAPI.DbUtil
             {
                 if (ignoreIfNullCommand) { return; }
             }
-            var command = CreateDBCommand(CommandType.Text, commandText);
-            ExecuteSqlCommand(tx, command);
+            using (var command = CreateDBCommand(CommandType.Text, commandText))
+                ExecuteSqlCommand(tx, command);
         }
 
         /// <summary>
