@@ -93,7 +93,8 @@ namespace Pelrizo.ElnAPI.DbUtil
             set
             {
                 databaseTypeName = value;
-                DatabaseType = ParseDatabaseType(value);
+                databaseType = ParseDatabaseType(value);
+                ClientImpl = CreateClientImpl();
             }
         }
 
@@ -149,9 +150,9 @@ namespace Pelrizo.ElnAPI.DbUtil
                 DatabasePassword = value.DatabasePassword;
                 Catalog = value.Catalog;
                 DefaultSchema = value.DefaultSchema;
-                DatabaseTypeName = value.DatabaseTypeName;
                 DefaultMolDb = value.DefaultMolDb;
                 ConnectionOptions = value.ConnectionOptions;
+                DatabaseTypeName = value.DatabaseTypeName;
             }
         }
         public static void CheckConnectionType(DbConnection connection)
