@@ -105,6 +105,8 @@ namespace Pelrizo.ElnAPI.DbUtil
             var sql = $"select ObjectContent from DC_MESSAGES where RowId = {argRowId}";
             using (var cmd = DbConfig.ClientImpl.CreateDBCommand(CommandType.Text, sql, null))
             {
+                try
+                {
                 using (var dataReader = DbConfig.ClientImpl.ExecuteReader(conn, cmd, CommandBehavior.Default))
                 {
                     if (dataReader.Read())
@@ -112,6 +114,11 @@ namespace Pelrizo.ElnAPI.DbUtil
                         string objectContent = dataReader.GetString(0);
                         m = Message.DeSerialize(objectContent);
                     }
+                }
+                }
+                finally
+                {
+                    conn.Close();
                 }
             }
 
@@ -309,6 +316,10 @@ namespace Pelrizo.ElnAPI.DbUtil
             {
                 string traceMessage = "Failed to get clients";
                 HandleException(ex, traceMessage);
+            }
+            finally
+            {
+                conn.Close();
             }
 
             return clients;
