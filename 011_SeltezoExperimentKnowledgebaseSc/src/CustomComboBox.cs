@@ -92,6 +92,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
 				Graphics g = CreateGraphics();
 				g.SetClip(GetPaddedRect(rectArrow, -1));
 				ComboBoxRenderer.DrawDropDownButton(g, rectArrow, (ComboBoxState)DisplayState);
+				g.Dispose();
 
 				TextRenderer.DrawText(e.Graphics, Text, SystemFonts.DefaultFont, textRect, SystemColors.WindowText,
 					TextFormatFlags.VerticalCenter);
