@@ -18,6 +18,23 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
             PP
         };
         private AuthType _authType;
+        private static readonly Dictionary<System.Tuple<System.Type, System.Type>, XmlSerializer> _listSerializers =
+            new Dictionary<System.Tuple<System.Type, System.Type>, XmlSerializer>();
+
+        private static XmlSerializer GetListSerializer<T, TList>()
+        {
+            var key = System.Tuple.Create(typeof(T), typeof(TList));
+            lock (_listSerializers)
+            {
+                XmlSerializer serializer;
+                if (!_listSerializers.TryGetValue(key, out serializer))
+                {
+                    serializer = new XmlSerializer(typeof(TList), new[] { typeof(T) });
+                    _listSerializers[key] = serializer;
+                }
+                return serializer;
+            }
+        }
 
         private EkbRestApi(string rootUrl, string plpSessionKey)
         {
@@ -157,7 +174,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
             // Construct the request
             var request = (System.Net.HttpWebRequest)WebRequest.Create(requestUrl);
             request.ContentType = "text/xml";
-            request.Accept = "Accept=text/html,application/xhtml+xml,application/xml;q=0.9,*/*;q=0.8";
+            request.Accept = "text/html,application/xhtml+xml,application/xml;q=0.9,*/*;q=0.8";
             if (_authType == AuthType.Hub)
             {
                 request.Headers.Add("Authorization", "Bearer " + _plpSessionId);
@@ -175,7 +192,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
         {
             HttpWebRequest request = CreateApiWebRequest(url);
             request.Method = "GET";
-            XmlSerializer xmls = new XmlSerializer(typeof(TList), new[] { typeof(T) });
+            XmlSerializer xmls = GetListSerializer<T, TList>();
             using (HttpWebResponse response = GetWebResponse(request))
             using (var responseStream = new StreamReader(response.GetResponseStream()))
             {
@@ -243,7 +260,15 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
                 string errorMessage = exception.Message ?? string.Empty;
                 if (exception.Response != null)
                 {
-                    string secondaryError = GetResponseErrors(exception.Response).FirstOrDefault();
+                    string secondaryError = null;
+                    try
+                    {
+                        secondaryError = GetResponseErrors(exception.Response).FirstOrDefault();
+                    }
+                    catch (System.Xml.XmlException)
+                    {
+                        // Error body is not XML; keep the original message
+                    }
                     if (!string.IsNullOrEmpty(secondaryError))
                     {
                         if (!string.IsNullOrEmpty(errorMessage))
