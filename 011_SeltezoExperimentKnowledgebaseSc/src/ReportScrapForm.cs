@@ -231,7 +231,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
 				var attribute = img.GetAttribute("src");
 				// An src of .../ekb/img?id=5 becomes .../ekb/img?id=5&AEPSessionID= followed by
 				// the key.
-				if (attribute.Contains("/ekb/"))
+				if (attribute.Contains("/ekb/") && !attribute.Contains("&AEPSessionID="))
 				{
 					img.SetAttribute("src", attribute + "&AEPSessionID=" + _plpSessionKey);
 				}
@@ -445,6 +445,10 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
 			var browserImage = BrowserToBitmap(webBrowser);
 
 			var img = AutoCrop(browserImage, out isBlank);
+			if (img != browserImage)
+			{
+				browserImage.Dispose();
+			}
 			return img;
 		}
 
@@ -565,7 +569,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
 
 			Marshal.Copy(ptr, bytes, 0, totalBytes);
 
-			for (int i = 0; i < totalBytes - 3; i += 3)
+			for (int i = 0; i <= totalBytes - padding - 3; i += 3)
 			{
 				// This line corrects for the Stride
 				if (i == bmpData.Stride * nextLine - padding)
@@ -671,7 +675,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
 				leftBoundry = Math.Max(leftBoundry - 12, 0);  // Extend a little to make some margin.
 				rightBoundry = Math.Min(rightBoundry + 12, bmp.Width);
 				topBoundry = Math.Max(topBoundry - 12, 0);
-				bottomBoundry = Math.Min(bottomBoundry + 12, lastRow);
+				bottomBoundry = Math.Min(bottomBoundry + 12, bmp.Height);
 				// Clone copies the region into a new bitmap in the same pixel format; when blank,
 				// the full capture is returned unchanged.
 				cropImg = bmp.Clone(new Rectangle(leftBoundry, topBoundry, rightBoundry - leftBoundry, bottomBoundry - topBoundry), bmp.PixelFormat);
