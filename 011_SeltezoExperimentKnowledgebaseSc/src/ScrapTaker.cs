@@ -194,7 +194,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
       //split[0] contains the host and anchor tag
       int lastSlashIndex = splits[0].LastIndexOf('/') + 1;
       string name = splits[0];
-      if (splits[0].LastIndexOf('.') != -1)
+      if (splits[0].LastIndexOf('.') != -1 && splits[0].LastIndexOf('.') >= lastSlashIndex)
       {
         name = splits[0].Substring(lastSlashIndex, splits[0].LastIndexOf('.') - lastSlashIndex);
       }
