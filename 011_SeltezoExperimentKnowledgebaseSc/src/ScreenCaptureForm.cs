@@ -208,6 +208,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker {
 
 			// Copy screenshot from screen to graphics area
 			g.CopyFromScreen(lTopLeft, Point.Empty, bounds.Size);
+			g.Dispose();
 
 			#region Check dimensions & resize image if needed
 			Bitmap scaledImage = colourMap1;
@@ -277,19 +278,19 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker {
 			height = scaledImage.Height + (form.TopMarginHeight + form.BottomMarginHeight);
 
 			if (width < form.MinimumSize.Width) {
-				left += left + form.MinimumSize.Width > this._FormScreen.Bounds.Width ? this._FormScreen.Bounds.Width - (left + form.MinimumSize.Width) : 0;
+				left += left + form.MinimumSize.Width > this._FormScreen.Bounds.Right ? this._FormScreen.Bounds.Right - (left + form.MinimumSize.Width) : 0;
 			}
 			else {
-				// Example: left 300, width 900 and screen width 1024 overflow by 176, so the width
-				// becomes 724.
-				width += left + width > this._FormScreen.Bounds.Width ? this._FormScreen.Bounds.Width - (left + width) : 0;
+				// Example: left 300, width 900 and screen right edge 1024 overflow by 176, so the
+				// width becomes 724.
+				width += left + width > this._FormScreen.Bounds.Right ? this._FormScreen.Bounds.Right - (left + width) : 0;
 			}
 
 			if (height < form.MinimumSize.Height) {
-				top += top + form.MinimumSize.Height > this._FormScreen.Bounds.Height ? this._FormScreen.Bounds.Height - (top + form.MinimumSize.Height) : 0;
+				top += top + form.MinimumSize.Height > this._FormScreen.Bounds.Bottom ? this._FormScreen.Bounds.Bottom - (top + form.MinimumSize.Height) : 0;
 			}
 			else {
-				height += top + height > this._FormScreen.Bounds.Height ? this._FormScreen.Bounds.Height - (top + height) : 0;
+				height += top + height > this._FormScreen.Bounds.Bottom ? this._FormScreen.Bounds.Bottom - (top + height) : 0;
 			}
 			return new Rectangle(left, top, width, height);
 		}
@@ -495,6 +496,9 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker {
 		private System.ComponentModel.IContainer components = null;
 
 		protected override void Dispose(bool disposing) {
+			if (disposing && (g != null)) {
+				g.Dispose();
+			}
 			if (disposing && (components != null)) {
 				components.Dispose();
 			}
