@@ -143,10 +143,9 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
                 this.Text = "Save Cutting";
                 this.btnSave.Enabled = true;
                 // The designer default is StretchImage. If the snapshot is no larger than the box
-                // in either dimension it is centred instead, e.g. a 200x400 snapshot in a 236x129
-                // box is centred because 200 <= 236. A null Snapshot throws here and the error is
-                // shown.
-                if (this.Snapshot.Width <= SnapShotPictureBox.Width ||
+                // in both dimensions it is centred instead, e.g. a 200x100 snapshot in a 236x129
+                // box is centred. A null Snapshot throws here and the error is shown.
+                if (this.Snapshot.Width <= SnapShotPictureBox.Width &&
                     this.Snapshot.Height <= SnapShotPictureBox.Height)
                 {
                     SnapShotPictureBox.SizeMode = PictureBoxSizeMode.CenterImage;
@@ -328,6 +327,15 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
             var image = SnapShotPictureBox.Image;
             using (Graphics g = Graphics.FromImage(image))
             {
+                var box = SnapShotPictureBox.ClientSize;
+                if (SnapShotPictureBox.SizeMode == PictureBoxSizeMode.StretchImage)
+                {
+                    g.ScaleTransform((float)image.Width / box.Width, (float)image.Height / box.Height);
+                }
+                else
+                {
+                    g.TranslateTransform((image.Width - box.Width) / 2, (image.Height - box.Height) / 2);
+                }
                 this.DrawHiLights(g);
             }
 
