@@ -67,7 +67,7 @@ namespace MelvaRo
 
         public object GetAssemblyInstance(string application, string version)
         {
-            object value = plugins["MelvaRo.PluginInterface"];
+            object value = plugins[PluginKey("MelvaRo.PluginInterface", application, version)];
             if (value == null)
             {
                 value = LoadNotebookPlugin(application, "MelvaRo.PluginInterface", version);
@@ -93,6 +93,7 @@ namespace MelvaRo
             }
             if (disposing && plugins != null)
             {
+                AppDomain.CurrentDomain.AssemblyResolve -= MyResolveEventHandler;
                 foreach (object key in plugins.Keys)
                 {
                     IDisposable disposable = plugins[key] as IDisposable;
@@ -136,7 +137,12 @@ namespace MelvaRo
 
         private static string GetAssemblyFilePath(string path, string assemblyName)
         {
-            return Directory.GetFiles(path, assemblyName + "*", SearchOption.TopDirectoryOnly).First();
+            return Directory.GetFiles(path, assemblyName + "*", SearchOption.TopDirectoryOnly).First(f => Path.GetFileNameWithoutExtension(f).Equals(assemblyName, StringComparison.OrdinalIgnoreCase) && (f.EndsWith(".dll", StringComparison.OrdinalIgnoreCase) || f.EndsWith(".exe", StringComparison.OrdinalIgnoreCase)));
+        }
+
+        private static string PluginKey(string typeStr, string application, string version)
+        {
+            return string.Format("{0}|{1}|{2}", typeStr, application, version);
         }
 
         private Assembly MyResolveEventHandler(object sender, ResolveEventArgs args)
@@ -164,6 +170,7 @@ namespace MelvaRo
             {
                 assembly = Assembly.LoadFile(assemblyPath);
                 AppDomain currentDomain = AppDomain.CurrentDomain;
+                currentDomain.AssemblyResolve -= MyResolveEventHandler;
                 currentDomain.AssemblyResolve += MyResolveEventHandler;
             }
             else
@@ -227,7 +234,7 @@ namespace MelvaRo
                         object obj = Activator.CreateInstance(type);
                         if (obj != null)
                         {
-                            plugins[typeStr] = obj;
+                            plugins[PluginKey(typeStr, application, version)] = obj;
                             break;
                         }
                     }
@@ -238,7 +245,7 @@ namespace MelvaRo
                 Log.Write(string.Format("Can not create instance of assembly: {0}, interface: {1}, version: {2}. details: {3}", application, typeStr, version, ex.Message), "ERROR");
                 return null;
             }
-            return plugins[typeStr];
+            return plugins[PluginKey(typeStr, application, version)];
         }
     }
 
