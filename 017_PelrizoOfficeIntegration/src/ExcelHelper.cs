@@ -96,6 +96,7 @@ namespace Pelrizo.OfficeIntegration
                 else
                 {
                     esf.ShowDialog();
+                    esf.Dispose();
 
                     map["fileSize"] = new FileInfo(tempPath).Length;                    
                     string images_path = Path.Combine(wrkDir, "images");
