@@ -498,6 +498,7 @@ namespace Pelrizo.OfficeIntegration
                             NAR(chartObject);
                         }
                     }
+                    NAR(chartObjects);
                 }
             }
 
@@ -596,20 +597,40 @@ namespace Pelrizo.OfficeIntegration
             System.Drawing.Image image = null;
             if (chart != null && !IsCancelled)
             {
+                string dir = null;
+                string tempFilePath = null;
                 try
                 {
-                    string dir = Path.Combine(Path.GetDirectoryName(_currentWorkbook.FullName), "chart_export");
+                    dir = Path.Combine(Path.GetDirectoryName(_currentWorkbook.FullName), "chart_export");
                     Directory.CreateDirectory(dir);
-                    string tempFilePath = Path.Combine(dir, string.Format("chart{0}.png", ++chartExportIndex));
+                    tempFilePath = Path.Combine(dir, string.Format("chart{0}.png", ++chartExportIndex));
                     bool success = chart.Export(tempFilePath, "PNG", Missing.Value);
                     if (success)
                     {
-                        image = System.Drawing.Image.FromFile(tempFilePath);
+                        using (System.Drawing.Image fileImage = System.Drawing.Image.FromFile(tempFilePath))
+                        {
+                            image = new System.Drawing.Bitmap(fileImage);
+                        }
                     }
                 }
                 catch (Exception e) 
                 {
                     OnStatusUpdate("GetImageViaFile exception: " + e.Message, "DEBUG");
+                }
+                finally
+                {
+                    try
+                    {
+                        if (tempFilePath != null && File.Exists(tempFilePath))
+                        {
+                            File.Delete(tempFilePath);
+                        }
+                        if (dir != null && Directory.Exists(dir) && !Directory.EnumerateFileSystemEntries(dir).Any())
+                        {
+                            Directory.Delete(dir);
+                        }
+                    }
+                    catch (Exception) { }
                 }
             }
 
@@ -763,16 +784,30 @@ namespace Pelrizo.OfficeIntegration
 
         private static Boolean WaitForFileUnlock(string filePath, FileAccess accessType, int interval, int timeout)
         {
+            Exception error = null;
+            int stop = 0;
             Thread thread = new Thread(() =>
             {
-                while (FileIsLocked(filePath, accessType))
+                try
                 {
-                    Thread.Sleep(interval);
+                    while (Thread.VolatileRead(ref stop) == 0 && FileIsLocked(filePath, accessType))
+                    {
+                        Thread.Sleep(interval);
+                    }
+                }
+                catch (Exception e)
+                {
+                    error = e;
                 }
             });
             thread.IsBackground = true;
             thread.Start();
             bool isCompleted = thread.Join(timeout);
+            Thread.VolatileWrite(ref stop, 1);
+            if (error != null)
+            {
+                throw error;
+            }
             return isCompleted;  // true if unlocked, false if still locked
         }
 
@@ -790,9 +825,7 @@ namespace Pelrizo.OfficeIntegration
 
             if (iColumn > 26)
             {
-                Char cellChar1 = (char)(((iColumn / 26) + '@'));
-                Char cellChar2 = (char)(((iColumn % 26) + '@'));
-                cellString = new String(new Char[] { cellChar1, cellChar2 });
+                cellString = ExcelColumnToString((iColumn - 1) / 26) + (char)(((iColumn - 1) % 26) + 'A');
             }
             else
             {
@@ -825,8 +858,9 @@ namespace Pelrizo.OfficeIntegration
                 get
                 {                    System.Drawing.Image image; ;
                     using (Stream stream = new MemoryStream(Convert.FromBase64String(base64Image)))
+                    using (System.Drawing.Image streamImage = System.Drawing.Image.FromStream(stream))
                     {
-                        image = new System.Drawing.Bitmap(System.Drawing.Image.FromStream(stream));
+                        image = new System.Drawing.Bitmap(streamImage);
                     }
 
                     return image;
