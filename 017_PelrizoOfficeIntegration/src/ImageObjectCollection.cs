@@ -71,7 +71,7 @@ namespace Pelrizo.OfficeIntegration
                 return;
             }
 
-            var useIndex = images.Count() > 1;
+            var useIndex = images.Count(x => x != null) > 1;
 
             Func<int, string> CreateName = i => useIndex ? string.Format("{0}_{1}", sheetName, i + 1) : sheetName;
 
