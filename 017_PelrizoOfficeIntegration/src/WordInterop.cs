@@ -411,8 +411,10 @@ namespace Pelrizo.OfficeIntegration
         public WordEditCompleteEventArgs(int[] renderedPages, int[] renderedThumbnails, string asciiContent, string path, string xpsPath, WordInteropError error)
         {
             RenderedPages = renderedPages ?? new int[0];
+            RenderedThumbnails = renderedThumbnails;
             AsciiContent = asciiContent;
             Path = path;
+            XpsPath = xpsPath;
             Error = error;
         }
 
