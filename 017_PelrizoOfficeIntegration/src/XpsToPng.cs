@@ -22,8 +22,16 @@ namespace Pelrizo.OfficeIntegration
         public XpsToPng(string xpsFilePath, int maxPages)
         {
             this.xpsDocument = new XpsDocument(xpsFilePath, FileAccess.Read);
-            this.documentPageSequence = xpsDocument.GetFixedDocumentSequence();
-            this.Pages = this.documentPageSequence.DocumentPaginator.PageCount;
+            try
+            {
+                this.documentPageSequence = xpsDocument.GetFixedDocumentSequence();
+                this.Pages = this.documentPageSequence.DocumentPaginator.PageCount;
+            }
+            catch
+            {
+                this.xpsDocument.Close();
+                throw;
+            }
             this.MaxPages = maxPages;
         }
 
