@@ -90,7 +90,8 @@ namespace DotNetChemistrySDK
             return IsCTFile(input) &&
                    !HasRxnFileSignature(input) &&
                    !HasSDFileSignature(input) &&
-                   !HasRGFileSignature(input);
+                   !HasRGFileSignature(input) &&
+                   !HasRDFileSignature(input);
         }
 
         public static bool IsSDFile(byte[] input)
