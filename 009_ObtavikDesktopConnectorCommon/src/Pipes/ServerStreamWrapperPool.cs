@@ -257,6 +257,7 @@ namespace Obtavik.DesktopConnector.Common.Pipes
 
             // release the MessageReceived event to stop listening to responses
             DisconnectListeners(this.MessageReceived);
+            this.MessageReceived = null;
 
             _lockEvent?.Dispose();
 
