@@ -72,7 +72,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
 
         private static string GetAssemblyFilePath(string path, string assemblyName)
         {
-            return Directory.GetFiles(path, assemblyName + "*", SearchOption.TopDirectoryOnly).First<string>();
+            return Directory.GetFiles(path, assemblyName + "*", SearchOption.TopDirectoryOnly).First<string>(f => Path.GetFileNameWithoutExtension(f).Equals(assemblyName, StringComparison.OrdinalIgnoreCase) && (f.EndsWith(".dll", StringComparison.OrdinalIgnoreCase) || f.EndsWith(".exe", StringComparison.OrdinalIgnoreCase)));
         }
 
         /// <summary>
@@ -116,6 +116,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
             {
                 assembly = Assembly.LoadFile(assemblyPath);
                 AppDomain currentDomain = AppDomain.CurrentDomain;
+                currentDomain.AssemblyResolve -= new ResolveEventHandler(MyResolveEventHandler);
                 currentDomain.AssemblyResolve += new ResolveEventHandler(MyResolveEventHandler);
             }
             else
