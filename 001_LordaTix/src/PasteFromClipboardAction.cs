@@ -115,7 +115,7 @@ namespace LordaTix
             return (int)ret;
         }
 
-        //CIS-1959 - special exception handling:
+        // special exception handling:
         // .NET clipboard will throw a generic exception if an error occurs when accessing the clipboard
         public override void Run()
         {
@@ -291,7 +291,7 @@ namespace LordaTix
                         {
                             var bytes = Encoding.UTF8.GetBytes(val);
 
-                            //CS-46468 - remove excess content after closing cml tag that was causing mrv -> cdx conversion to throw an error
+                            // remove excess content after closing cml tag that was causing mrv -> cdx conversion to throw an error
                             int index = val.IndexOf("</cml>", StringComparison.OrdinalIgnoreCase);
                             if (index >= 0)
                             {
@@ -552,7 +552,7 @@ namespace LordaTix
                 var dibBuffer = new byte[ms.Length];
                 ms.Read(dibBuffer, 0, dibBuffer.Length);
 
-                //probl/chg CS-25657 use the ChemIntegration version of BinaryStructConverter - which handles
+                // use the ChemIntegration version of BinaryStructConverter - which handles
                 //both 32 and 64 bit images
                 BITMAPINFOHEADER infoHeader = BinaryStructConverter.FromByteArray<BITMAPINFOHEADER>(dibBuffer);
                 int fileHeaderSize = Marshal.SizeOf(typeof(BITMAPFILEHEADER));
