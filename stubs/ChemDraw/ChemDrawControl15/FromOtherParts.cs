@@ -10,7 +10,7 @@ namespace ChemDrawControl15
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
-    // Copied from part 015 (namespace ChemDrawControl18), 015_ChemDrawControl18/src/IChemDrawObjectTags.cs, with the namespace changed.
+    // Copied from part 015 (namespace ChemDrawControl18), Interop.ChemDrawControl18/src/IChemDrawObjectTags.cs, with the namespace changed.
     [Guid("05BE5E8B-5983-46E5-81A8-F80F5C21957A"), DefaultMember("Item"), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), ComImport]
     public interface IChemDrawObjectTags : IEnumerable
     {
@@ -23,7 +23,7 @@ namespace ChemDrawControl15
         IChemDrawObjectTag Item([In] int index);
     }
 
-    // Copied from part 015 (namespace ChemDrawControl18), 015_ChemDrawControl18/src/IChemDrawMassFragments.cs, with the namespace changed.
+    // Copied from part 015 (namespace ChemDrawControl18), Interop.ChemDrawControl18/src/IChemDrawMassFragments.cs, with the namespace changed.
     [Guid("F745F388-8D27-4BE8-9A3E-A082E20EECCC"), DefaultMember("Item"), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), ComImport]
     public interface IChemDrawMassFragments : IEnumerable
     {
@@ -36,7 +36,7 @@ namespace ChemDrawControl15
         MassFragment Item([In] int index);
     }
 
-    // Copied from part 012 (namespace ChemDrawControl16), 012_ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
+    // Copied from part 012 (namespace ChemDrawControl16), Interop.ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
     [ComImport()]
     [Guid("1AF22C1E-B493-4B09-93BF-CBF17E8E0C9E")]
     [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
@@ -55,7 +55,7 @@ namespace ChemDrawControl15
         ReactionStep Item([In] int index);
     }
 
-    // Copied from part 012 (namespace ChemDrawControl16), 012_ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
+    // Copied from part 012 (namespace ChemDrawControl16), Interop.ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
     [ComImport()]
     [Guid("F1D58CFF-BF62-4A96-9889-CF509CEE2134")]
     [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
@@ -94,7 +94,7 @@ namespace ChemDrawControl15
         bool PtInRect([In, MarshalAs(UnmanagedType.Interface)] Point newVal);
     }
 
-    // Copied from part 012 (namespace ChemDrawControl16), 012_ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
+    // Copied from part 012 (namespace ChemDrawControl16), Interop.ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
     [ComImport()]
     [Guid("9E1AA3CF-C409-4B36-86B6-38FE7BACD504")]
     [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]

@@ -10,7 +10,7 @@ namespace ChemDrawControl16
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
-    // Copied from part 016 (namespace ChemDrawControl15), 016_ChemDrawControl15/src/Interop.ChemDrawControl15.cs, with the namespace changed.
+    // Copied from part 016 (namespace ChemDrawControl15), Interop.ChemDrawControl15/src/Interop.ChemDrawControl15.cs, with the namespace changed.
     [Guid("C6812BB8-208C-4B0E-8393-FFE017B66A8E"), TypeLibType((short) 4176), ComImport]
     public interface IChemDrawTable : IChemDrawObject
     {
@@ -32,7 +32,7 @@ namespace ChemDrawControl16
         void DeleteColumn([In] int columnNum);
     }
 
-    // Copied from part 016 (namespace ChemDrawControl15), 016_ChemDrawControl15/src/Interop.ChemDrawControl15.cs, with the namespace changed.
+    // Copied from part 016 (namespace ChemDrawControl15), Interop.ChemDrawControl15/src/Interop.ChemDrawControl15.cs, with the namespace changed.
     [DefaultMember("Item"), Guid("80C78566-D4BF-460E-B055-5728877FB30E"), ComImport, TypeLibType((short) 4176)]
     public interface IChemDrawTables : IEnumerable
     {

@@ -1,6 +1,6 @@
 // Stands in for the ChemDraw control's type library (the vendor's outside code, not available here), so that
 // the chemistry integration (005) compiles and runs. These are the types of the ChemDraw 18 control that 005
-// calls and the interop part 015_ChemDrawControl18 lacks; the members 005 reads on the part's own interfaces
+// calls and the interop part Interop.ChemDrawControl18 lacks; the members 005 reads on the part's own interfaces
 // (IChemDrawCtl.Objects/Groups, IChemDrawObjects.Formula/MolecularWeight, IChemDrawGroup.GroupType/ID/Atoms/Groups)
 // are added in the part. Names and spellings are those of 005's ChemDraw 18 code.
 namespace ChemDrawControl18

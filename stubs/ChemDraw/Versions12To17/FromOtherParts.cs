@@ -21,7 +21,7 @@ namespace ChemDrawControl17
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
-    // Copied from part 015 (namespace ChemDrawControl18), 015_ChemDrawControl18/src/IChemDrawObject.cs, with the namespace changed.
+    // Copied from part 015 (namespace ChemDrawControl18), Interop.ChemDrawControl18/src/IChemDrawObject.cs, with the namespace changed.
     [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), ComImport, Guid("A341E650-F6F0-4068-B499-C231DDEBFBFD")]
     public interface IChemDrawObject
     {
@@ -35,7 +35,7 @@ namespace ChemDrawControl17
         IChemDrawObjectTag MakeObjectTag([In, MarshalAs(UnmanagedType.BStr)] string name, [In] bool duplicatesAllowed);
     }
 
-    // Copied from part 015 (namespace ChemDrawControl18), 015_ChemDrawControl18/src/IChemDrawObjectTag.cs, with the namespace changed.
+    // Copied from part 015 (namespace ChemDrawControl18), Interop.ChemDrawControl18/src/IChemDrawObjectTag.cs, with the namespace changed.
     [Guid("6DA748D4-4F21-45EA-BF09-F493643180F0"), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), ComImport]
     public interface IChemDrawObjectTag : IChemDrawObject
     {
@@ -50,7 +50,7 @@ namespace ChemDrawControl17
     }
 
 #if CHEMDRAW13 || CHEMDRAW15 || CHEMDRAW17
-    // Copied from part 012 (namespace ChemDrawControl16), 012_ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
+    // Copied from part 012 (namespace ChemDrawControl16), Interop.ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
     [ComImport()]
     [Guid("F745F388-8D27-4BE8-9A3E-A082E20EEBBC")]
     [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
@@ -69,7 +69,7 @@ namespace ChemDrawControl17
         ReactionScheme Item([In] int index);
     }
 
-    // Copied from part 012 (namespace ChemDrawControl16), 012_ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
+    // Copied from part 012 (namespace ChemDrawControl16), Interop.ChemDrawControl16/src/Interop.ChemDrawControl16.cs, with the namespace changed.
     [ComImport()]
     [Guid("17E5A261-238D-44B1-BE44-704C63DF60DC")]
     [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
