@@ -49,7 +49,7 @@ namespace DesktopClient
             var startUpMessage = ClientConfig.UsePluginClipboardMonitor ? "Using plug-in ClipboardMonitor" : "Using built-in ClipboardListener";
             Trace.WriteLine(startUpMessage, "STARTING");
 
-            using (var mutex = new MutexWrapper(Config.DESKTOPCLIENTMUTEXNAME, 200))
+            using (var mutex = new MutexWrapper(Config.DESKTOPCLIENTMUTEXNAME, MutexWrapper.DEFAULTTIMEOUT))
             {
                 if (mutex.OwnsHandle)
                 {
@@ -64,7 +64,7 @@ namespace DesktopClient
                 {
                     Trace.WriteLine("DesktopClient process can not start, another process is running", "ERROR");
                     SendMessageToMonitor("Exiting");
-                    return 9999;
+                    return Config.EXITCODE_ALREADYRUNNING;
                 }
             }
         }
@@ -351,7 +351,7 @@ namespace DesktopClient
                         NativeMethods.RaiseException(0xC0000005, 0, 0, IntPtr.Zero);
                         break;
                     case "Close":
-                        CloseApplication(9998);
+                        CloseApplication(Config.EXITCODE_CLOSEREQUESTED);
                         break;
                     case "Show":
                         await ShowMainWindowAsync(bringToTop: true);

@@ -176,7 +176,7 @@ namespace DesktopClientMonitor
         private static bool EnsureNoDesktopClientRunning(int millisecondsTimeout = 5000)
         {
             bool success;
-            using (var mw = new MutexWrapper(Config.DESKTOPCLIENTMUTEXNAME, 200))
+            using (var mw = new MutexWrapper(Config.DESKTOPCLIENTMUTEXNAME, MutexWrapper.DEFAULTTIMEOUT))
             {
                 success = mw.OwnsHandle;
                 if (!success)
@@ -352,10 +352,10 @@ namespace DesktopClientMonitor
             p.Exited -= process_Exited;
             switch (p.ExitCode)
             {
-                case 9999:
+                case Config.EXITCODE_ALREADYRUNNING:
                     Trace.WriteLine("DesktopClient exited: EXITCODE_ALREADYRUNNING", "INFO");
                     break;
-                case 9998:
+                case Config.EXITCODE_CLOSEREQUESTED:
                     Trace.WriteLine("DesktopClient exited: EXITCODE_CLOSEREQUESTED", "INFO");
                     this.ExitOrRestart(this.ExitRequested);
                     break;

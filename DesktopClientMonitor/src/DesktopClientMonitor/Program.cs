@@ -21,7 +21,7 @@ namespace DesktopClientMonitor
         {
             LogWriterFactory.TryCreateLogWriter();
 
-            using (var mutexWrapper = new MutexWrapper(Config.DESKTOPCLIENTMONITORMUTEXNAME, 200))
+            using (var mutexWrapper = new MutexWrapper(Config.DESKTOPCLIENTMONITORMUTEXNAME, MutexWrapper.DEFAULTTIMEOUT))
             {
                 var isOwningMutex = mutexWrapper.OwnsHandle;
 
