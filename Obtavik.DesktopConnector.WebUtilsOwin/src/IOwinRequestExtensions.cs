@@ -28,9 +28,9 @@ namespace Obtavik.DesktopConnector.WebUtilsOwin.Server
                 throw new ArgumentNullException(nameof(request));
             }
 
-            var helpr = publicUrlHelper ?? request.CreatePublicUrlHelper();
+            var helper = publicUrlHelper ?? request.CreatePublicUrlHelper();
 
-            return helpr.CreatePublicUri(request.Uri);
+            return helper.CreatePublicUri(request.Uri);
         }
 
         private static IEnumerable<string> SafeGetHeaderValues(IOwinRequest request, string name)

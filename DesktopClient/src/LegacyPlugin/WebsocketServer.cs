@@ -101,8 +101,8 @@ namespace DesktopClient.LegacyPlugin
 				if (certificate != null)
 				{
 					int portNb = int.Parse(new AppSettingsReader().GetValue("HostProcessPort", typeof(string)).ToString());
-					int num = GetAvailablePort(portNb, portNb + 11);
-					this.server = new WebSocketServer("wss://127.0.0.1:" + num);
+					int port = GetAvailablePort(portNb, portNb + 11);
+					this.server = new WebSocketServer("wss://127.0.0.1:" + port);
 					this.server.Certificate = certificate;
 					this.server.Start(delegate (IWebSocketConnection socket)
 					{
@@ -123,7 +123,7 @@ namespace DesktopClient.LegacyPlugin
 							this.SocketOnError(socket, exception);
 						};
 					});
-					Log.Write("Server started on wss://127.0.0.1:" + num, "INFO");
+					Log.Write("Server started on wss://127.0.0.1:" + port, "INFO");
 				}
 				else
 				{

@@ -132,8 +132,8 @@ namespace Obtavik.DesktopConnector.Common.Pipes
         {
             try
             {
-                var everyoneSid = WindowsIdentity.GetCurrent().User;
-                var rule = new PipeAccessRule(everyoneSid, PipeAccessRights.FullControl, AccessControlType.Allow);
+                var currentUserSid = WindowsIdentity.GetCurrent().User;
+                var rule = new PipeAccessRule(currentUserSid, PipeAccessRights.FullControl, AccessControlType.Allow);
                 var security = new PipeSecurity();
                 security.AddAccessRule(rule);
 

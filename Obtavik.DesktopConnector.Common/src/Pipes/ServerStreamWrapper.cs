@@ -273,7 +273,7 @@ namespace Obtavik.DesktopConnector.Common.Pipes
 
         #endregion
 
-        #region -- IDispose Implementation --
+        #region -- IDisposable Implementation --
 
         public void Dispose()
         {

@@ -192,18 +192,18 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Models
             if (obj == null || !(obj is BrowserInfo)) return false;
             if (object.ReferenceEquals(this, obj)) return true;
 
-            BrowserInfo otherProcessor = (BrowserInfo)obj;
+            BrowserInfo otherBrowserInfo = (BrowserInfo)obj;
             // Compares the browser identity, the running state, HasCookie and the service fields.
             // HasCorrectCookie, NeedVerifyCookie, the icons and the cookie settings do not take
             // part.
-            return Name.Equals(otherProcessor.Name) &&
-                      IsRunning == otherProcessor.IsRunning &&
-                      HasCookie == otherProcessor.HasCookie &&
-                      ExePath == otherProcessor.ExePath &&
-                      Version == otherProcessor.Version &&
-                      ServiceId.Equals(otherProcessor.ServiceId) &&
-                    (ServiceName == otherProcessor.ServiceName) &&
-                    ((BaseUri == null && otherProcessor.BaseUri == null) || ((BaseUri != null) && (BaseUri.Equals(otherProcessor.BaseUri))));
+            return Name.Equals(otherBrowserInfo.Name) &&
+                      IsRunning == otherBrowserInfo.IsRunning &&
+                      HasCookie == otherBrowserInfo.HasCookie &&
+                      ExePath == otherBrowserInfo.ExePath &&
+                      Version == otherBrowserInfo.Version &&
+                      ServiceId.Equals(otherBrowserInfo.ServiceId) &&
+                    (ServiceName == otherBrowserInfo.ServiceName) &&
+                    ((BaseUri == null && otherBrowserInfo.BaseUri == null) || ((BaseUri != null) && (BaseUri.Equals(otherBrowserInfo.BaseUri))));
         }
 
         public override int GetHashCode()

@@ -204,7 +204,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             var clientFound = TryGetClientByClientId(request.User.Identity.Name, false, false, out client);
             if (clientFound)
             {
-                client.ConnectionId = (string)connectionId;
+                client.ConnectionId = connectionId;
                 System.Diagnostics.Trace.WriteLine("Notifier.OnConnected: type=" + client.Type + ", browserId=" + client.BrowserId + ", desktopId=" + client.DesktopId + ", connectionId=" + client.ConnectionId, "VERBOSE");
                 ClientStore.Instance.AddOrUpdate(client, true);
                 System.Diagnostics.Trace.WriteLine("Desktop count=" + ClientStore.Instance.Count(ClientType.Desktop), "VERBOSE");
@@ -241,7 +241,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             var clientFound = TryGetClientByClientId(request.User.Identity.Name, false, false, out client);
             if(clientFound)
             {
-                client.ConnectionId = (string)connectionId;
+                client.ConnectionId = connectionId;
                 System.Diagnostics.Trace.WriteLine("Notifier.OnReconnected: type=" + client.Type + ", browserId=" + client.BrowserId + ", desktopId=" + client.DesktopId + ", connectionId=" + client.ConnectionId, "VERBOSE");
                 ClientStore.Instance.AddOrUpdate(client, true);
                 System.Diagnostics.Trace.WriteLine("Desktop count=" + ClientStore.Instance.Count(ClientType.Desktop), "VERBOSE");

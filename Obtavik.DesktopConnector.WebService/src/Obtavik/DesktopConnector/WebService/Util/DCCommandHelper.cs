@@ -22,9 +22,9 @@ namespace Obtavik.DesktopConnector.WebService.Util
 
         static readonly Guid DUMMYBROWSERID = Guid.NewGuid();
 
-        internal static bool TryGetDCCommandResult(string messagetUrlTemplate, Guid desktopId, ActionType dcAction, string dcCommand, object parameters, out Result result, int timeoutMilliseconds = 30 * 1000)
+        internal static bool TryGetDCCommandResult(string messageUrlTemplate, Guid desktopId, ActionType dcAction, string dcCommand, object parameters, out Result result, int timeoutMilliseconds = 30 * 1000)
         {
-            var resultTask = ExecuteDCCommand(messagetUrlTemplate, desktopId, dcAction, dcCommand, parameters);
+            var resultTask = ExecuteDCCommand(messageUrlTemplate, desktopId, dcAction, dcCommand, parameters);
             resultTask.Wait(timeoutMilliseconds);
             if (resultTask.IsCompleted)
             {
@@ -44,7 +44,7 @@ namespace Obtavik.DesktopConnector.WebService.Util
             return false;
         }
 
-        internal static System.Threading.Tasks.Task<Result> ExecuteDCCommand(string messagetUrlTemplate, Guid desktopId, ActionType dcAction, string dcCommand, object parameters)
+        internal static System.Threading.Tasks.Task<Result> ExecuteDCCommand(string messageUrlTemplate, Guid desktopId, ActionType dcAction, string dcCommand, object parameters)
         {
             var tc = new TaskCompletionSource<Result>();
             var result = new System.Action<Models.Message>((message) =>
@@ -56,11 +56,11 @@ namespace Obtavik.DesktopConnector.WebService.Util
                 tc.SetResult(statusMessage);   // This should close the waiting Async request by returning a Result to .Task
             });
 
-            LaunchDCAction(messagetUrlTemplate, desktopId, dcAction, dcCommand, parameters, result);
+            LaunchDCAction(messageUrlTemplate, desktopId, dcAction, dcCommand, parameters, result);
             return tc.Task;
         }
 
-        private static void LaunchDCAction(string messagetUrlTemplate, Guid desktopId, ActionType dcAction, string dcCommand, object parameters, Action<Models.Message> callback)
+        private static void LaunchDCAction(string messageUrlTemplate, Guid desktopId, ActionType dcAction, string dcCommand, object parameters, Action<Models.Message> callback)
         {
             var messageId = Guid.NewGuid();     // we need to create a model Message 'manually' to send to client
 
@@ -72,7 +72,7 @@ namespace Obtavik.DesktopConnector.WebService.Util
                 version = DEFAULTPLUGINAPPVERSION,
                 data = SerializeParameters(dcCommand, parameters),
                 Status = MessageStatus.created,
-                Uri = CreateMessageUri(messagetUrlTemplate, messageId),
+                Uri = CreateMessageUri(messageUrlTemplate, messageId),
                 DesktopId = desktopId,
                 BrowserId = DUMMYBROWSERID
             };
@@ -95,9 +95,9 @@ namespace Obtavik.DesktopConnector.WebService.Util
             return cmdData;
         }
 
-        private static Uri CreateMessageUri(string messagetUrlTemplate, Guid messageId)
+        private static Uri CreateMessageUri(string messageUrlTemplate, Guid messageId)
         {
-            var uri = string.Format(messagetUrlTemplate, messageId);  // build a DC messge URL to send to client
+            var uri = string.Format(messageUrlTemplate, messageId);  // build a DC messge URL to send to client
             return new Uri(uri, UriKind.Absolute);
         }
 
