@@ -89,8 +89,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
         public static bool TrySerialize(Object obj, out byte[] bytes)
         {
             Exception exception = null;
-            bool ret = TrySerialize(obj, out bytes, out exception);
-            return ret;
+            return TrySerialize(obj, out bytes, out exception);
         }
 
         /// <summary>
@@ -146,8 +145,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
         public static bool TryDeserialize(Byte[] bytes, out Object obj, SerializationBinder binder = null)
         {
             Exception exception = null;
-            bool ret = TryDeserialize(bytes, out obj, out exception, binder);
-            return ret;
+            return TryDeserialize(bytes, out obj, out exception, binder);
         }
 
         /// <summary>
@@ -240,8 +238,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
         public static bool TryXmlSerialize(object obj, out byte[] bytes)
         {
             Exception exception = null;
-            bool ret = TryXmlSerialize(obj, out bytes, out exception);
-            return ret;
+            return TryXmlSerialize(obj, out bytes, out exception);
         }
 
         /// <summary>
@@ -300,8 +297,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Configuration
         public static bool TryXmlDeserialize(Byte[] bytes, Type type, out Object obj)
         {
             Exception exception = null;
-            bool ret = TryXmlDeserialize(bytes, type, out obj, out exception);
-            return ret;
+            return TryXmlDeserialize(bytes, type, out obj, out exception);
         }
     }
 }

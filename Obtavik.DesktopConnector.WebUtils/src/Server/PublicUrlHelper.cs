@@ -87,8 +87,7 @@ namespace Obtavik.DesktopConnector.WebUtils.Server
             CheckConfiguration(requireVirtualPathRoot: false, requireRoutes: true, requireResourceTemplates: false);
             CheckRouteName(routeName);
             var internalUrl = InternalHelper.Route(routeName, routeValues);
-            var publicUrl = ReplacePath(internalUrl);
-            return publicUrl;
+            return ReplacePath(internalUrl);
         }
 
         public string Route(string routeName, object routeValues)
@@ -96,8 +95,7 @@ namespace Obtavik.DesktopConnector.WebUtils.Server
             CheckConfiguration(requireVirtualPathRoot: false, requireRoutes: true, requireResourceTemplates: false);
             CheckRouteName(routeName);
             var internalUrl = InternalHelper.Route(routeName, routeValues);
-            var publicUrl = ReplacePath(internalUrl);
-            return publicUrl;
+            return ReplacePath(internalUrl);
         }
 
         #endregion Route Generators

@@ -26,14 +26,12 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.CookieUtil.BrowserImpl
 
     private int DeleteCookie(long createdUtc)
     {
-      var affectedRows = -1;
-      return affectedRows;
+      return -1;
     }
 
     public int DeleteCookies(string domain, string path, string name)
     {
-      var affectedRows = -1;
-      return affectedRows;
+      return -1;
     }
 
     public bool CanSet

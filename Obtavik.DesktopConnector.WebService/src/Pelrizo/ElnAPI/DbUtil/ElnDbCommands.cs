@@ -33,8 +33,7 @@ namespace Pelrizo.ElnAPI.DbUtil
             };
 
             var commandText = @"DC_GETMESSAGE";
-            var cmd = DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
-            return cmd;
+            return DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
         }
 
         public static DbCommand GetMessagesForBrowserCommand(Guid browserId)
@@ -58,8 +57,7 @@ namespace Pelrizo.ElnAPI.DbUtil
             };
 
             var commandText = @"DC_GETMESSAGESFORBROWSER";
-            var cmd = DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
-            return cmd;
+            return DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
         }
 
         public static DbCommand AddUpdateMessageCommand(Message message)
@@ -96,8 +94,7 @@ namespace Pelrizo.ElnAPI.DbUtil
                 }
             };
 
-            var cmd = DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
-            return cmd;
+            return DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
         }
 
         public static DbCommand DeleteMessageCommand(Guid messageId)
@@ -114,16 +111,14 @@ namespace Pelrizo.ElnAPI.DbUtil
                 }
             };
 
-            var cmd = DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
-            return cmd;
+            return DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
         }
 
         public static DbCommand CleanUpMessageCommand()
         {
             var commandText = @"DC_CLEANUPMESSAGES";
 
-            var cmd = DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, null);
-            return cmd;
+            return DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, null);
         }
 
         #endregion Message Commands
@@ -188,8 +183,7 @@ namespace Pelrizo.ElnAPI.DbUtil
             };
 
             var commandText = @"DC_GETCLIENT";
-            var cmd = DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
-            return cmd;
+            return DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
         }
 
         public static DbCommand AddUpdateClientCommand(Client client, bool setConnection)
@@ -258,8 +252,7 @@ namespace Pelrizo.ElnAPI.DbUtil
                 }
             };
 
-            var cmd = DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
-            return cmd;
+            return DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
         }
 
         public static DbCommand RemoveClientCommand(Guid clientId)
@@ -275,8 +268,7 @@ namespace Pelrizo.ElnAPI.DbUtil
                 }
             };
 
-            var cmd = DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
-            return cmd;
+            return DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
         }
 
         public static DbCommand TouchClientCommand(Guid clientId)
@@ -292,8 +284,7 @@ namespace Pelrizo.ElnAPI.DbUtil
                 }
             };
 
-            var cmd = DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
-            return cmd;
+            return DbConfig.ClientImpl.CreateDBCommand(CommandType.StoredProcedure, commandText, dbParameters);
         }
 
         #endregion Client Commands
