@@ -18,7 +18,7 @@ namespace Pelrizo.OfficeIntegration
             {
                 Application excelApp = new Application();
                 excelApp.Visible = false;
-                string excelVersion = excelApp.Version.ToString();
+                string excelVersion = excelApp.Version;
                 Trace.WriteLine("ExcelHelper: Found Excel version " + excelVersion, "DEBUG");
                 UnloadExcel(excelApp);
                 excelApp = null;

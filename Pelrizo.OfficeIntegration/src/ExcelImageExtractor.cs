@@ -475,7 +475,7 @@ namespace Pelrizo.OfficeIntegration
             ImageCollection images = new ImageCollection();
             if (worksheet != null && !IsCancelled)
             {
-                ChartObjects chartObjects = GetChartOjects(worksheet);
+                ChartObjects chartObjects = GetChartObjects(worksheet);
                 if (chartObjects != null)
                 {
                     ChartObject chartObject = null;
@@ -507,7 +507,7 @@ namespace Pelrizo.OfficeIntegration
             return images;
         }
 
-        private static ChartObjects GetChartOjects(Worksheet worksheet)
+        private static ChartObjects GetChartObjects(Worksheet worksheet)
         {
             ChartObjects chartObjects = null;
 
@@ -546,9 +546,7 @@ namespace Pelrizo.OfficeIntegration
         {
             OnStatusUpdate("GetImage(chart) Start", "DEBUG");
 
-            Image image = GetImageViaFile(chart) ?? GetImageViaClipboard(chart); ;
-
-            return image;
+            return GetImageViaFile(chart) ?? GetImageViaClipboard(chart);
         }
 
         private System.Drawing.Image GetImageViaClipboard(Chart chart)
@@ -703,8 +701,8 @@ namespace Pelrizo.OfficeIntegration
             rangeHeight = rangeHeight * TWIPS_PER_POINT;
             rangeWidth = rangeWidth * TWIPS_PER_POINT;
 
-            rangeHeight = (Int32)ConvertTwipsToPixels((Int32)rangeHeight, false);
-            rangeWidth = (Int32)ConvertTwipsToPixels((Int32)rangeWidth, true);
+            rangeHeight = ConvertTwipsToPixels((Int32)rangeHeight, false);
+            rangeWidth = ConvertTwipsToPixels((Int32)rangeWidth, true);
 
             return new SizeF((float)rangeWidth, (float)rangeHeight);
         }

@@ -165,8 +165,8 @@ namespace Pelrizo.OfficeIntegration
 
                         var pageSetSpec = MeasurePageSet(documentPageSequence, pageNumberList);
 
-                        var scaledSize = ShrinkToFit((SizeF)(pageSetSpec.PageSize), (System.Drawing.SizeF)maxSize);
-                        var scaledThumbnailSize = ShrinkToFit((SizeF)(pageSetSpec.PageSize), (System.Drawing.SizeF)maxThumbnailSize);
+                        var scaledSize = ShrinkToFit(pageSetSpec.PageSize, (System.Drawing.SizeF)maxSize);
+                        var scaledThumbnailSize = ShrinkToFit(pageSetSpec.PageSize, (System.Drawing.SizeF)maxThumbnailSize);
                         foreach (var page in pageNumberList)
                         {
                             RenderPageToFiles(documentPageSequence, page, createImages, scaledSize, createThumbnails, scaledThumbnailSize);

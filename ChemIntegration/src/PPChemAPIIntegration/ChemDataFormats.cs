@@ -249,8 +249,8 @@ namespace PPChemAPIIntegration
 
         public static bool IsMrvCml(string input)
         {
-            var cdxml = "(?i)\\<cml.*\\<MDocument";
-            var regex = new Regex(cdxml, RegexOptions.Singleline);
+            var mrvCml = "(?i)\\<cml.*\\<MDocument";
+            var regex = new Regex(mrvCml, RegexOptions.Singleline);
             return regex.IsMatch(input ?? string.Empty);
         }
 

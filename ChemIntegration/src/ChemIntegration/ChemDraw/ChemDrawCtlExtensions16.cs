@@ -12,8 +12,8 @@ namespace ChemIntegration.ChemDraw
             {
                 if (ctl.Atoms.Count != 0)
                 {
-                    object FilePath = sDestPath;
-                    object dataformat3 = format;
+                    object pathObj = sDestPath;
+                    object formatObj = format;
                     int oldResolution = 0;
                     if (resolution > 0 && format.Equals(CDFormat.cdPNG))
                     {
@@ -25,7 +25,7 @@ namespace ChemIntegration.ChemDraw
                     object missing3 = Missing.Value;
                     try
                     {
-                        ctl.SaveAs(ref FilePath, ref dataformat3, ref missing1, ref missing2, ref missing3);
+                        ctl.SaveAs(ref pathObj, ref formatObj, ref missing1, ref missing2, ref missing3);
                     }
                     finally
                     {

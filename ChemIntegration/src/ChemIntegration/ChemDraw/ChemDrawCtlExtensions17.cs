@@ -13,8 +13,8 @@ namespace ChemIntegration.ChemDraw
             {
                 if (ctl.Atoms.Count != 0)
                 {
-                    Object obj1 = sDestPath;
-                    Object obj2 = format;
+                    Object pathObj = sDestPath;
+                    Object formatObj = format;
 
                     int oldResolution = 0;
 
@@ -28,7 +28,7 @@ namespace ChemIntegration.ChemDraw
                     Object obj5 = Missing.Value;
                     try
                     {
-                        ctl.SaveAs(ref obj1, ref obj2, ref obj3, ref obj4, ref obj5);
+                        ctl.SaveAs(ref pathObj, ref formatObj, ref obj3, ref obj4, ref obj5);
                     }
                     finally
                     {

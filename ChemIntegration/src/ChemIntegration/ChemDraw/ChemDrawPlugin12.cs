@@ -229,8 +229,7 @@ namespace ChemIntegration.ChemDraw
 
 			if (reaction != null && reaction.Count > 0)
 			{
-				ELNReaction r = reaction[0];
-				return r;
+				return reaction[0];
 			}
 			else
 			{
@@ -245,8 +244,7 @@ namespace ChemIntegration.ChemDraw
 			
 			if (reaction.Count > 0)
 			{
-				ELNReaction r = reaction[0];
-				return r;
+				return reaction[0];
 			}
 			else
 			{

@@ -269,7 +269,7 @@ namespace ChemIntegration.ChemDraw
 		{
 			var reactions = GetElnReactions(filePath);
 			var first = reactions != null && reactions.Count > 0 ? reactions[0] : null;
-			// #16146 File .elnreaction does not exist with Share as reaction - related to new 2022-11 CD
+			// File .elnreaction does not exist with Share as reaction - related to new 2022-11 CD
 			// v18 wants to have a box around reaction arrow and +
 			ChemdrawNestedGroupsHelper.TryRemoveNestedGroups(first);
 			return first;
@@ -279,7 +279,7 @@ namespace ChemIntegration.ChemDraw
 		{
 			var reactions = GetElnReactions(ctl);
 			var first = reactions.Count > 0 ? reactions[0] : null;
-			// #16146 File .elnreaction does not exist with Share as reaction - related to new 2022-11 CD
+			// File .elnreaction does not exist with Share as reaction - related to new 2022-11 CD
 			// v18 wants to have a box around reaction arrow and +
 			ChemdrawNestedGroupsHelper.TryRemoveNestedGroups(first);
 			return first;

@@ -96,8 +96,7 @@ namespace ChemIntegration.ChemDraw
         #region ChemDrawCtl Handle
         private ChemDrawControl15.ChemDrawCtl GetChemDrawCtl()
         {
-            ChemDrawControl15.ChemDrawCtl ctl = ChemDrawCtlFactory.Allocate();
-            return ctl;
+            return ChemDrawCtlFactory.Allocate();
         }
 
         private void ReleaseChemDrawCtl(ChemDrawControl15.ChemDrawCtl ctl)
@@ -133,11 +132,11 @@ namespace ChemIntegration.ChemDraw
 
                 if (compound.ImageByteArray == null || compound.ImageByteArray.Length <= 1)
                 {
-                    string tempFilePathMol = nativeTempFilePath + ".png";
-                    ctl.SaveTo(tempFilePathMol, CDFormat.PNG, 300);
-                    if (File.Exists(tempFilePathMol))
+                    string tempFilePathPng = nativeTempFilePath + ".png";
+                    ctl.SaveTo(tempFilePathPng, CDFormat.PNG, 300);
+                    if (File.Exists(tempFilePathPng))
                     {
-                        compound.ImageByteArray = File.ReadAllBytes(tempFilePathMol);
+                        compound.ImageByteArray = File.ReadAllBytes(tempFilePathPng);
                     }
                 }
             }
@@ -389,16 +388,16 @@ namespace ChemIntegration.ChemDraw
             byte[] res = null;
             if (cdxData != null && cdxData.Length > 0)
             {
-                using (var t = new TempFile("cdx", cdxData))
-                using (var o = new TempFile("png"))
+                using (var chemDrawFile = new TempFile("cdx", cdxData))
+                using (var convertedFile = new TempFile("png"))
                 {
                     try
                     {
                         ctl = GetChemDrawCtl();
-                        ctl.Open(t.GetPath(), false);
-                        ctl.SaveTo(o.GetPath(), format, resolution);
+                        ctl.Open(chemDrawFile.GetPath(), false);
+                        ctl.SaveTo(convertedFile.GetPath(), format, resolution);
 
-                        res = o.GetBinaryContent();
+                        res = convertedFile.GetBinaryContent();
                     }
                     finally
                     {

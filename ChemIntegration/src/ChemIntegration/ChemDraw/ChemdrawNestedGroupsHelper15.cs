@@ -87,9 +87,9 @@ namespace ChemIntegration.ChemDraw
 		
 		private static void LogStructure(this IChemDrawCtl ctl, string callingMethod, string title)
 		{
-			var sb = new GroupList();
-			ctl.Groups.FillGroupList(sb);
-			System.Diagnostics.Trace.WriteLine(callingMethod + " " + title + "\r\n" + sb.ToString(), "DEBUG");
+			var groupList = new GroupList();
+			ctl.Groups.FillGroupList(groupList);
+			System.Diagnostics.Trace.WriteLine(callingMethod + " " + title + "\r\n" + groupList.ToString(), "DEBUG");
 		}
 
 		private static void FillGroupList(this IChemDrawGroups groups, GroupList groupList, int parentLevel = 0)

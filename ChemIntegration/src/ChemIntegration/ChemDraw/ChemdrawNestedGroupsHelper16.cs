@@ -69,9 +69,7 @@ namespace ChemIntegration.ChemDraw
 
         public static bool HasNestedGroups(this ChemDrawControl16.IChemDrawCtl ctl)
         {
-            bool hasNestedGroups = ctl.Groups.TypeGroupOnly().Where(x => x.Groups.TypeGroupOnly().Any()).Any();
-
-            return hasNestedGroups;
+            return ctl.Groups.TypeGroupOnly().Where(x => x.Groups.TypeGroupOnly().Any()).Any();
         }
 
         /// <summary>

@@ -70,9 +70,7 @@ namespace ChemIntegration.ChemDraw
 
         public static bool HasNestedGroups(this ChemDrawControl18.IChemDrawCtl ctl)
         {
-            bool hasNestedGroups = ctl.Groups.TypeGroupOnly().Where(x => x.Groups.TypeGroupOnly().Any()).Any();
-
-            return hasNestedGroups;
+            return ctl.Groups.TypeGroupOnly().Where(x => x.Groups.TypeGroupOnly().Any()).Any();
         }
 
         /// <summary>

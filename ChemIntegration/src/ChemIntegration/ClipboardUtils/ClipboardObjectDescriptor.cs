@@ -18,11 +18,9 @@ namespace ChemIntegration.ClipboardUtils
 
             var reader = new BinaryReader(oDataStream);
             var iSize = reader.ReadInt32();
-            var iClsID = reader.ReadBytes(16);
+            var clsidBytes = reader.ReadBytes(16);
 
-            var guid = new Guid(iClsID);
-
-            return guid;
+            return new Guid(clsidBytes);
         }
 
         public static String GetProgID(IDataObject dataObject)

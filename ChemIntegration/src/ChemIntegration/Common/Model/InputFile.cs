@@ -97,24 +97,24 @@ namespace ChemIntegration.Common.Model
 
         public static string GetHash(string filePath) {
             try {
-                return GetMD5 (filePath);
+                return GetSha256 (filePath);
             } catch (Exception) {
                 return string.Empty;
             }
 
         }
 
-        static string GetMD5(string filePath) {
+        static string GetSha256(string filePath) {
             using (var stream = File.OpenRead (filePath))
-            return GetMD5 (stream);
+            return GetSha256 (stream);
         }
 
-        static string GetMD5Buffered(string filePath, int bufferSize = 65536) {
+        static string GetSha256Buffered(string filePath, int bufferSize = 65536) {
             using (var stream = new BufferedStream(File.OpenRead(filePath), bufferSize))
-                return GetMD5 (stream);
+                return GetSha256 (stream);
         }
 
-        static string GetMD5(Stream stream) {
+        static string GetSha256(Stream stream) {
             var sha256 = new SHA256Managed();
             var hash = sha256.ComputeHash(stream);
             return BitConverter.ToString(hash).Replace("-", String.Empty); 

@@ -99,8 +99,7 @@ namespace Pelrizo.ElnAPI.Helper
         {
             var memoryStream = new MemoryStream(bytes);
             var binaryFormatter = new BinaryFormatter {Binder = binder};
-            var obj = binaryFormatter.Deserialize(memoryStream);
-            return obj;
+            return binaryFormatter.Deserialize(memoryStream);
         }
 
         /// <summary>
@@ -198,9 +197,7 @@ namespace Pelrizo.ElnAPI.Helper
             var serializer = new XmlSerializer(obj.GetType());
             serializer.Serialize(xmlWriter, obj, namespaces); // 3rd arg option for clean xml
 
-            string str = stringWriter.ToString();
-
-            return str;
+            return stringWriter.ToString();
         }
 
         #endregion

@@ -173,8 +173,7 @@ namespace Pelrizo.ElnAPI.Models.Helpers
                                    Height = (((direction & Direction.Vertical) > 0) ? croppedHeight : bitmapData.Height)
                                };
             region = AddPadding(region, original.Size, suggestedPadding, direction);
-            Bitmap original2 = original.Clone(region, original.PixelFormat);
-            return original2;
+            return original.Clone(region, original.PixelFormat);
         }
 
         public enum Direction
@@ -187,10 +186,10 @@ namespace Pelrizo.ElnAPI.Models.Helpers
 
         private static bool IsWhiteSpace(int colorValue, int threshold)
         {
-            int a = (colorValue & 0x00ff0000) >> 16;
+            int r = (colorValue & 0x00ff0000) >> 16;
             int g = ((colorValue & 0x0000ff00) >> 8);
             int b = ((colorValue & 0x000000ff));
-            return (a >= threshold) && (g >= threshold) && (b >= threshold);
+            return (r >= threshold) && (g >= threshold) && (b >= threshold);
         }
 
         private static Rectangle AddPadding(Rectangle cropped, Size originalSize, int suggestedPadding, Direction direction)
