@@ -145,9 +145,8 @@ namespace LordaTix
         private static bool TryGetNotebookObject(RequestMessage requestMessage, out NotebookObject notebookObject, out string errorMessage)
         {
             Func<Task<NotebookRestResult>> tryAgainFunc = async () => {
-                var result1 = await NotebookObject.GetNotebookObjectAsync(requestMessage.SourceUrl, requestMessage.SourceMethod,
+                return await NotebookObject.GetNotebookObjectAsync(requestMessage.SourceUrl, requestMessage.SourceMethod,
                     requestMessage.SourceAccessToken, true);
-                return result1;
             };
 
             NotebookRestResult result = tryAgainFunc().GetAwaiter().GetResult();
@@ -195,15 +194,14 @@ namespace LordaTix
         private static bool TrySaveResult(NotebookObjectAction action, string accessToken, out string errorMessage)
         {
             PipeClient.TrySendMessage("Storing to notebook...", Config.DESKTOPMONITORMESSAGEPIPENAME, out Exception ex, 5000);
-            var result = action.GetNotebookObject();
+            var notebookObject = action.GetNotebookObject();
             Func<Task<NotebookRestResult>> tryAgainFunc = async () => {
-                var result1 = await result.SaveAsync(accessToken);
-                return result1;
+                return await notebookObject.SaveAsync(accessToken);
             };
 
-            NotebookRestResult result2 = tryAgainFunc().GetAwaiter().GetResult(); ;
-            var success = result2.Success;
-            errorMessage = success ? null : result2.ErrorMessage;
+            NotebookRestResult saveResult = tryAgainFunc().GetAwaiter().GetResult();
+            var success = saveResult.Success;
+            errorMessage = success ? null : saveResult.ErrorMessage;
 
             if (!success)
             {

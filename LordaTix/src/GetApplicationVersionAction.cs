@@ -146,8 +146,8 @@ namespace LordaTix
                         break;
 
                     case "chemdraw":
-                        var mmajor = ChemDrawHelper.GetChemDrawMajorVersion();
-                        version = mmajor.ToString();
+                        var majorVersion = ChemDrawHelper.GetChemDrawMajorVersion();
+                        version = majorVersion.ToString();
                         features = ChemDrawHelper.GetFeatures();
                         break;
 

@@ -422,13 +422,11 @@ namespace LordaTix
                     return true;
                 case MemoryStream _:
                     var stream = (MemoryStream) data;
-                    String strValue = encoding.GetString(stream.ToArray());
-                    value = strValue;
+                    value = encoding.GetString(stream.ToArray());
                     return true;
                 case byte[] _:
                     var bytes = (byte[]) data;
-                    String strValue2 = encoding.GetString(bytes);
-                    value = strValue2;
+                    value = encoding.GetString(bytes);
                     return true;
             }
             return false;
@@ -437,10 +435,10 @@ namespace LordaTix
         private static ImageCodecInfo GetImageEncoder(ImageFormat format)
         {
             var encoders = ImageCodecInfo.GetImageEncoders();
-            foreach (var icy in encoders)
+            foreach (var encoder in encoders)
             {
-                if (icy.FormatID == format.Guid)
-                    return icy;
+                if (encoder.FormatID == format.Guid)
+                    return encoder;
             }
             return null;
         }
@@ -578,8 +576,7 @@ namespace LordaTix
                 msBmp.Write(dibBuffer, 0, dibBuffer.Length);
                 msBmp.Seek(0, SeekOrigin.Begin);
 
-                Image bitmap = new Bitmap(msBmp);
-                return bitmap;
+                return new Bitmap(msBmp);
             }
             return null;
         }

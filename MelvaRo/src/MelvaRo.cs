@@ -20,16 +20,16 @@ namespace MelvaRo
             try
             {
                 string path = Path.Combine(AssemblyHelper.AssemblyDirectory, PATH);
-                foreach (string text in Directory.EnumerateDirectories(path))
+                foreach (string productDir in Directory.EnumerateDirectories(path))
                 {
-                    foreach (string text2 in Directory.EnumerateDirectories(text))
+                    foreach (string versionDir in Directory.EnumerateDirectories(productDir))
                     {
-                        string value = text.Substring(text.LastIndexOf("\\") + 1);
+                        string value = productDir.Substring(productDir.LastIndexOf("\\") + 1);
                         if (value.Equals("LordaTix", StringComparison.OrdinalIgnoreCase))
                         {
                             value = "Notebook Plugin";
                         }
-                        list.Add(string.Format("{0} {1}", value, text2.Substring(text2.LastIndexOf("\\") + 1)));
+                        list.Add(string.Format("{0} {1}", value, versionDir.Substring(versionDir.LastIndexOf("\\") + 1)));
                     }
                 }
             }

@@ -388,7 +388,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
 		/// </summary>
 		private Bitmap BrowserToBitmap(WebBrowser wb)
 		{
-			var form = wb.Parent;
+			var parent = wb.Parent;
 			var cs = wb.ClientSize;
 			// ScrollRectangle spans the full document, so a 600 by 2400 page gives a 600 by 2400
 			// bitmap.
@@ -399,7 +399,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
 
 			// hide window drawing
 			WinAPI.SetRedraw(wb.Handle, false);
-			if (form != null) form.Controls.Remove(wb);
+			if (parent != null) parent.Controls.Remove(wb);
 			wb.Dock = DockStyle.None;
 
 			// hide scrollbars that are outside document area,
@@ -429,7 +429,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
 				wb.ClientSize = cs;
 				wb.Document.Body.Style = null;
 				wb.ScrollBarsEnabled = true;
-				if (form != null) form.Controls.Add(wb);
+				if (parent != null) parent.Controls.Add(wb);
 				wb.Dock = DockStyle.Fill;
 				WinAPI.SetRedraw(wb.Handle, true); // show window drawing again
 			}

@@ -136,8 +136,8 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker {
 			// is chosen.
 			int width = Math.Abs(CurrentTopLeft.X - CurrentBottomRight.X);
 			Pen borderPen = BluePen;
-			Point bottomRight = GetPointOnScreen(CurrentBottomRight, _FormScreen);
-			Point topLeft = GetPointOnScreen(CurrentTopLeft, _FormScreen);
+			Point bottomRight = ToFormClientPoint(CurrentBottomRight, _FormScreen);
+			Point topLeft = ToFormClientPoint(CurrentTopLeft, _FormScreen);
 
 			if (width > this.MaxWidth)
 				borderPen = RedPen;
@@ -155,11 +155,10 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker {
 			g.DrawRectangle(borderPen, topLeft.X, topLeft.Y, dimensions.Width, dimensions.Height);
 		}
 
-		private static Point GetPointOnScreen(Point point, Screen screen) {
+		private static Point ToFormClientPoint(Point point, Screen screen) {
 			// Example: on a screen whose Bounds start at X 1920, a point at X 2000 maps to client
 			// X 80.
-			Point newPoint = new Point(point.X - screen.Bounds.X, point.Y - screen.Bounds.Y);
-			return newPoint;
+			return new Point(point.X - screen.Bounds.X, point.Y - screen.Bounds.Y);
 		}
 
 		public void SaveSelection() {
@@ -193,9 +192,9 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker {
 			// sizes below one, so both sides are raised to at least 5.
 			if (bounds.Width < 5) bounds.Width = 5;
 			if (bounds.Height < 5) bounds.Height = 5;
-			Bitmap colourMap1 = new Bitmap(bounds.Width, bounds.Height);
+			Bitmap capturedBitmap = new Bitmap(bounds.Width, bounds.Height);
 
-			Graphics g = Graphics.FromImage(colourMap1);
+			Graphics g = Graphics.FromImage(capturedBitmap);
 
 			// The overlay is hidden and DoEvents lets the hide be processed before CopyFromScreen,
 			// so the overlay's own pixels are not grabbed.
@@ -211,16 +210,16 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker {
 			g.Dispose();
 
 			#region Check dimensions & resize image if needed
-			Bitmap scaledImage = colourMap1;
-			string result = "Not Scaled";
+			Bitmap scaledImage = capturedBitmap;
+			string scaleText = "Not Scaled";
 			float scaleFactor;
 
 			// A MaxWidth of zero or less turns scaling off; example: width 1000 with MaxWidth 800
 			// gives ratio 0.8 and the label "Scaled 80.0%".
 			if (this.MaxWidth > 0 &&
 				bounds.Width > this.MaxWidth) {
-				scaledImage = ResizeImage(colourMap1, this.MaxWidth, out scaleFactor);
-				result = "Scaled " + (scaleFactor * 100).ToString("0.0") + "%";
+				scaledImage = ResizeImage(capturedBitmap, this.MaxWidth, out scaleFactor);
+				scaleText = "Scaled " + (scaleFactor * 100).ToString("0.0") + "%";
 			}
 			#endregion
 
@@ -230,7 +229,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker {
 			SnapshotForm snapshotForm = new SnapshotForm(this, EkbRestApi.Create(_appUrl, _plpSessionId), _referrerUrl);
 			try {
 				snapshotForm.Snapshot = scaledImage;
-				snapshotForm.ScaleFactor = result;
+				snapshotForm.ScaleFactor = scaleText;
 
 				Cursor.Current = Cursors.Default;
 				this.Hide();

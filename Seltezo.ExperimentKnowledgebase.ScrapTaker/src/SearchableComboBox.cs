@@ -65,7 +65,7 @@ namespace Seltezo.ExperimentKnowledgebase.ScrapTaker
 		{
 			SearchableListForm form = sender as SearchableListForm;
 			TargetsList.Row selected = form.SelectedRow as TargetsList.Row;
-			_value = selected as TargetsList.Row;
+			_value = selected;
 			Text = selected.GetValue(_items.PrimaryDisplayKey);
 			CloseDropdown(form);
 		}

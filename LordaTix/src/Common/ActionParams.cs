@@ -26,30 +26,30 @@ namespace LordaTix.Common
 
         public static ActionParams Parse(IDictionary<string, object> dict)
         {
-            var ActionParams = new ActionParams();
+            var actionParams = new ActionParams();
             object value;
             if (dict.TryGetValue("cmd", out value) && value != null)
             {
-                ActionParams.Command = value as string;
+                actionParams.Command = value as string;
             }
 
             if (dict.TryGetValue("params", out value) && value != null)
             {
                 if (value is IDictionary<string, object>)
                 {
-                    ActionParams.Parameters = new Dictionary<string, object>((IDictionary<string, object>)value);
+                    actionParams.Parameters = new Dictionary<string, object>((IDictionary<string, object>)value);
                 }
                 else if (value is JArray)
                 {
-                    ActionParams.ParamList = ((JArray)value).ToObject<List<object>>();
+                    actionParams.ParamList = ((JArray)value).ToObject<List<object>>();
                 }
                 else if (value is IEnumerable<object>)
                 {
-                    ActionParams.ParamList = new List<object>((IEnumerable<object>)value);
+                    actionParams.ParamList = new List<object>((IEnumerable<object>)value);
                 }
             }
 
-            return ActionParams;
+            return actionParams;
         }
 
         public static ActionParams Parse(string input)

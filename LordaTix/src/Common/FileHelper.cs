@@ -20,8 +20,7 @@ namespace LordaTix.Common
         {
             var selectFileAction = FileHelper.GetSelectFileAction(fileFilter);
             selectFileAction.RunInNewThread(true);
-            var filePath = selectFileAction.ContentMap.GetValue("filePath", string.Empty);
-            return filePath;
+            return selectFileAction.ContentMap.GetValue("filePath", string.Empty);
         }
 
         public static string SelectAndGetFileBase64(string fileFilter)
@@ -105,8 +104,7 @@ namespace LordaTix.Common
             var jArray = JArray.FromObject(fileFilter);
             dict.Add("params", jArray);
 
-            var selectFileAction = new SelectFileAction(Guid.Empty, null, null, dict) as ActionBase;
-            return selectFileAction;
+            return new SelectFileAction(Guid.Empty, null, null, dict);
         }
     }
 }

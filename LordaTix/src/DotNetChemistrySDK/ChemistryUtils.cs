@@ -12,7 +12,7 @@ namespace DotNetChemistrySDK
         {
             if (fileData == null)
             {
-                return -1;
+                return UNKNOWN_MOLFORMAT;
             }
 
             if (IsCdx(fileData))
@@ -197,7 +197,7 @@ namespace DotNetChemistrySDK
         public static string CreateChemistryFile(string basePath, string fileNameStub, string inputData)
         {
             string resultData = null;
-            int ppChemDataType = -1;
+            int ppChemDataType = UNKNOWN_MOLFORMAT;
             CTFileTypes ctFileType = CTFileTypes.Unknown;
 
             byte[] inputBytes = null;
@@ -205,7 +205,7 @@ namespace DotNetChemistrySDK
             {
                 // File is base-64 encoded
                 ppChemDataType = GetPPChemDataType(inputBytes);
-                if (ppChemDataType != -1 && ppChemDataType != CHEMDRAW_BINARY && ppChemDataType != MDL_SKC)
+                if (ppChemDataType != UNKNOWN_MOLFORMAT && ppChemDataType != CHEMDRAW_BINARY && ppChemDataType != MDL_SKC)
                 {
                     // Text data
                     ctFileType = GetCTFileType(ToString(inputBytes));
@@ -218,7 +218,7 @@ namespace DotNetChemistrySDK
             {
                 // Plain text data
                 ppChemDataType = GetPPChemDataType(ToBytes(inputData));
-                if (ppChemDataType != -1)
+                if (ppChemDataType != UNKNOWN_MOLFORMAT)
                 {
                     ctFileType = GetCTFileType(inputData);
                 }

@@ -98,7 +98,7 @@ namespace LordaTix.UserControls
             FileFilter = fileFilter;
             TryAgainFunc = tryAgainFunc;
             Result = DataSaveResult.None;
-            // Always force window to front. Subtle fix for CBIOVIA-2590.
+            // Always force window to front.
             Topmost = true;
 
             InitializeComponent();
