@@ -333,14 +333,7 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Connections
         /// </summary>
         public async Task<bool> StartAsync()
         {
-            bool connected = await TryConnect();
-            if (!this.ConnectionRequested)
-            {
-                // Stop was called while this attempt was running; stop what it started.
-                Stop();
-                return false;
-            }
-            return connected;
+            return await TryConnect();
         }
 
         /// <summary>
@@ -385,6 +378,12 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Connections
             // The returned exception is not examined; success is judged only by IsConnected
             // afterwards.
             Exception exception = await this._signalRClient.StartAsync().ConfigureAwait(false);
+            if (!this.ConnectionRequested)
+            {
+                // Stop was called while this attempt was running; stop what it started.
+                Stop();
+                return false;
+            }
 
             bool connected = IsConnected;
             if (!connected)
@@ -448,12 +447,6 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Connections
                         Trace.WriteLine($"ServiceConnection.DoConnect: Name={this.ServiceInfo.Name}" +
                             $", iteration={i}", "VERBOSE");
                         bool started = await TryConnect();
-                        if (cancelToken.IsCancellationRequested && !this.ConnectionRequested)
-                        {
-                            // Stop was called while this attempt was running; stop what it started.
-                            Stop();
-                            break;
-                        }
                         if (started) continue;
 
                         // The counter counts only failed attempts: failures 0 through 9 wait 5000
