@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
-using System.Resources;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -84,6 +83,16 @@ namespace DesktopConnector.Tests
             }
         }
 
+        /// <summary>
+        /// Signs the desktop's challenge as the page's side does, so that the desktop runs its commands
+        /// </summary>
+        private static ResponseMessage Authenticate(TestClient browser)
+        {
+            var dataToSign = Text(Ask(browser, "getauthentication", null));
+            var signature = DigitalSignatureHelper.HashAndSignBytes(Encoding.ASCII.GetBytes(dataToSign), SignatureTests.LegacyHostPrivateKey);
+            return Ask(browser, "authenticate", Convert.ToBase64String(signature));
+        }
+
         private static string Text(ResponseMessage response)
         {
             return Encoding.UTF8.GetString(Convert.FromBase64String(response.result.content));
@@ -107,13 +116,13 @@ namespace DesktopConnector.Tests
                     var details = JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, string>>(Text(Ask(browser, "getversionandversionname", null)));
                     Assert.Equal(ClientConfig.GetVersion(), details["version"]);
 
-                    var dataToSign = Text(Ask(browser, "getauthentication", null));
-                    var privateKey = new ResourceManager("MelvaRo.Resources", typeof(MelvaRo.DigitalSignature).Assembly).GetString("OBTAVIKHostProcessPrivateKey");
-                    var signature = Convert.ToBase64String(DigitalSignatureHelper.HashAndSignBytes(Encoding.ASCII.GetBytes(dataToSign), privateKey));
-                    var authenticated = Ask(browser, "authenticate", signature);
+                    Assert.Equal(Result.ResultStatus.Error, Ask(browser, "authenticate", Convert.ToBase64String(new byte[128])).result.code);
+                    var unauthenticated = Ask(browser, "execute", Command("init", new object[0]));
+                    Assert.Equal(Result.ResultStatus.Error, unauthenticated.result.code);
+                    Assert.Contains("not authenticated", unauthenticated.result.content);
+                    var authenticated = Authenticate(browser);
                     Assert.Equal(Result.ResultStatus.Success, authenticated.result.code);
                     Assert.Equal("authenticated", Text(authenticated));
-                    Assert.Equal(Result.ResultStatus.Error, Ask(browser, "authenticate", Convert.ToBase64String(new byte[128])).result.code);
 
                     var unknown = Ask(browser, "formatdisk", null);
                     Assert.Equal(Result.ResultStatus.Error, unknown.result.code);

@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
-using System.Resources;
 using System.Text;
 using DesktopClient.LegacyPlugin;
 using MelvaRo.Message;
@@ -141,7 +140,7 @@ namespace DesktopConnector.Tests
                 Assert.Null(client.Ask("authenticate", Convert.ToBase64String(new byte[256])));
                 Assert.Null(client.Ask("execute", "e30=", "LordaTix", "6.2.0.0"));
 
-                var privateKey = new ResourceManager("MelvaRo.Resources", typeof(MelvaRo.DigitalSignature).Assembly).GetString("OBTAVIKHostProcessPrivateKey");
+                var privateKey = SignatureTests.LegacyHostPrivateKey;
                 var signature = DigitalSignatureHelper.HashAndSignBytes(Encoding.ASCII.GetBytes(challenge), privateKey);
                 Assert.Equal("authenticated", client.Ask("authenticate", Convert.ToBase64String(signature)));
                 Assert.StartsWith("error: ", client.Ask("execute", "e30=", "NoSuchPlugin", "1.0.0.0"));

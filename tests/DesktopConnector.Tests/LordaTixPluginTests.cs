@@ -37,6 +37,7 @@ namespace DesktopConnector.Tests
                 using (var browser = TestClient.Browser(service.GetConfig(), Obtavik.DesktopConnector.DesktopClientLib.Configuration.Settings.DesktopId))
                 {
                     browser.Connect();
+                    Authenticate(browser);
                     test(browser);
                 }
                 DesktopController.RemoveServiceAsync(serviceInfo.ServiceId).Wait();

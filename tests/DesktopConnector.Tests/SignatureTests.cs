@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Resources;
 using System.Text;
 using Obtavik.DesktopConnector.Common.Util;
@@ -11,6 +12,14 @@ namespace DesktopConnector.Tests
         private static string GetKey(Type typeInAssembly, string resourceName, string keyName)
         {
             return new ResourceManager(resourceName, typeInAssembly.Assembly).GetString(keyName);
+        }
+
+        /// <summary>
+        /// The private half of MelvaRo's key, which signs on the page's side
+        /// </summary>
+        internal static string LegacyHostPrivateKey
+        {
+            get { return File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HostProcessPrivateKey.xml")); }
         }
 
         [Fact]
@@ -29,7 +38,8 @@ namespace DesktopConnector.Tests
         [Fact]
         public void AChallengeSignedWithTheLegacyHostPrivateKeyVerifies()
         {
-            var privateKey = GetKey(typeof(MelvaRo.DigitalSignature), "MelvaRo.Resources", "OBTAVIKHostProcessPrivateKey");
+            Assert.Null(GetKey(typeof(MelvaRo.DigitalSignature), "MelvaRo.Resources", "OBTAVIKHostProcessPrivateKey"));
+            var privateKey = LegacyHostPrivateKey;
             var challenge = Encoding.UTF8.GetBytes(MelvaRo.DigitalSignature.DataToSign);
 
             var signature = MelvaRo.DigitalSignatureHelper.HashAndSignBytes(challenge, privateKey);

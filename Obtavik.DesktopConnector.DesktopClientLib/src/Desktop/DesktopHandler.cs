@@ -133,6 +133,10 @@ namespace Obtavik.DesktopConnector.DesktopClientLib.Desktop
                         break;
 
                     case ActionType.execute:
+                        if (!authenticated)
+                        {
+                            throw new UnauthorizedAccessException("not authenticated");
+                        }
                         DesktopExecuteCommand(serviceId, requestMessage);
                         isInitCommand = IsInitCommand(requestMessage);
                         break;
