@@ -1,5 +1,11 @@
 using System;
+using System.IO;
+using System.Threading.Tasks;
+using Obtavik.DesktopConnector.Common.Message;
 using Obtavik.DesktopConnector.WebService.Clients;
+using Obtavik.DesktopConnector.WebService.Controllers;
+using Obtavik.DesktopConnector.WebService.Models;
+using Obtavik.DesktopConnector.WebService.Notifications;
 using Obtavik.DesktopConnector.WebService.Storage;
 using Xunit;
 
@@ -11,6 +17,8 @@ namespace DesktopConnector.Tests
         {
             ClientStore.Type = typeof(ClientDictionary);
             SessionStore.Type = typeof(SessionDictionary);
+            AppDomain.CurrentDomain.SetData("DataDirectory", Path.GetTempPath());
+            MessageStore.Type = typeof(MessageDictionary);
         }
 
         [Fact]
@@ -52,6 +60,20 @@ namespace DesktopConnector.Tests
             Assert.True(ClientHandler.TryGetDesktopIdByBrowserId(browser.ClientId, out pairedDesktopId));
             Assert.Equal(desktopId, pairedDesktopId);
             Assert.Empty(ClientHandler.GetBrowserConnectionIdsByDesktopId(Guid.Empty));
+        }
+
+        [Fact]
+        public void AServiceCommandThatTheDesktopCancelsEndsTheWaitForIt()
+        {
+            var ended = new TaskCompletionSource<MessageStatus>();
+            var message = new Message { MessageId = Guid.NewGuid(), DesktopId = Guid.NewGuid(), BrowserId = Guid.NewGuid(), Status = MessageStatus.created, Uri = new Uri("http://localhost/dc/api/v1/messages/1") };
+            MessageController.PostMessage(message, completed => ended.SetResult(completed.Status));
+
+            var cancelled = message.Copy();
+            cancelled.Status = MessageStatus.cancelled;
+            MessageNotifier.NotifyClient(cancelled);
+            Assert.True(ended.Task.Wait(5000));
+            Assert.Equal(MessageStatus.cancelled, ended.Task.Result);
         }
     }
 }

@@ -5,7 +5,7 @@ using Obtavik.DesktopConnector.WebService.Models;
 using Obtavik.DesktopConnector.WebService.Storage;
 using Newtonsoft.Json;
 using System.Diagnostics;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 namespace Obtavik.DesktopConnector.WebService.Notifications
 {
@@ -16,7 +16,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
     {
         static MessageNotifier()
         {
-            _messageActions = new Dictionary<Guid, Action<Message>>();
+            _messageActions = new ConcurrentDictionary<Guid, Action<Message>>();
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             }
         }
 
-        private static Dictionary<Guid, Action<Message>> _messageActions;
+        private static ConcurrentDictionary<Guid, Action<Message>> _messageActions;
 
         internal static void SetAction(Message message, Action<Message> callback)
         {
@@ -84,7 +84,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
             Action<Message> callback = null;
             if (_messageActions.TryGetValue(message.MessageId, out callback))
             {
-                if (message.Status.Equals(MessageStatus.success) || message.Status.Equals(MessageStatus.error))
+                if (message.Status.Equals(MessageStatus.success) || message.Status.Equals(MessageStatus.error) || message.Status.Equals(MessageStatus.cancelled))
                 {
                     try
                     {
@@ -94,7 +94,7 @@ namespace Obtavik.DesktopConnector.WebService.Notifications
                     }
                     finally
                     {
-                        _messageActions.Remove(message.MessageId);
+                        _messageActions.TryRemove(message.MessageId, out _);
                     }
                 }
                 else
