@@ -43,20 +43,26 @@ namespace Obtavik.DesktopConnector.WebService.Storage
 
         static void BackgroundStartNotification(bool forceRestart)
         {
-            if (forceRestart || (!IsEnabled && startStopEvent.WaitOne(100)))
+            if ((forceRestart || !IsEnabled) && startStopEvent.WaitOne(forceRestart ? Timeout.Infinite : 100))
             {
-                // start the enabling off in the background
+                // start the enabling off in the background; the worker opens the gate again when it is done
                 Thread thread = null;
                 try
                 {
-                    thread = new Thread(new ThreadStart(() => StartNotificationWorker(forceRestart)));
+                    thread = new Thread(new ThreadStart(() =>
+                    {
+                        try { StartNotificationWorker(forceRestart); }
+                        finally { startStopEvent.Set(); }
+                    }));
                     thread.IsBackground = true;
                     thread.Start();
                     thread.Join(1000); // give the thread some time to get started. 
                 }
-                finally
+                catch (Exception)
                 {
-                    startStopEvent.Set();
+                    if (thread == null || !thread.IsAlive)
+                        startStopEvent.Set();
+                    throw;
                 }
             }
         }
